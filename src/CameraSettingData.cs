@@ -1,0 +1,230 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+
+/// <summary>
+/// Lazily created singleton holding the products loaded for the scene. Instace is not thread-safe.
+/// </summary>
+public class CameraSettingData
+{
+    // 单例实例
+    private static CameraSettingData instance;
+    // 属性，用于访问单例实例
+    public static CameraSettingData Instace
+    {
+        get
+        {
+            // 如果实例为空，则创建新的实例
+            if (instance == null)
+            {
+                instance = new CameraSettingData();
+            }
+            return instance;
+        }
+    }
+    public List<ProductItemData> LoginProductData = new List<ProductItemData>();
+
+    /// <summary>
+    /// Linear scan; returns true if any loaded product has this uid.
+    /// </summary>
+    public bool IsContainKsy(long key){
+        foreach (var item in LoginProductData)
+        {
+            if(item.uid == key){
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// 初始化数据 ，将参数装换成对象
+    /// </summary>
+    /// <param name="val"></param>
+    public void InitData(Hashtable val)
+    {
+        // The list is rebuilt from scratch on every call, so products from an earlier load never
+        // remain.
+        LoginProductData.Clear();
+
+        if(DataManager.Instance.uselocaldata){
+            if (DataManager.Instance.localedata.savename != null)
+            {
+                ResourceManager.Instance.saveName = DataManager.Instance.localedata.savename;
+            }
+            foreach (var item in DataManager.Instance.localedata.products)
+            {
+                ProductItemData ea = new ProductItemData();
+                ea.sourceIndex = 2; //3D
+                // Local saves hold every field as a string. A malformed value makes long.Parse or
+                // float.Parse throw and stops the load partway.
+                ea.uid = long.Parse(item.uid);
+                ea.model_Position.x = float.Parse(item.model_Position_x);
+                ea.model_Position.y = float.Parse(item.model_Position_y);
+                ea.model_Position.z = float.Parse(item.model_Position_z);
+                ea.model_angle.x = float.Parse(item.model_angle_x);
+                ea.model_angle.y = float.Parse(item.model_angle_y);
+                ea.model_angle.z = float.Parse(item.model_angle_z);
+                ea.model_scale.x = float.Parse(item.model_scale_x);
+                ea.model_scale.y = float.Parse(item.model_scale_y);
+                ea.model_scale.z = float.Parse(item.model_scale_z);
+                ea.type = item.type;
+                ea.name = item.name;
+                ea.id = item.id;
+                ea.brand_id = item.brand_id;
+                ea.order = item.order;
+                ea.imageSrc = item.imageSrc;
+                ea.productsType = item.productsType;
+                ea.third_classify = item.third_classify;
+                ea.classify = item.classify;
+                ea.Category = item.Category;
+                ea.Scale = item.Scale;
+                ea.Length = item.Length;
+                ea.Width = item.Width;
+                ea.Heigth = item.Heigth;
+                ea.Brightness = item.Brightness;
+                ea.High = item.High;
+                LoginProductData.Add(ea);
+            }
+        }else{
+            // Server items have no uid of their own. Each one gets the current time, plus 1 for
+            // every item after it, so uids stay distinct within one load.
+            long currentTime = Paca.Utils.PacaUtils.ConvertDateTimeInt(System.DateTime.Now);
+            // This throws if "camerset" or its "options" value is missing. An empty options string
+            // skips server loading and leaves the list empty.
+            if (!string.IsNullOrEmpty(val.GetHashtable("camerset")["options"].ToString()))
+            {
+                Hashtable pList = val.GetHashtable("camerset").GetHashtable("options");
+                Hashtable infos = val.GetHashtable("list");
+                Hashtable dInfo = new Hashtable();
+                if(infos != null){
+                    foreach (var key in infos.Keys)
+                    {
+                        dInfo[(infos.GetHashtable(key)["id"])] = infos.GetHashtable(key);
+                    }
+                }
+                // The options table has two levels: groups, then the items inside each group.
+                // Every item is turned into one product.
+                foreach (var pItem in pList.Keys)
+                {
+                    foreach (var pValue in pList.GetHashtable(pItem).Keys)
+                    {
+                        ProductItemData ea = new ProductItemData();
+                        ea.sourceIndex = 2; //3D
+                        ea.uid = currentTime;
+                        ea.model_Position = CreateVector3(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("position"));
+                        ea.model_angle = CreateVector3(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("rotation"));
+                        ea.model_scale = CreateVector3(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("zoom"));
+                        ea.type = pList.GetHashtable(pItem).GetHashtable(pValue)["type"] as string;
+                        ea.name = pList.GetHashtable(pItem).GetHashtable(pValue)["name"] as string;
+                        ea.id = pList.GetHashtable(pItem).GetHashtable(pValue)["id"] as string;
+                        ea.brand_id = pList.GetHashtable(pItem).GetHashtable(pValue)["brand_id"] as string;
+                        ea.order = pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("bomorder");
+                        // dInfo is keyed by the list entry's "id" as it is stored there. An item
+                        // whose id has no entry in "list" makes this lookup null and the cast
+                        // throws.
+                        ea.imageSrc = (dInfo[ea.id] as Hashtable)["pic"] as string;
+                        // An empty "anchor" string counts as type 0. A null or non-numeric value
+                        // still makes int.Parse throw.
+                        ea.productsType = int.Parse((dInfo[ea.id] as Hashtable)["anchor"] as string == string.Empty ? "0" : (dInfo[ea.id] as Hashtable)["anchor"] as string);
+
+                        ea.third_classify = (dInfo[ea.id] as Hashtable)["product"] as string;
+                        ea.classify = (dInfo[ea.id] as Hashtable)["classify"] as string;
+                        ea.Category = (dInfo[ea.id] as Hashtable)["category"] as string;
+                        // Scale, Length, Width and Heigth are only set when "scale_value" is
+                        // present; otherwise they keep their defaults.
+                        if( pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("scale_value") != null){
+                            ea.Scale = int.Parse(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("scale_value")["scale"].ToString());
+                            ea.Length = int.Parse(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("scale_value")["long"].ToString());
+                            ea.Width = int.Parse(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("scale_value")["width"].ToString());
+                            ea.Heigth = int.Parse(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("scale_value")["height"].ToString());
+                        }
+                        if(pList.GetHashtable(pItem).GetHashtable(pValue)["brightness_n"] != null){
+                            ea.Brightness = int.Parse(pList.GetHashtable(pItem).GetHashtable(pValue)["brightness_n"].ToString());
+                        }
+                        // Height above the floor in scene units: the server z is divided by 10,
+                        // the first floor pointer's y (scaled by 100) is subtracted, and the
+                        // result is divided by the scene scale. For example, z = 1500, pointer y =
+                        // 0.5 and scale = 1 gives 150 - 50 = 100.
+                        var hie = Mathf.RoundToInt((ea.model_Position.z/10f - SceneDataController.Instance.pointers[0].y*100)/SceneDataController.Instance.scale);
+                        // For productsType 2, the product's own Size.z/10 is also subtracted, so
+                        // High is measured from its lower edge rather than from its origin.
+                        if(ea.productsType == 2){
+                            // 悬浮类型
+                            hie = Mathf.RoundToInt((ea.model_Position.z/10f-SceneDataController.Instance.pointers[0].y*100 - ea.Size.z/10f)/SceneDataController.Instance.scale);
+                        }
+                        ea.High = hie;
+                        currentTime = currentTime + 1;
+                        LoginProductData.Add(ea);
+                    }
+                }
+            }
+
+        }
+        // 在这里调整数据里面没有的3D商品的数据
+        DataManager.Instance.perfectCameraSettingData();
+    }
+    /// <summary>
+    /// A missing key throws. Text that is unparseable or NaN becomes 0 for that axis.
+    /// </summary>
+    private Vector3 CreateVector3(Hashtable value)
+    {
+
+        string x = value["x"].ToString();
+        string y = value["y"].ToString();
+        string z = value["z"].ToString();
+        float x2 = 0;
+        float y2 = 0;
+        float z2 = 0;
+        float.TryParse(x, out x2);
+        float.TryParse(y, out y2);
+        float.TryParse(z, out z2);
+        if (float.IsNaN(x2))
+        {
+            x2 = 0;
+        }
+
+        if (float.IsNaN(y2))
+        {
+            y2 = 0;
+        }
+
+        if (float.IsNaN(z2))
+        {
+            z2 = 0;
+        }
+
+        return new Vector3(x2, y2, z2);
+    }
+
+    /// <summary>
+    /// Scene to server: the y and z axes are swapped and the values scaled by 1000. For example,
+    /// (1, 2, 3) becomes x = 1000, y = 3000, z = 2000, stored as strings.
+    /// </summary>
+    public Hashtable ConvertPositionL2R(Vector3 vector3){
+        return new Hashtable() { { "x", (vector3.x * 1000).ToString() }, { "y", (vector3.z * 1000).ToString() }, { "z", (vector3.y * 1000).ToString() } };
+    }
+
+    /// <summary>
+    /// Angles swap y and z and negate both, with no scaling; x is unchanged.
+    /// </summary>
+    public Hashtable ConvertRotaionL2R(Vector3 vector3){
+        return new Hashtable() { { "x", vector3.x.ToString() }, { "y", (-1 * vector3.z).ToString() }, { "z", (-1 * vector3.y).ToString() } };
+    }
+
+    /// <summary>
+    /// Same mapping as ConvertRotaionL2R, but the values are stored as floats instead of strings.
+    /// </summary>
+    public Hashtable ConvertVector3THashtable(Vector3 vector3){
+        return new Hashtable() { { "x", vector3.x }, { "y", -1 * vector3.z }, { "z", -1 * vector3.y } };
+    }
+    /// <summary>
+    /// Swaps y and z without negating, storing floats.
+    /// </summary>
+    public Hashtable ConvertVector3THashtableZ(Vector3 vector3){
+        return new Hashtable() { { "x", vector3.x }, { "y", vector3.z }, { "z", vector3.y } };
+    }
+
+}

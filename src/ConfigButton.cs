@@ -1,0 +1,71 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Option toggle that loads the background for house_option and index. Loaded sprites are cached in
+/// dic_Background, keyed by final URL.
+/// </summary>
+public class ConfigButton : MonoBehaviour {
+    public string index;
+    public string name;
+    public string IDname;
+    public string house_option;       //存的其实是url，以_分隔不同的变量
+    public GameObject littleWindowsController;
+    private Sprite s;
+    public Sprite S {
+        get {
+            return s;
+        }
+        set {
+            s = value;
+            // Setting S raises action, so a subscriber must be attached first or the call throws.
+            action(s, IDname);
+        }
+    }
+    public event Action<Sprite, string> action;
+
+    // Use this for initialization
+    void Start() {
+        transform.GetChild(0).GetComponent<Toggle>().onValueChanged.AddListener(ButtonClick);
+    }
+
+    //加载图片
+    private void ButtonClick(bool b) {
+        if (b) {
+            string path2 = DataManager.Instance.ChangeBackgroundPath(house_option, index,true);
+            transform.GetChild(1).GetComponent<Text>().color = new Color(0.12f, 0.5f, 255f);
+
+            path2 = DataManager.Instance.GetTheHttp(path2, new Vector2(Screen.width, Screen.height));
+            // On a cache hit, the sprite is applied at once with no loading indicator.
+            if (SceneDataController.Instance.dic_Background.ContainsKey(path2)) {
+                S = SceneDataController.Instance.dic_Background[path2];
+                return;
+            }
+
+            littleWindowsController.GetComponent<LittleWindowsController>().LoadingShow(true, 0);
+            StartCoroutine(LoadTexture(path2));
+        } else {
+            transform.GetChild(1).GetComponent<Text>().color = new Color(0.4f, 0.4f, 0.4f);
+        }
+
+    }
+
+    /// <summary>
+    /// Polls each frame until the download finishes. Dictionary.Add throws if the same URL finished
+    /// loading twice before being cached.
+    /// </summary>
+    IEnumerator LoadTexture(string path2) {
+        Debug.Log(path2);
+        WWW www = new WWW(path2);
+        while (!www.isDone) {
+            yield return null;
+        }
+        Debug.Log("load");
+        S = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+        SceneDataController.Instance.dic_Background.Add(path2, S);
+
+    }
+}

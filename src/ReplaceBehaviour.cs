@@ -1,0 +1,66 @@
+using DG.Tweening;
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// Undo record for replacing one product with another.
+/// </summary>
+public class ReplaceBehaviour : RevocationBehaviour
+{
+    /// <summary>
+    /// Both the replaced and the replacing product are kept so undo can swap back and redo can swap
+    /// forward again.
+    /// </summary>
+    public Transform oldProduct;
+    public Transform newProduct;
+
+    Action<Transform, Transform> recover_action;
+
+    public void Addrecover_action(Action<Transform, Transform> _recover_action)
+    {
+        this.recover_action = _recover_action;
+    }
+
+    Action<Transform, Transform> revocation_action;
+    public void Addrevocation_action(Action<Transform, Transform> _revocation_action)
+    {
+        this.revocation_action = _revocation_action;
+    }
+
+
+    public override void ExecuteRecover()
+    {
+        base.ExecuteRecover();
+
+        if (recover_action != null)
+        {
+            recover_action(oldProduct, newProduct);
+        }
+    }
+
+    public override void ExecuteRevocation()
+    {
+        base.ExecuteRevocation();
+        if (revocation_action != null)
+        {
+            revocation_action(oldProduct, newProduct);
+        }
+    }
+
+
+    #region Init
+    public void Init(Transform _oldProduct, Transform _newProduct, Action<Transform, Transform> _revocation_action, Action<Transform, Transform> _recover_action)
+    {
+        description = "替换操作";
+        oldProduct = _oldProduct;
+        newProduct = _newProduct;
+        this.revocation_action = _revocation_action;
+        this.recover_action = _recover_action;
+
+        // Registering clears the redo stack.
+        RevocationCantroller.Instance.AddRevocationBehaviours(this);
+    }
+    #endregion
+}

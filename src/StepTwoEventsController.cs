@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class StepTwoEventsController : MonoBehaviour
+{
+    public Button button_Return;
+    public Button button_Over;
+    public RectTransform arrow;
+    /// <summary>
+    /// t is never assigned here.
+    /// </summary>
+    MeshController t;
+
+    // Use this for initialization
+    void Start()
+    {
+        button_Return.onClick.AddListener(Return);
+        // Over is declared in another part of this partial class.
+        button_Over.onClick.AddListener(Over);
+    }
+
+    private void Return()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Reflection;
+
+/// <summary>
+/// Attaches a display string to an enum member; StringEnum reads it back.
+/// </summary>
+public class StringValue : System.Attribute
+{
+    private string _value;
+
+    public StringValue(string value)
+    {
+        _value = value;
+    }
+
+    public string Value
+    {
+        get { return _value; }
+    }
+}
+
+public static class StringEnum
+{
+    /// <summary>
+    /// Returns null when the member has no StringValue; GetField returns null for a combined flags
+    /// value, which throws.
+    /// </summary>
+    public static string GetStringValue(Enum value)
+    {
+        string output = null;
+        Type type = value.GetType();
+        FieldInfo fi = type.GetField(value.ToString());
+        StringValue[] attrs = fi.GetCustomAttributes(typeof(StringValue), false) as StringValue[];
+        if (attrs.Length > 0)
+        {
+            output = attrs[0].Value;
+        }
+
+        return output;
+    }
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public partial class TriggerTest : MonoBehaviour
+{
+
+    public LayerMask layer;
+    public float speed = 0.5f;
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (Input.GetMouseButton(0))
+        {
+            transform.Rotate(0, Input.GetAxis("Mouse X"), 0);
+        }
+        // Casts from the camera through this object's own screen point, so it hits whatever lies
+        // in line behind it on the given layers.
+        Ray ray = Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(transform.position));
+        RaycastHit hit;
+        if (Physics.Raycast(ray, out hit, 100f, layer))
+        {
+
+            vvvv = hit.point;
+        }
+        else
+        {
+            // With no hit, moves back to the last point hit, keeping the object over a surface on
+            // the layer mask.
+            transform.position = vvvv;
+        }
+
+
+    }
+
+
+    private void OnTriggerEnter(Collider other)
+    {
+
+    }
+}
