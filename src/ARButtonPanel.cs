@@ -134,7 +134,7 @@ public class ARButtonPanel : MonoBehaviour
 
         // The raw snapshot bytes go into testAr.TackPictureBytes; SaveARDesignPhoto later uploads
         // exactly these bytes.
-        Texture2D texture = Camera.main.GetComponentInChildren<MCamera>().TackPictureBackGround(out testAr.TackPictureBytes);
+        Texture2D texture = Camera.main.GetComponentInChildren<MCamera>().TackPictureBackGround(ref testAr.TackPictureBytes);
         Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         data.background = sprite;
         data.high = 15f;

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public partial class BELBENEXAllProductController : MonoBehaviour {
+	public Vector3 screenpointer;
 	public GameObject panal_Product, panel_LittleWindows;
 	public ProductsController productsController;
 	public LayerMask layerMask_Ground, layerMask_Wall, layerMask_Ceiling;

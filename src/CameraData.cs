@@ -7,6 +7,7 @@ using UnityEngine.Rendering;
 [System.Serializable]
 public class CameraData
 {
+    public Vector3 position; public Quaternion rotation = Quaternion.identity;
     public float fov;
     public float near;
     public float far;

@@ -7,6 +7,7 @@ using UnityEngine.SceneManagement;
 
 public partial class CanvasOverlayEventsController : MonoBehaviour
 {
+    private Vector3 _rect1, _rect2, _rect3, _rect4, _rect5, _rect6;
     // 导航部分
     [SerializeField]
     public Button

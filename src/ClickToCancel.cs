@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 public partial class ClickToCancel : MonoBehaviour {
+    public Vector3 pointer;
     private bool pointerDown;
     public float ti = 0;
     private float ti2;

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 public partial class FreeLookController : MonoBehaviour
 
 {
+    public Vector3 center, defult_camare_position, wallCenter, wallnormal;
     public ETCJoystick joystick;
     /// <summary>
     /// 移动速度

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Obnenix.Url;
+using Paca.Url;
 using UnityEngine;
 
 /// <summary>

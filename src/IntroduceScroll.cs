@@ -3,6 +3,7 @@ using System.Collections;
 using UnityEngine.EventSystems;
 
 public partial class IntroduceScroll : MonoBehaviour, IDragHandler,IPointerDownHandler,IPointerUpHandler {
+    private Vector3 uiPosition, foluiPosition, oldposition, fololdposition;
 
     public Transform followtrans;
     Vector2 pointPosition;

@@ -1,9 +1,10 @@
 using UnityEngine;
-using Obnenix.Utils;
+using Paca.Utils;
 using UnityEngine.UI;
 
 public partial class ModelController : MonoBehaviour
 {
+	private Vector3 startPointer; private Vector2 v1, v2;
 	/// <summary>
 	/// 旋转时底面使用的mesh
 	/// </summary>

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using Obnenix.Utils;
+using Paca.Utils;
 
 public class ModelPool : MonoBehaviour
 {
@@ -100,7 +100,7 @@ public class ModelPool : MonoBehaviour
     }
     IEnumerator CheckTask()
     {
-        long l1 = ObnenixUtils.ConvertDateTimeInt(DateTime.Now);
+        long l1 = PacaUtils.ConvertDateTimeInt(DateTime.Now);
         // At most ProductsLimit products load together, each with up to Limit files, so with the
         // defaults up to 5 × 10 = 50 loads run at once.
         while (ProductItemDatas.Count > 0 && activeIndex < ProductItemDatas.Count)

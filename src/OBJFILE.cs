@@ -40,6 +40,7 @@ public class MultiApplyPicture
 [System.Serializable]
 public class OBJFILEValidData
 {
+    public Vector3 position, rotation;
     public string objfile;
     public string picfile;
     public string material;
@@ -54,6 +55,7 @@ public class OBJFILEValidData
 [System.Serializable]
 public partial class OBJFILE
 {
+    public Vector3 position, rotation;
     [SerializeField]
     private string objfile;
     [SerializeField]

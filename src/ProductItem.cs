@@ -8,6 +8,7 @@ using UnityEngine.UI;
 [System.Serializable]
 public partial class ProductItemData
 {
+    public Vector3 model_Position, model_angle, model_scale, Size;
     public bool isontables = false;
     public long uid;
     public int sourceIndex = 1;

@@ -1,4 +1,4 @@
-using Obnenix.Utils;
+using Paca.Utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,6 +8,24 @@ using UnityEngine.UI;
 
 public partial class ProductPanel : MonoBehaviour
 {
+    // Adds one product tile per list entry (a reply Hashtable) under the list's content, one a frame, then calls onDone.
+    IEnumerator InitChildItem(ArrayList list, Action onDone)
+    {
+        Transform content = ScrollRect_Product.GetComponent<ScrollRect>().content;
+        foreach (object data in list ?? new ArrayList())
+        {
+            ProductItem item = Instantiate(Resources.Load<ProductItem>("Prefabs/ProductPanel/ProductItem"), content);
+            item.name = "ProductItem";
+            item.isDownModel = productItemType == ProductItemType.DownTip;
+            item.onclick = OnClick_ProductItem;
+            item.InitData(data, null, new Vector2(220f, 220f));
+            item.gameObject.SetActive(true);
+            productList.Add(item.gameObject);
+            yield return null;
+        }
+        if (onDone != null)
+            onDone();
+    }
     /// <summary>
     /// Entry point for opening the panel: loads the prefab, parents it without keeping world
     /// position, and runs Init before returning, so button listeners and the data callback exist
@@ -81,7 +99,7 @@ public partial class ProductPanel : MonoBehaviour
     private List<GameObject> InitProductsItemDate()
     {
         List<GameObject> result = new List<GameObject>();
-        long tempuid = ObnenixUtils.ConvertDateTimeInt(DateTime.Now);
+        long tempuid = PacaUtils.ConvertDateTimeInt(DateTime.Now);
         foreach (var item in productList)
         {
             var go = Instantiate(item, item.transform.parent);
@@ -572,7 +590,7 @@ public partial class ProductPanel : MonoBehaviour
 }
 public enum ProductItemType
 {
-    Hard, Configurable
+    Hard, Configurable, Normal, AR, DownTip
 }
 public enum PrefabType
 {

@@ -412,7 +412,7 @@ public class ProductPanelData
         foreach (var item in arrayList)
         {
             ProductItemData itemdata = new ProductItemData();
-            long time = Obnenix.Utils.ObnenixUtils.ConvertDateTimeInt(DateTime.Now);
+            long time = Paca.Utils.PacaUtils.ConvertDateTimeInt(DateTime.Now);
             // The uid is the current time, so items built in the same call may share a uid.
             itemdata.uid = time;
 

@@ -1,4 +1,4 @@
-using Obnenix.Utils;
+using Paca.Utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -1189,7 +1189,7 @@ public class ProductsController : MonoBehaviour
         GameObject ant_Copy = Instantiate(CurrentProduct.gameObject);
         int type = ant_Copy.GetComponent<ProductsInfo>().productItemData.productsType;
         // The copy gets a new uid from the current time and is named after it.
-        ant_Copy.GetComponent<ProductsInfo>().productItemData.uid = ObnenixUtils.ConvertDateTimeInt(DateTime.Now);
+        ant_Copy.GetComponent<ProductsInfo>().productItemData.uid = PacaUtils.ConvertDateTimeInt(DateTime.Now);
         ant_Copy.name = ant_Copy.GetComponent<ProductsInfo>().productItemData.uid.ToString();
         CurrentProduct = null;
         CurrentProduct = ant_Copy.transform;
@@ -1214,7 +1214,7 @@ public class ProductsController : MonoBehaviour
     {
 
         GameObject ant_Copy = Instantiate(CurrentProduct.gameObject);
-        ant_Copy.GetComponent<ProductsInfo>().productItemData.uid = ObnenixUtils.ConvertDateTimeInt(DateTime.Now);
+        ant_Copy.GetComponent<ProductsInfo>().productItemData.uid = PacaUtils.ConvertDateTimeInt(DateTime.Now);
         ant_Copy.name = ant_Copy.GetComponent<ProductsInfo>().productItemData.uid.ToString();
         var r = GetCirclePoint(0.5f);
         // The copy is placed on a circle of radius 0.5 around the original, at the same height.

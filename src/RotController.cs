@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 public partial class RotController : RotAndHighController<RotController>
 {
+    public Vector3 originscale; private Quaternion oldrot;
 
     /// <summary>
     /// Created lazily from the prefab on first use; its starting scale is saved at that moment.

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public class SceneDataController : MonoBehaviour
 {
+    public List<Vector3> pointers = new List<Vector3>();
     static SceneDataController instance;
 
     public Vector2 center_Larger;

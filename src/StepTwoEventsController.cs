@@ -3,6 +3,8 @@ using UnityEngine.UI;
 
 public partial class StepTwoEventsController : MonoBehaviour
 {
+    // Step two is done: box editing resumes, as after the other steps, and its panel closes.
+    public void Over() { MeshController.Instance.b = true; gameObject.SetActive(false); }
     public Button button_Return;
     public Button button_Over;
     public RectTransform arrow;

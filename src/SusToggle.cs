@@ -6,6 +6,7 @@ using UnityEngine.UI;
 
 public partial class SusToggle : MonoBehaviour
 {
+    public Vector3 p_Open, p_Close, warning_start_position, warning_end_position;
     public Toggle xifuToggle;
     public Button rendersetting;
     public Button clearAll;
@@ -107,19 +108,19 @@ public partial class SusToggle : MonoBehaviour
         });
 
         rscontroller.Init(
-                    initAllBrightness: ProductsController.Instance.AllBrightness,
-                    initFloorType: SceneDataController.Instance.floorTexture,
-                    initLightDic: SceneDataController.Instance.light_direction,
-                    cb_allbrightness: (float allbrightness) =>
+                    slider_value: ProductsController.Instance.AllBrightness,
+                    toggleone_value: SceneDataController.Instance.floorTexture,
+                    toggletwo_value: SceneDataController.Instance.light_direction,
+                    onSliderValueChange: (float allbrightness) =>
                     {
                         ProductsController.Instance.AllBrightness = allbrightness;
                     },
-                    cb_Floor: (string floortype) =>
+                    onToggleoneValueChange: (string floortype) =>
                     {
                         SceneDataController.Instance.floorTexture = floortype;
 
                     },
-                    cb_lightderict: (string lightderict) =>
+                    onToggletwoValueChange: (string lightderict) =>
                     {
                         SceneDataController.Instance.light_direction = lightderict;
                     }

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 
 public partial class ToggleSetSpaceType : MonoBehaviour
 {
+    public Vector3 v_1, v_2, v_3, v_4;
     Toggle _toggle;
 
     RectTransform _rect;

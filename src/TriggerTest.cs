@@ -2,6 +2,7 @@ using UnityEngine;
 
 public partial class TriggerTest : MonoBehaviour
 {
+    private Vector3 vvvv;
 
     public LayerMask layer;
     public float speed = 0.5f;

@@ -4,6 +4,7 @@ using UnityEngine.EventSystems;
 
 public partial class UIFollow : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
+    private Vector3 centerPoint, center_Axis;
 
     /// <summary>
     /// Set on press and cleared on release; Update only rotates while this is true.

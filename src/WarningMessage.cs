@@ -4,6 +4,7 @@ using UnityEngine.UI;
 
 public partial class WarningMessage : MonoBehaviour
 {
+    public Vector3 _position;
     public Text Text_Contont;
 
     /// <summary>
@@ -31,7 +32,7 @@ public partial class WarningMessage : MonoBehaviour
         }
     }
 
-    public static WarningMessage Show(string contont, Transform parent, Vector3 positon, bool isDestroy = true, float destroyTime = 1f, Action action = null)
+    public static WarningMessage Show(string contont, Transform parent, Vector3 positon = default(Vector3), bool isDestroy = true, float destroyTime = 1f, Action action = null)
     {
         // The prefab is created without a parent and attached afterwards, so SetParent keeps its
         // world position until Init sets the local position.

@@ -11,6 +11,7 @@ using UnityEngine.XR.iOS;
 /// </summary>
 public partial class WeldadexAR : MonoBehaviour
 {
+    private Vector3 CurrentProduct_Position, CurrentProduct_Rotate;
     //待摆放的产品数据
     public ProductItemData CurrentProductItemData;
     public UIRoot UIRoot;

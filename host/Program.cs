@@ -1,0 +1,262 @@
+// The start: does Unity's and the phone app's part (scene table, activity, frames, typed input), see README.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static string LaunchData = "{}";
+        public static string Language = "1";
+        public static readonly List<string> ActivityCalls = new List<string>();
+
+        public static int Main(string[] args)
+        {
+            string scene = null, launch = null, run = "run";
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--scene") scene = args[++i];
+                else if (args[i] == "--run") run = args[++i];
+                else if (args[i] == "--language") Language = args[++i];
+                else launch = args[i];
+            }
+            Setup(launch == null ? null : File.ReadAllText(launch), run);
+            Start(scene);
+            Commands(Console.In);
+            return 0;
+        }
+
+        public static void Setup(string launchData, string runFolder)
+        {
+            LaunchData = launchData ?? "{}";
+            Runtime.RunFolder = Path.GetFullPath(runFolder);
+            Directory.CreateDirectory(Runtime.RunFolder);
+            Runtime.ResourcesFolder = FindUp("src/Resources");
+            Screen.SetResolution(1080, 1920, true);
+            Android.Handler = Activity;
+            Scenes.Register();
+        }
+
+        public static void Start(string scene)
+        {
+            if (scene == null) Runtime.LoadFirst(0);
+            else UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+            Frames(1);
+        }
+
+        static string FindUp(string relative)
+        {
+            for (var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+                if (Directory.Exists(Path.Combine(dir.FullName, relative))) return Path.Combine(dir.FullName, relative);
+            return Path.GetFullPath(relative);
+        }
+
+        // The phone app's activity ("currentActivity"): answers the launch data and records every other call.
+        static object Activity(string cls, string method, object[] args)
+        {
+            string call = cls + "." + method + "(" + string.Join(", ", (args ?? new object[0]).Select(a => Convert.ToString(a))) + ")";
+            ActivityCalls.Add(call);
+            Console.WriteLine("[activity] " + call);
+            switch (method)
+            {
+                case "GetInterfaceData": return LaunchData;
+                case "Getlanguage": return Language;
+                case "GetEXIFInfo": return "0";
+                default: return null;
+            }
+        }
+
+        public static void Frames(int n)
+        {
+            for (int i = 0; i < n && !Runtime.Quit; i++) Runtime.Frame();
+            Console.Out.Flush();
+        }
+
+        public static void Commands(TextReader input)
+        {
+            string line;
+            while (!Runtime.Quit && (line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                if (!Command(line)) break;
+            }
+        }
+
+        // One typed command; false on quit.
+        public static bool Command(string line)
+        {
+            string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            Func<int, float> f = i => float.Parse(w[i], CultureInfo.InvariantCulture);
+            switch (w[0])
+            {
+                case "quit": return false;
+                case "frames": Frames(int.Parse(w[1])); return true;
+                case "wait": Frames((int)Math.Round(f(1) / Runtime.FrameTime)); return true;
+                case "tree": Console.WriteLine(Tree(w.Length > 1 ? Find(w[1], false) : null)); return true;
+                case "key": Runtime.Keys.Add((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Frames(1); Runtime.Keys.Clear(); Frames(1); return true;
+                case "tap": Touch(new[] { new[] { new Vector2(f(1), f(2)), new Vector2(f(1), f(2)) } }); return true;
+                case "swipe":
+                    int fingers = w.Length > 5 ? int.Parse(w[5]) : 1;
+                    var paths = new Vector2[fingers][];
+                    for (int i = 0; i < fingers; i++) paths[i] = new[] { new Vector2(f(1) + 60 * i, f(2)), new Vector2(f(3) + 60 * i, f(4)) };
+                    Touch(paths); return true;
+                case "pinch":
+                    float d = 200, e = Math.Max(10, d + f(3));
+                    Touch(new[] { new[] { new Vector2(f(1) - d / 2, f(2)), new Vector2(f(1) - e / 2, f(2)) },
+                                  new[] { new Vector2(f(1) + d / 2, f(2)), new Vector2(f(1) + e / 2, f(2)) } }); return true;
+                case "twist":
+                    var a = Quaternion.Euler(0, 0, f(3)) * new Vector3(100, 0, 0);
+                    Touch(new[] { new[] { new Vector2(f(1) - 100, f(2)), new Vector2(f(1) - a.x, f(2) - a.y) },
+                                  new[] { new Vector2(f(1) + 100, f(2)), new Vector2(f(1) + a.x, f(2) + a.y) } }); return true;
+            }
+            GameObject go = Find(w[1], true);
+            if (go == null) { Console.WriteLine("no object " + w[1]); return true; }
+            string rest = string.Join(" ", w.Skip(2));
+            switch (w[0])
+            {
+                case "click": Click(go); break;
+                case "type":
+                    var input = go.GetComponent<InputField>();
+                    input.text = rest;
+                    input.onEndEdit.Invoke(rest); break;
+                case "toggle": go.GetComponent<Toggle>().isOn = rest == "on"; break;
+                case "slide": go.GetComponent<Slider>().value = f(2); break;
+                case "choose": go.GetComponent<Dropdown>().value = int.Parse(w[2]); break;
+                case "drag": Drag(go, new Vector2(f(2), f(3))); break;
+                default: Console.WriteLine("unknown command " + w[0]); break;
+            }
+            Frames(1);
+            return true;
+        }
+
+        static PointerEventData Pointer(GameObject go)
+        {
+            var data = new PointerEventData(EventSystem.current);
+            Vector3 p = go.transform.position;
+            data.position = data.pressPosition = new Vector2(p.x, p.y);
+            data.pointerPress = data.pointerDrag = data.pointerEnter = go;
+            var hit = new RaycastResult(); hit.gameObject = go; hit.screenPosition = data.position;
+            data.pointerCurrentRaycast = data.pointerPressRaycast = hit;
+            return data;
+        }
+
+        static void Click(GameObject go)
+        {
+            EventSystem.standInPointerOver = go;
+            var data = Pointer(go);
+            ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+            EventSystem.standInPointerOver = null;
+        }
+
+        static void Drag(GameObject go, Vector2 delta)
+        {
+            const int steps = 5;
+            EventSystem.standInPointerOver = go;
+            var data = Pointer(go);
+            ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler);
+            data.dragging = true;
+            for (int i = 0; i < steps; i++)
+            {
+                data.delta = delta / steps;
+                data.position += data.delta;
+                ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
+                Frames(1);
+            }
+            ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.endDragHandler);
+            ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+            EventSystem.standInPointerOver = null;
+        }
+
+        // Fingers move from their first to their last point over a few frames: began, moved..., ended.
+        static void Touch(Vector2[][] paths)
+        {
+            const int steps = 8;
+            for (int s = 0; s <= steps + 1; s++)
+            {
+                Runtime.Touches.Clear();
+                for (int i = 0; i < paths.Length; i++)
+                {
+                    float t = Math.Min(s, steps) / (float)steps, t0 = Math.Max(0, s - 1) / (float)steps;
+                    Vector2 pos = Vector2.Lerp(paths[i][0], paths[i][1], t);
+                    var touch = new UnityEngine.Touch();
+                    touch.fingerId = i;
+                    touch.position = pos;
+                    touch.deltaPosition = s == 0 || s > steps ? Vector2.zero : pos - Vector2.Lerp(paths[i][0], paths[i][1], t0);
+                    touch.phase = s == 0 ? TouchPhase.Began : s > steps ? TouchPhase.Ended : TouchPhase.Moved;
+                    touch.tapCount = 1;
+                    touch.deltaTime = Runtime.FrameTime;
+                    Runtime.Touches.Add(touch);
+                }
+                Runtime.MousePosition = Runtime.Touches[0].position;
+                Runtime.MouseButtons[0] = s <= steps;
+                Frames(1);
+            }
+            Runtime.Touches.Clear();
+            Runtime.MouseButtons[0] = false;
+            Frames(1);
+        }
+
+        static IEnumerable<GameObject> All()
+        {
+            var stack = new Stack<Transform>(Runtime.Roots().Select(g => g.transform).Reverse());
+            while (stack.Count > 0)
+            {
+                Transform t = stack.Pop();
+                yield return t.gameObject;
+                for (int i = t.childCount - 1; i >= 0; i--) stack.Push(t.GetChild(i));
+            }
+        }
+
+        // NAME or a path A/B/C (its end); active objects first.
+        public static GameObject Find(string name, bool activeFirst)
+        {
+            string[] parts = name.Split('/');
+            var found = All().Where(g => g.name == parts[parts.Length - 1] && Matches(g.transform, parts)).ToList();
+            return found.FirstOrDefault(g => g.activeInHierarchy || !activeFirst) ?? found.FirstOrDefault();
+        }
+
+        static bool Matches(Transform t, string[] parts)
+        {
+            for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
+                if (t == null || t.name != parts[i]) return false;
+            return true;
+        }
+
+        public static string Tree(GameObject from)
+        {
+            var sb = new StringBuilder();
+            if (from != null && !from.activeInHierarchy) return from.name + " (inactive)";
+            foreach (GameObject root in from != null ? new[] { from } : Runtime.Roots().Where(g => g.activeSelf).ToArray())
+                Tree(root.transform, 0, sb);
+            return sb.ToString().TrimEnd();
+        }
+
+        // GetComponents, as GetComponent would add the component to scene content.
+        static T Comp<T>(Component c) where T : Component { return c.GetComponents<T>().FirstOrDefault(); }
+
+        static void Tree(Transform t, int depth, StringBuilder sb)
+        {
+            Vector3 p = t.position;
+            sb.Append(new string(' ', depth * 2)).Append(t.name).Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.###}, {1:0.###}, {2:0.###})", p.x, p.y, p.z));
+            var text = Comp<Text>(t); if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" text=\"").Append(text.text).Append('"');
+            var toggle = Comp<Toggle>(t); if (toggle != null) sb.Append(" toggle=").Append(toggle.isOn ? "on" : "off");
+            var slider = Comp<Slider>(t); if (slider != null) sb.Append(" slider=").Append(slider.value.ToString(CultureInfo.InvariantCulture));
+            var input = Comp<InputField>(t); if (input != null) sb.Append(" input=\"").Append(input.text).Append('"');
+            sb.AppendLine();
+            for (int i = 0; i < t.childCount; i++)
+                if (t.GetChild(i).gameObject.activeSelf) Tree(t.GetChild(i), depth + 1, sb);
+        }
+    }
+}

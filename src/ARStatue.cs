@@ -1,0 +1,4 @@
+public enum ARStatue
+{
+    End, CheckPanelIng, CheckPanelEnd, CantPlace, CanPlace, ProductPlaced
+}

@@ -1,0 +1,4 @@
+public enum CategoryType
+{
+    Module, Brand, Function, LifeStyle, Search, Some
+}

@@ -1,0 +1,4 @@
+public enum ControllerType
+{
+    Move, Rotate, ShowHigh
+}

@@ -1,0 +1,4 @@
+public enum EventKey
+{
+    OnReturnErr, OnRelatedGoodstItemSelect, OnFirstTipClose, OnProductPanelClose
+}

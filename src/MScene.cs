@@ -1,0 +1,6 @@
+public enum MScene
+{
+    [StringValue("Loading")] Loading,
+    [StringValue("BoxTest")] BoxTest,
+    [StringValue("WeldadexAR")] WeldadexAR
+}

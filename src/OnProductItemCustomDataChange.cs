@@ -1,0 +1,3 @@
+using System.Collections.Generic;
+
+public delegate void OnProductItemCustomDataChange(int code, List<ProductItemData> items);

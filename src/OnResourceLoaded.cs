@@ -1,0 +1,1 @@
+public delegate void OnResourceLoaded(string fname, string keyfilename, object obj);

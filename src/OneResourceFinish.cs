@@ -1,0 +1,1 @@
+public delegate void OneResourceFinish(int num, int max);

@@ -1,0 +1,4 @@
+public enum SizeType
+{
+    Sku_Spu, Specification, Box
+}

@@ -1,0 +1,4 @@
+public enum WallSpace
+{
+    None, Down, Right, Forword, Left, Up
+}

@@ -1,0 +1,4 @@
+public enum WhichSide
+{
+    Left, Right, Center
+}
