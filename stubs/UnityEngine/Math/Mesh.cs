@@ -42,15 +42,12 @@ namespace UnityEngine
             var a = new int[t.Count]; t.CopyTo(a, 0); return a;
         }
         public int[] GetTriangles(int submesh) { return (int[])m_SubMeshes[submesh].Clone(); }
-        public int[] GetIndices(int submesh) { return GetTriangles(submesh); }
         public void SetTriangles(int[] tris, int submesh) { SetTriangles((IList<int>)tris, submesh); }
         public void SetTriangles(List<int> tris, int submesh) { SetTriangles((IList<int>)tris, submesh); }
         void SetTriangles(IList<int> tris, int submesh) { if (submesh >= subMeshCount) subMeshCount = submesh + 1; m_SubMeshes[submesh] = Check(tris); RecalculateBounds(); }
         public void SetVertices(List<Vector3> v) { vertices = v.ToArray(); }
         public void SetNormals(List<Vector3> v) { normals = v.ToArray(); }
         public void SetUVs(int channel, List<Vector2> v) { if (channel == 0) uv = v.ToArray(); else if (channel == 1) uv2 = v.ToArray(); }
-        public void SetColors(List<Color> v) { colors = v.ToArray(); }
-        public void GetVertices(List<Vector3> v) { v.Clear(); v.AddRange(m_Vertices); }
 
         public void Clear() { Clear(true); }
         public void Clear(bool keepVertexLayout)
@@ -79,10 +76,8 @@ namespace UnityEngine
             for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
             m_Normals = n;
         }
-        public void RecalculateTangents() { m_Tangents = new Vector4[m_Vertices.Length]; }
         public void MarkDynamic() { }
         public void UploadMeshData(bool markNoLongerReadable) { }
-        public void Optimize() { }
 
         internal Mesh Copy()
         {

@@ -178,7 +178,7 @@ namespace UnityEngine.EventSystems
             foreach (var h in handlers)
             {
                 try { functor(h, eventData); }
-                catch (Exception e) { Debug.LogError(e.ToString()); }
+                catch (Exception e) { Debug.LogException(e); }
             }
             return handlers.Count > 0;
         }

@@ -223,6 +223,7 @@ namespace UnityEngine.UI
 
     public class Dropdown : Selectable
     {
+        [Serializable]
         public class OptionData
         {
             public OptionData() { }
