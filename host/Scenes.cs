@@ -1,13 +1,14 @@
 // The host's scene table: each scene's root objects and the project's scripts they hold, as the code implies.
+// One file a scene (Scenes.NAME.cs).
 using System;
 using UnityEngine;
 using UnityEngine.StandIn;
 
 namespace Host
 {
-    public static class Scenes
+    public static partial class Scenes
     {
-        public const string Launcher = "WeldadexMain";
+        static bool registered;
 
         static GameObject Obj(string name, params Type[] scripts)
         {
@@ -18,16 +19,29 @@ namespace Host
 
         public static void Register()
         {
-            Runtime.AddScene(4, Launcher, () =>
-            {
-                Obj("UIRoot", typeof(Canvas), typeof(UIRoot));
-                Obj("LoadingController", typeof(LoadingController));
-                var main = Obj("WeldadexMain", typeof(WeldadexMain)).GetComponent<WeldadexMain>();
-                main.param1 = Environment.GetEnvironmentVariable("LAUNCHER_PARAM1") ?? "";
-                main.param2 = Environment.GetEnvironmentVariable("LAUNCHER_PARAM2") ?? "";
-                main.param3 = Environment.GetEnvironmentVariable("LAUNCHER_PARAM3") ?? "";
-                main.param4 = Environment.GetEnvironmentVariable("LAUNCHER_PARAM4") ?? "";
-            });
+            if (registered) return;
+            registered = true;
+            Runtime.AddScene(0, "Loading", Loading);
+            Runtime.AddScene(1, "BoxTest", BoxTest);
+            Runtime.AddScene(2, "Design", Design);
+            Runtime.AddScene(3, "WeldadexAR", AR);
+            Runtime.AddScene(4, "WeldadexMain", Launcher);
+        }
+
+        static partial void LoadingScene();
+        static partial void BoxTestScene();
+        static partial void DesignScene();
+        static partial void ARScene();
+        static void Loading() { LoadingScene(); }
+        static void BoxTest() { BoxTestScene(); }
+        static void Design() { DesignScene(); }
+        static void AR() { ARScene(); }
+
+        static void Launcher()
+        {
+            Obj("UIRoot", typeof(Canvas), typeof(UIRoot));
+            Obj("LoadingController", typeof(LoadingController));
+            Obj("WeldadexMain", typeof(WeldadexMain));
         }
     }
 }
