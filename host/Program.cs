@@ -17,6 +17,8 @@ namespace Host
         public static string LaunchData = "{}";
         public static string Language = "1";
         public static readonly List<string> ActivityCalls = new List<string>();
+        public static Server.Backend Backend;
+        static bool noServer;
 
         public static int Main(string[] args)
         {
@@ -26,6 +28,7 @@ namespace Host
                 if (args[i] == "--scene") scene = args[++i];
                 else if (args[i] == "--run") run = args[++i];
                 else if (args[i] == "--language") Language = args[++i];
+                else if (args[i] == "--no-server") noServer = true;
                 else launch = args[i];
             }
             Setup(launch == null ? null : File.ReadAllText(launch), run);
@@ -43,6 +46,17 @@ namespace Host
             Screen.SetResolution(1080, 1920, true);
             Android.Handler = Activity;
             Scenes.Register();
+            StartBackend();
+        }
+
+        // The backend stand-in, on the port of the module's own server address; URLs with a fixed host reach it as a proxy.
+        static void StartBackend()
+        {
+            int port = new Uri(Paca.Global.GlobalData.GetOne().getServerAddress()[0]).Port;
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+            if (Backend != null || noServer) return;
+            try { Backend = Server.Program.Start(port, Server.Program.DefaultDataDir()); }
+            catch (System.Net.Sockets.SocketException) { Console.WriteLine("backend stand-in: port " + port + " in use, using the one running there"); }
         }
 
         public static void Start(string scene)

@@ -28,20 +28,27 @@ namespace Host
             Runtime.AddScene(4, "WeldadexMain", Launcher);
         }
 
+        // The scene-attached scripts that nothing in src creates, added to the scene whose code they serve.
+        static partial void Attached(string scene);
         static partial void LoadingScene();
         static partial void BoxTestScene();
         static partial void DesignScene();
         static partial void ARScene();
-        static void Loading() { LoadingScene(); }
-        static void BoxTest() { BoxTestScene(); }
-        static void Design() { DesignScene(); }
-        static void AR() { ARScene(); }
+        static void Loading() { LoadingScene(); Attached("Loading"); }
+        static void BoxTest() { BoxTestScene(); Attached("BoxTest"); }
+        static void Design() { DesignScene(); Attached("Design"); }
+        static void AR() { ARScene(); Attached("WeldadexAR"); }
 
         static void Launcher()
         {
             Obj("UIRoot", typeof(Canvas), typeof(UIRoot));
             Obj("LoadingController", typeof(LoadingController));
-            Obj("WeldadexMain", typeof(WeldadexMain));
+            // A developer scene: its DataManager wakes (launch data, translations) but is disabled, so it starts no loading.
+            Obj("DataManager", typeof(DataManager)).GetComponent<DataManager>().enabled = false;
+            var main = Obj("WeldadexMain", typeof(WeldadexMain)).GetComponent<WeldadexMain>();
+            main.param1 = "5bd7d55a8a580aba478b45c3";
+            main.param2 = "sku";
+            Attached("WeldadexMain");
         }
     }
 }

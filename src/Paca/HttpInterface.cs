@@ -34,8 +34,10 @@ namespace Paca.Url
             WWWForm form = new WWWForm();
             form.AddField("input", input);
             WWW www = new WWW(Connection.GetConnection().serveraddress, form);
+            Paca.Lib.PacaLog.Log("request", 0, input);
             while (!www.isDone)
                 yield return null;
+            Paca.Lib.PacaLog.Log("answer", 0, www.error ?? www.text);
             object val = null;
             returnValue = new Msg { err = -1, errmsg = www.error };
             if (string.IsNullOrEmpty(www.error))

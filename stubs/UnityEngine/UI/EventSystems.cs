@@ -30,30 +30,21 @@ namespace UnityEngine.EventSystems
     public abstract class AbstractEventData
     {
         protected bool m_Used;
-        public virtual void Reset() { m_Used = false; }
         public virtual void Use() { m_Used = true; }
         public virtual bool used { get { return m_Used; } }
     }
 
     public class BaseEventData : AbstractEventData
     {
-        readonly EventSystem m_EventSystem;
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem == null ? null : m_EventSystem.currentSelectedGameObject; }
-            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
-        }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject { get; set; }
         public BaseRaycaster module;
-        public float distance;
         public Vector3 worldPosition;
         public Vector2 screenPosition;
-        public bool isValid { get { return module != null && gameObject != null; } }
     }
 
     public class PointerEventData : BaseEventData
@@ -81,7 +72,6 @@ namespace UnityEngine.EventSystems
     public abstract class BaseRaycaster : UIBehaviour
     {
         public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
-        public abstract Camera eventCamera { get; }
     }
 
     public class EventSystem : UIBehaviour
@@ -105,7 +95,6 @@ namespace UnityEngine.EventSystems
                 }
                 return s_Systems[0];
             }
-            set { s_Systems.Remove(value); s_Systems.Insert(0, value); }
         }
 
         protected override void OnEnable() { if (!s_Systems.Contains(this)) s_Systems.Add(this); }

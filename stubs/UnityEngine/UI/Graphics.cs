@@ -52,20 +52,6 @@ namespace UnityEngine
             localPoint = new Vector2(l.x, l.y);
             return true;
         }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) { return RectangleContainsScreenPoint(rect, screenPoint, null); }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            Vector2 l;
-            return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out l) && rect.rect.Contains(l);
-        }
-
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
-        {
-            if (cam == null) return new Vector2(worldPoint.x, worldPoint.y);
-            Vector3 s = cam.WorldToScreenPoint(worldPoint);
-            return new Vector2(s.x, s.y);
-        }
     }
 
     public struct TextGenerationSettings
@@ -193,11 +179,6 @@ namespace UnityEngine.UI
     // Hits only the object the host's UI input is over (EventSystem.standInPointerOver), when it lies under this raycaster.
     public class GraphicRaycaster : BaseRaycaster
     {
-        public override Camera eventCamera
-        {
-            get { var c = StandIn.Find<Canvas>(gameObject); return c == null || c.renderMode == RenderMode.ScreenSpaceOverlay ? null : c.worldCamera; }
-        }
-
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
             var go = EventSystem.standInPointerOver;

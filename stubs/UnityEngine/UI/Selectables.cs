@@ -55,8 +55,7 @@ namespace UnityEngine.UI
         bool m_IsOn;
 
         public ToggleGroup group { get { return m_Group; } set { SetToggleGroup(value, true); } }
-        public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
-        public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
+        public bool isOn { get { return m_IsOn; } set { Set(value); } }
 
         protected override void OnEnable() { base.OnEnable(); SetToggleGroup(m_Group, false); }
         protected override void OnDisable() { SetToggleGroup(null, false); base.OnDisable(); }
@@ -69,7 +68,7 @@ namespace UnityEngine.UI
             if (newGroup != null && m_IsOn && IsActive()) newGroup.NotifyToggleOn(this);
         }
 
-        void Set(bool value, bool sendCallback)
+        void Set(bool value)
         {
             if (m_IsOn == value) return;
             m_IsOn = value;
@@ -78,10 +77,10 @@ namespace UnityEngine.UI
                 if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
                 {
                     m_IsOn = true;
-                    m_Group.NotifyToggleOn(this, sendCallback);
+                    m_Group.NotifyToggleOn(this);
                 }
             }
-            if (sendCallback) onValueChanged.Invoke(m_IsOn);
+            onValueChanged.Invoke(m_IsOn);
         }
 
         void InternalToggle() { if (IsActive() && IsInteractable()) isOn = !isOn; }
@@ -94,14 +93,7 @@ namespace UnityEngine.UI
         readonly List<Toggle> m_Toggles = new List<Toggle>();
         public bool allowSwitchOff { get; set; }
 
-        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
-        {
-            foreach (var t in m_Toggles.ToArray())
-            {
-                if (t == toggle) continue;
-                if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
-            }
-        }
+        public void NotifyToggleOn(Toggle toggle) { foreach (var t in m_Toggles.ToArray()) if (t != toggle) t.isOn = false; }
         public void UnregisterToggle(Toggle toggle) { m_Toggles.Remove(toggle); }
         public void RegisterToggle(Toggle toggle) { if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle); }
         public bool AnyTogglesOn() { return m_Toggles.Find(t => t.isOn) != null; }
@@ -228,7 +220,6 @@ namespace UnityEngine.UI
         {
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
-            public OptionData(Sprite image) { this.image = image; }
             public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
             public string text { get; set; }
             public Sprite image { get; set; }
