@@ -139,9 +139,11 @@ namespace Host
             {
                 case "click": Click(go); break;
                 case "type":
+                    // Typed on the phone's keyboard, closed with Done: the field ends its edit on the next frame.
                     var input = go.GetComponent<InputField>();
+                    input.ActivateInputField();
                     input.text = rest;
-                    input.onEndEdit.Invoke(rest); break;
+                    input.touchScreenKeyboard.status = TouchScreenKeyboard.Status.Done; break;
                 case "toggle": go.GetComponent<Toggle>().isOn = rest == "on"; break;
                 case "slide": go.GetComponent<Slider>().value = f(2); break;
                 case "choose": go.GetComponent<Dropdown>().value = int.Parse(w[2]); break;

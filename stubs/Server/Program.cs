@@ -40,7 +40,7 @@ namespace Server
 
         public static string DefaultDataDir()
         {
-            string exe = Path.GetDirectoryName(typeof(Program).Assembly.Location);
+            string exe = AppDomain.CurrentDomain.BaseDirectory;
             string dev = Path.GetFullPath(Path.Combine(exe, "../../../data"));
             return File.Exists(Path.Combine(dev, "catalog.json")) ? dev : Path.Combine(exe, "data");
         }
