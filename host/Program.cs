@@ -66,10 +66,10 @@ namespace Host
             Frames(1);
         }
 
-        static string FindUp(string relative)
+        public static string FindUp(string relative)
         {
             for (var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
-                if (Directory.Exists(Path.Combine(dir.FullName, relative))) return Path.Combine(dir.FullName, relative);
+                if (Directory.Exists(Path.Combine(dir.FullName, relative)) || File.Exists(Path.Combine(dir.FullName, relative))) return Path.Combine(dir.FullName, relative);
             return Path.GetFullPath(relative);
         }
 
