@@ -83,9 +83,23 @@ namespace Host
             {
                 case "GetInterfaceData": return LaunchData;
                 case "Getlanguage": return Language;
-                case "GetEXIFInfo": return "0";
+                case "GetEXIFInfo": return Exif(Convert.ToString(args[0]));
                 default: return null;
             }
+        }
+
+        // The phone reads the photo's EXIF orientation (tag 0x0112, either byte order): 6, 3 and 8 turn it 90, 180 and 270 degrees.
+        static string Exif(string path)
+        {
+            byte[] b = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
+            for (int i = 0; i + 10 < Math.Min(b.Length, 4096); i++)
+            {
+                bool be = b[i] == 1 && b[i + 1] == 0x12 && b[i + 3] == 3, le = b[i] == 0x12 && b[i + 1] == 1 && b[i + 2] == 3;
+                if (!be && !le) continue;
+                int o = be ? b[i + 9] : b[i + 8];
+                return o == 6 ? "90" : o == 3 ? "180" : o == 8 ? "270" : "0";
+            }
+            return "0";
         }
 
         public static void Frames(int n)
@@ -180,6 +194,8 @@ namespace Host
             const int steps = 5;
             EventSystem.standInPointerOver = go;
             var data = Pointer(go);
+            // A control held without taking drag events (a press-and-hold handle) reads the finger from Input.
+            bool finger = ExecuteEvents.GetEventHandler<IDragHandler>(go) == null;
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler);
             data.dragging = true;
@@ -188,11 +204,21 @@ namespace Host
                 data.delta = delta / steps;
                 data.position += data.delta;
                 ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
+                if (finger) Finger(data.position, i == 0 ? Vector2.zero : data.delta, i == 0 ? TouchPhase.Began : i == steps - 1 ? TouchPhase.Ended : TouchPhase.Moved);
                 Frames(1);
             }
+            if (finger) { Runtime.Touches.Clear(); Runtime.MouseButtons[0] = false; }
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.endDragHandler);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
             EventSystem.standInPointerOver = null;
+        }
+
+        static void Finger(Vector2 pos, Vector2 delta, TouchPhase phase)
+        {
+            Runtime.Touches.Clear();
+            Runtime.Touches.Add(new UnityEngine.Touch { position = pos, deltaPosition = delta, phase = phase, tapCount = 1, deltaTime = Runtime.FrameTime });
+            Runtime.MousePosition = pos;
+            Runtime.MouseButtons[0] = phase != TouchPhase.Ended;
         }
 
         // Fingers move from their first to their last point over a few frames: began, moved..., ended.

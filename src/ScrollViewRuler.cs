@@ -72,13 +72,14 @@ public class ScrollViewRuler : MonoBehaviour
     {
         ValueM = _ValueM;
         ValueCM = _ValueCM;
-        FirstScrollRect.SetValue(ValueM);
-        SecondScrollRect.SetValue(ValueCM);
 
         float inch = ValueM * 100 + ValueCM;
         float inch_cm = inch / 2.54f;
         ValueINFT = (int)(inch_cm / 12);
         ValueINCH = (int)(inch_cm - (ValueINFT * 12));
+        // The columns show the unit pair that is chosen.
+        FirstScrollRect.SetValue(type == 0 ? ValueM : ValueINFT);
+        SecondScrollRect.SetValue(type == 0 ? ValueCM : ValueINCH);
 
         CheckRuler();
         FirstScrollRect.RInit();

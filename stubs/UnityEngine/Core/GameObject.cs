@@ -14,7 +14,7 @@ namespace UnityEngine
         internal readonly List<GameObject> kids = new List<GameObject>();
         internal Vector3 lp, ls = Vector3.one;
         internal Quaternion lr = Quaternion.identity;
-        internal bool self = true, inScene, placeholder, keep;
+        internal bool self = true, inScene, placeholder, keep, listed;
         internal Component madeBy;
         internal string madeFor;
 
@@ -104,7 +104,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             var c = Runtime.Get(this, type);
-            if (c == null && placeholder && !destroyed && Runtime.CanAdd(type)) c = Runtime.AddPlaceholder(this, type);
+            if (c == null && placeholder && !destroyed && Runtime.CanAdd(type) && (!listed || Runtime.StandIn(type))) c = Runtime.AddPlaceholder(this, type);
             return c;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

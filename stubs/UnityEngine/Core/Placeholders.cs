@@ -24,7 +24,9 @@ namespace UnityEngine.StandIn
                 l.AddRange(k.GetFields(All).Where(f => !f.IsLiteral));
             return fieldCache[t] = l.ToArray();
         }
-        static bool StandIn(Type t) { var a = t.Assembly; return a == typeof(Object).Assembly || a.GetName().Name == "Plugins"; }
+        // The scene file lists the scripts of these objects: GetComponent of a project script they lack gives null, as in Unity.
+        public static void Listed(GameObject root) { foreach (var g in root.Tree(true)) g.listed = true; }
+        internal static bool StandIn(Type t) { var a = t.Assembly; return a == typeof(Object).Assembly || a.GetName().Name == "Plugins"; }
         static bool Serialized(FieldInfo f)
         {
             return !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
