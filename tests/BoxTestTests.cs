@@ -12,12 +12,18 @@ namespace Tests
 {
     // The photo room setup (J14), from --scene BoxTest with sceneIndex 1 launch data and host/launch/room.jpg
     // (640x480, EXIF: turn 90 degrees): the scene first does the Loading scene's part, then opens on the photo.
-    public class BoxTestTests
+    public class BoxTestTests : IDisposable
     {
-        static string Open(params string[] commands)
+        // No DataManager or other kept object from another run: this scene then starts with the Loading scene's part.
+        public void Dispose()
         {
             foreach (GameObject g in Runtime.Roots()) UnityEngine.Object.DestroyImmediate(g);
             EventManager.Instance.RemoveListening(EventKey.OnReturnErr);
+        }
+
+        string Open(params string[] commands)
+        {
+            Dispose();
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "host/launch/photo.json"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
             string launch = File.ReadAllText(Path.Combine(dir, "host/launch/photo.json")).Replace("host/launch/", dir + "/host/launch/");
