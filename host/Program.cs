@@ -40,6 +40,7 @@ namespace Host
         public static void Setup(string launchData, string runFolder)
         {
             LaunchData = launchData ?? "{}";
+            Runtime.Quit = false;
             Runtime.RunFolder = Path.GetFullPath(runFolder);
             Directory.CreateDirectory(Runtime.RunFolder);
             Runtime.ResourcesFolder = FindUp("src/Resources");
