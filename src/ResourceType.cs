@@ -1,4 +1,5 @@
 public enum ResourceType
 {
-    OBJ, ImageZip, Image, OBJZip
+    // OBJZip, ProductItem's name for a model download, is the packed OBJ that ResourceTool.GetResource serves as OBJ.
+    OBJ, ImageZip, Image, OBJZip = OBJ
 }
