@@ -42,11 +42,23 @@ namespace Host
             LaunchData = launchData ?? "{}";
             Runtime.RunFolder = Path.GetFullPath(runFolder);
             Directory.CreateDirectory(Runtime.RunFolder);
+            StreamingAssets();
             Runtime.ResourcesFolder = FindUp("src/Resources");
             Screen.SetResolution(1080, 1920, true);
             Android.Handler = Activity;
             Scenes.Register();
             StartBackend();
+        }
+
+        // What the app package ships in its streaming assets: the model cache database with its empty tables.
+        static void StreamingAssets()
+        {
+            string file = Path.Combine(Application.streamingAssetsPath, "model.db");
+            if (File.Exists(file)) return;
+            var db = new DbAccess("URI=file:" + file);
+            db.CreateTable("Product", new[] { "Name", "UseTime", "UseCount" }, new[] { "TEXT", "INTEGER", "INTEGER" });
+            db.CreateTable("FileModel", new[] { "Name", "Size", "ProductName" }, new[] { "TEXT", "INTEGER", "TEXT" });
+            db.CloseSqlConnection();
         }
 
         // The backend stand-in, on the port of the module's own server address; URLs with a fixed host reach it as a proxy.
@@ -63,7 +75,8 @@ namespace Host
         {
             if (scene == null) Runtime.LoadFirst(0);
             else UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
-            Frames(1);
+            // A scene named after an earlier run in this process loads at the end of the first frame; its Start runs in the second.
+            Frames(scene == null ? 1 : 2);
         }
 
         static string FindUp(string relative)
