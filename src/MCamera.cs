@@ -38,14 +38,15 @@ public class MCamera : MonoBehaviour
         png.Apply();
 
         string picpath = ResourceManager.Instance.localPath + time + ".JPG";  //存储路径
-        if (!System.IO.Directory.Exists("/storage/emulated/0/DCIM/MagicBox"))  //存储路径不存在，新建路径
+        string dcim = Application.persistentDataPath.Substring(0, Application.persistentDataPath.IndexOf("Android")) + "DCIM/MagicBox";
+        if (!System.IO.Directory.Exists(dcim))  //存储路径不存在，新建路径
         {
-            System.IO.Directory.CreateDirectory("/storage/emulated/0/DCIM/MagicBox");
+            System.IO.Directory.CreateDirectory(dcim);
         }
 
         // The file path is rebuilt from the part of persistentDataPath before "Android", so the
         // picture is saved under DCIM/MagicBox of that storage root.
-        picpath = Application.persistentDataPath.Substring(0, Application.persistentDataPath.IndexOf("Android")) + "DCIM/MagicBox/" + time + ".JPG";
+        picpath = dcim + "/" + time + ".JPG";
         Debug.Log(picpath);
         Debug.Log("BELBENEX");
         System.IO.File.WriteAllBytes(picpath, png.EncodeToJPG());  //写入JPG图片文件

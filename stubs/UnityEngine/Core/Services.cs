@@ -50,7 +50,8 @@ namespace UnityEngine
             Directory.CreateDirectory(d);
             return d;
         }
-        public static string persistentDataPath { get { return Dir("persistent"); } }
+        // As on Android: the storage root (here sdcard/), then Android/data/<package>/files.
+        public static string persistentDataPath { get { return Dir("sdcard/Android/data/app/files"); } }
         public static string dataPath { get { return Dir("data"); } }
         public static string streamingAssetsPath { get { return Dir("streaming"); } }
         public static string temporaryCachePath { get { return Dir("cache"); } }
