@@ -1,6 +1,7 @@
 // Stand-in for the GoogleARCore SDK: a session that tracks after 2 s and then finds one horizontal plane at y = 0.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Rendering;
 using UnityEngine.StandIn;
 
 namespace GoogleARCore
@@ -21,7 +22,13 @@ namespace GoogleARCore
         void OnDestroy() { Session.Detach(this); }
     }
 
-    public class ARCoreBackgroundRenderer : MonoBehaviour { }
+    // Draws the camera image behind the scene through a command buffer on its camera.
+    public class ARCoreBackgroundRenderer : MonoBehaviour
+    {
+        readonly CommandBuffer buffer = new CommandBuffer { name = "ARCore background" };
+        void OnEnable() { GetComponent<Camera>().AddCommandBuffer(CameraEvent.AfterDepthTexture, buffer); }
+        void OnDisable() { GetComponent<Camera>().RemoveCommandBuffer(CameraEvent.AfterDepthTexture, buffer); }
+    }
 
     public abstract class Trackable { }
 
