@@ -15,7 +15,7 @@ public partial class ProductItemData
     public string imageSrc = string.Empty;
     public string third_classify, classify, type, name = string.Empty;
     public string id;
-    public string brand_id;
+    public string brand_id = string.Empty;
     public string brand_log = string.Empty;
     [Range(0, 100)] public int curBrightness = 10;
     public float curbrightnessScale = 1;
