@@ -8,22 +8,13 @@ using Xunit;
 namespace Tests
 {
     // AR mode (J15): host/launch/ar.json (sceneIndex 3, the oak dining table) in the AR scene.
-    public class ARTests : IDisposable
+    public class ARTests
     {
         const string Table = "5bd7d55a8a580aba478b45c3", Sofa = "5bd7d55a8a580aba478b45c4";
 
-        // As a fresh app: nothing kept from other runs (DataManager, SceneDataController, event listeners), before and after.
-        static void Fresh()
-        {
-            foreach (var g in Runtime.Roots()) UnityEngine.Object.DestroyImmediate(g);
-            foreach (EventKey k in Enum.GetValues(typeof(EventKey))) EventManager.Instance.RemoveListening(k);
-        }
-
-        public void Dispose() { Fresh(); }
 
         static string AR(params string[] commands)
         {
-            Fresh();
             string launch = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../host/launch/ar.json"));
             return Run.Host("WeldadexAR", launch, commands);
         }

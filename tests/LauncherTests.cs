@@ -15,6 +15,9 @@ namespace Tests
             var output = new StringWriter();
             TextWriter old = Console.Out;
             Console.SetOut(output);
+            // As a fresh app: nothing kept from an earlier run in this process (kept objects, event listeners).
+            foreach (var g in UnityEngine.StandIn.Runtime.Roots()) UnityEngine.Object.DestroyImmediate(g);
+            foreach (EventKey k in Enum.GetValues(typeof(EventKey))) EventManager.Instance.RemoveListening(k);
             try
             {
                 global::Host.Program.Setup(launch, Path.Combine(Path.GetTempPath(), "weldadex-test-" + Guid.NewGuid().ToString("N")));
