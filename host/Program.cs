@@ -270,6 +270,20 @@ namespace Host
             var toggle = Comp<Toggle>(t); if (toggle != null) sb.Append(" toggle=").Append(toggle.isOn ? "on" : "off");
             var slider = Comp<Slider>(t); if (slider != null) sb.Append(" slider=").Append(slider.value.ToString(CultureInfo.InvariantCulture));
             var input = Comp<InputField>(t); if (input != null) sb.Append(" input=\"").Append(input.text).Append('"');
+            Vector3 r = t.eulerAngles, k = t.lossyScale;
+            if (t.rotation != Quaternion.identity) sb.Append(string.Format(CultureInfo.InvariantCulture, " rot=({0:0.#}, {1:0.#}, {2:0.#})", r.x, r.y, r.z));
+            if (k != Vector3.one) sb.Append(string.Format(CultureInfo.InvariantCulture, " scale=({0:0.###}, {1:0.###}, {2:0.###})", k.x, k.y, k.z));
+            var cam = Comp<Camera>(t); if (cam != null) sb.Append(string.Format(CultureInfo.InvariantCulture, " fov={0:0.#} near={1:0.###} far={2:0.#}", cam.fieldOfView, cam.nearClipPlane, cam.farClipPlane));
+            var image = Comp<Image>(t); if (image != null && image.sprite != null && image.sprite.texture != null) sb.Append(" image=\"").Append(image.sprite.texture.name).Append('"');
+            var raw = Comp<RawImage>(t); if (raw != null && raw.texture != null) sb.Append(string.Format(" texture={0}x{1} size={2}x{3}", raw.texture.width, raw.texture.height, raw.rectTransform.rect.width, raw.rectTransform.rect.height));
+            var mesh = Comp<MeshFilter>(t);
+            if (mesh != null && mesh.sharedMesh != null)
+            {
+                Bounds b = mesh.sharedMesh.bounds;
+                sb.Append(string.Format(CultureInfo.InvariantCulture, " mesh={0} bounds=({1:0.###}, {2:0.###}, {3:0.###})..({4:0.###}, {5:0.###}, {6:0.###})", mesh.sharedMesh.vertexCount, b.min.x, b.min.y, b.min.z, b.max.x, b.max.y, b.max.z));
+            }
+            var mr = Comp<MeshRenderer>(t); if (mr != null && !mr.enabled) sb.Append(" hidden");
+            if (mr != null && mesh != null && mr.sharedMaterial != null && mr.sharedMaterial.mainTexture != null) sb.Append(" texture=\"").Append(mr.sharedMaterial.mainTexture.name).Append('"');
             sb.AppendLine();
             for (int i = 0; i < t.childCount; i++)
                 if (t.GetChild(i).gameObject.activeSelf) Tree(t.GetChild(i), depth + 1, sb);

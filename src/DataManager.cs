@@ -471,7 +471,7 @@ public class DataManager : MonoBehaviour
             float f_top = float.Parse(top) / 1000f;
             // The camera rig height is taken from top, while bottom only sets the floor plane.
             float high = f_top;
-            foreach (var item in val.GetHashtable("perspective").GetHashtable("point").Keys)
+            foreach (var item in new SortedList(val.GetHashtable("perspective").GetHashtable("point")).Keys)
             {
                 string x = (string)val.GetHashtable("perspective").GetHashtable("point").GetHashtable(item)["x"];
                 string y = (string)val.GetHashtable("perspective").GetHashtable("point").GetHashtable(item)["y"];
@@ -496,7 +496,7 @@ public class DataManager : MonoBehaviour
                 string top = val.GetHashtable("arlayout").GetHashtable("perspective")["top"].ToString();
                 float f_top = float.Parse(top) / 1000f;
                 float high = f_top;
-                foreach (var item in val.GetHashtable("arlayout").GetHashtable("perspective").GetHashtable("point").Keys)
+                foreach (var item in new SortedList(val.GetHashtable("arlayout").GetHashtable("perspective").GetHashtable("point")).Keys)
                 {
                     string x = val.GetHashtable("arlayout").GetHashtable("perspective").GetHashtable("point").GetHashtable(item)["x"].ToString();
                     string y = val.GetHashtable("arlayout").GetHashtable("perspective").GetHashtable("point").GetHashtable(item)["y"].ToString();

@@ -26,12 +26,19 @@ namespace UnityEngine.StandIn
 
         public HttpJob(string url, string method) { Url = url; Method = method; }
 
-        public bool IsDone { get { return done; } }
+        // A downloaded texture's name: its address without the host (Unity leaves it empty; the host's tree shows it).
+        public static string Name(string url) { Uri u; return Uri.TryCreate(url, UriKind.Absolute, out u) && !u.IsFile ? u.PathAndQuery : url; }
+
+        int startFrame = -1;
+
+        // As in Unity, a network request is never done in the frame it was sent (a local file read may be).
+        public bool IsDone { get { return done && Time.frameCount != startFrame; } }
 
         public void Start()
         {
             if (task != null) return;
             string file = FilePath(Url);
+            if (file == null) startFrame = Time.frameCount;
             task = Task.Run(() =>
             {
                 try { if (file != null) ReadFile(file); else Send(); }

@@ -121,7 +121,7 @@ namespace UnityEngine.Networking
                 if (!loaded && data != null)
                 {
                     loaded = true;
-                    var t = new Texture2D(2, 2);
+                    var t = new Texture2D(2, 2) { name = HttpJob.Name(job.Url) };
                     if (t.LoadImage(data)) tex = t;
                 }
                 return tex;

@@ -46,7 +46,7 @@ namespace UnityEngine
         {
             get
             {
-                if (tex == null) { tex = new Texture2D(2, 2); tex.LoadImage(bytes); }
+                if (tex == null) { tex = new Texture2D(2, 2) { name = HttpJob.Name(url) }; tex.LoadImage(bytes); }
                 return tex;
             }
         }
