@@ -29,6 +29,9 @@ namespace Host
             Buttons(Child(menu, "panal_FourButtons"), "button_Four_SceneAdjust", "button_Four_AddProduct", "button_Four_EmptyEvery", "button_Four_SaveAndQuit");
             Child(menu, "Text_Warning", typeof(Text));
             Buttons(Child(menu, "panal_ThreeButtons"), "button_Three_AddProduct", "button_Three_EmptyEvery", "button_Three_SaveAndQuit");
+            Child(menu, "panal_SceneAdjust").SetActive(false);
+            Child(menu, "panal_Product").SetActive(false);
+            Child(menu, "Button_resetFreeLook", typeof(Image), typeof(Button)).SetActive(false);
             var windows = Child(root, "LittleWindows", typeof(Image), typeof(LittleWindowsController));
             Child(windows, "panal_OperationIntroduce").SetActive(false);
             Buttons(Child(windows, "panal_ClearAll"), "button_Wait", "button_Sure").SetActive(false);

@@ -50,6 +50,13 @@ namespace Host
         // Prefab content the code expects but does not make itself (Find and GetComponent make a prefab's content).
         static void Prefabs()
         {
+            var dialog = Resources.Load<GameObject>("Prefabs/Common/MessageNoTitle").transform;
+            if (dialog.childCount == 0)
+            {
+                foreach (string part in new[] { "Text_Contont", "Button_Cancle/Text", "Button_GoOn/Text" }) dialog.Find(part).GetComponent<Text>();
+                dialog.Find("Button_Cancle").GetComponent<Button>();
+                dialog.Find("Button_GoOn").GetComponent<Button>();
+            }
             var warning = Resources.Load<GameObject>("Prefabs/Panel_Warning").transform;
             if (warning.childCount > 0) return;
             warning.GetComponent<TitleWarning>();

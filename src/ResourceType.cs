@@ -1,4 +1,5 @@
 public enum ResourceType
 {
-    OBJ, ImageZip, Image, OBJZip
+    // A model archive is the OBJ text (LZ-string) and downloads as OBJ does.
+    OBJ, ImageZip, Image, OBJZip = OBJ
 }
