@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Tests
+{
+    // The phone app starting the module (J1) and the design it opens (J2), through the host as README's start command does.
+    public class StartTests
+    {
+        const string Uid = "sal5b2a0e155ad2eb";
+        static readonly string Launch = Path.Combine(Root(), "host", "launch");
+
+        static string Root()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "host", "launch"))) dir = dir.Parent;
+            return dir.FullName;
+        }
+
+        // A fresh start of the module (a new process on the phone): nothing of an earlier start is left.
+        static string Start(string run, string launch, params string[] commands)
+        {
+            foreach (GameObject g in Runtime.Roots()) UnityEngine.Object.DestroyImmediate(g);
+            EventManager.Instance.RemoveListening(EventKey.OnReturnErr);
+            var output = new StringWriter();
+            TextWriter old = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                Host.Program.Setup(launch, run);
+                Host.Program.Start(null);
+                Host.Program.Commands(new StringReader(string.Join("\n", commands)));
+            }
+            finally { Console.SetOut(old); }
+            return output.ToString();
+        }
+
+        static string Run() { return Path.Combine(Path.GetTempPath(), "weldadex-start-" + Guid.NewGuid().ToString("N")); }
+
+        static string Edit { get { return File.ReadAllText(Path.Combine(Launch, "edit.json")); } }
+
+        [Fact]
+        public void LaunchDataOpensTheDesignAndALocalDraftIsOfferedThenResumedOrDropped()
+        {
+            string run = Run(), draft = Path.Combine(run, "persistent", Uid);
+            string log = Start(run, Edit, "frames 40", "tree Text_Percent", "frames 200", "tree Main Camera");
+            Assert.Matches("Text_Percent .* text=\"[1-9][0-9]?%\"", log);
+            Assert.Contains("Main Camera (0, 1.5, -1.8)", log);
+            Assert.Contains("\"tag\":\"cranberry.magicBox.designPro.visit\"", log);
+            Assert.True(File.Exists(draft));
+
+            // A draft as autosave writes it: two products of the first design, in the server's axes and millimetres.
+            string products = "[{\"uid\":\"11\",\"model_Position_x\":\"500\",\"model_Position_y\":\"-1000\",\"model_Position_z\":\"0\",\"model_angle_x\":\"0\",\"model_angle_y\":\"0\",\"model_angle_z\":\"90\",\"model_scale_x\":\"1\",\"model_scale_y\":\"1\",\"model_scale_z\":\"1\",\"type\":\"sku\",\"id\":\"5bd7d55a8a580aba478b45c4\",\"brand_id\":\"BR01\",\"Scale\":100,\"Length\":100,\"Width\":100,\"Heigth\":100,\"Brightness\":29,\"High\":0},"
+                + "{\"uid\":\"12\",\"model_Position_x\":\"-1000\",\"model_Position_y\":\"1000\",\"model_Position_z\":\"0\",\"model_angle_x\":\"0\",\"model_angle_y\":\"0\",\"model_angle_z\":\"0\",\"model_scale_x\":\"1\",\"model_scale_y\":\"1\",\"model_scale_z\":\"1\",\"type\":\"sku\",\"id\":\"5bd7d55a8a580aba478b45c3\",\"brand_id\":\"BR01\",\"Scale\":100,\"Length\":100,\"Width\":100,\"Heigth\":100,\"Brightness\":29,\"High\":0}]";
+            string json = "{\"type\":\"update\",\"savename\":\"Draft--0101\",\"slide_page_id\":\"5b447122ca982e087c8b457f\",\"add_type\":\"soft\",\"products\":" + products + "}";
+            File.WriteAllText(draft, json);
+            log = Start(run, Edit, "frames 5", "tree MessageNoTitle(Clone)", "click Button_GoOn", "frames 250", "tree 11", "tree 12");
+            Assert.Contains("Text_Contont (540, 960, 0) text=\"You have an unsaved design. Continue editing it?\"", log);
+            Assert.Contains("text=\"Cancel\"", log);
+            Assert.Contains("text=\"OK\"", log);
+            Assert.Contains("11 (0.5, 0, -1) rot=(0, 270, 0)", log);
+            Assert.Contains("12 (-1, 0, 1)", log);
+            Assert.Matches("sofa .* mesh=96", log);
+
+            File.WriteAllText(draft, json);
+            log = Start(run, Edit, "frames 5", "click Button_Cancle", "frames 250", "tree");
+            Assert.False(File.Exists(draft) && File.ReadAllText(draft) == json);
+            Assert.Equal(4, log.Split('\n').Count(l => l.Contains(".obj (")));
+        }
+
+        [Fact]
+        public void AnEditOpensWithItsCameraRoomPhotoAndProducts()
+        {
+            string log = Start(Run(), Edit, "frames 250", "tree");
+            // Camera 1 of the setting: (0, -1800, 1500) mm, tilted 80 degrees from straight down; 60 degrees wide, clips 0.1 to 50 m.
+            Assert.Contains("Main Camera (0, 1.5, -1.8) rot=(10, 0, 0) fov=60 near=0.1 far=50", log);
+            // The floor outline 5 x 4 m, walls and ceiling 2.8 m high.
+            Assert.Contains("Down (0, 0, 0) mesh=4 bounds=(-2.5, 0, -2)..(2.5, 0, 2)", log);
+            Assert.Contains("0 (0, 0, 0) mesh=4 bounds=(-2.5, 0, -2)..(-2.5, 2.8, 2)", log);
+            Assert.Contains("2 (0, 0, 0) mesh=4 bounds=(2.5, 0, -2)..(2.5, 2.8, 2)", log);
+            Assert.Contains("Up (0, 0, 0) mesh=4 bounds=(-2.5, 2.8, -2)..(2.5, 2.8, 2)", log);
+            // Wall 2, floor 1, curtain 1 of camera 1, and the other camera's photo loaded beside it; the view 16:9 in 2048 wide.
+            Assert.Contains("Image_Background (540, 960, 0) image=\"/page/lemon/NEWreadFile/read/blockid/2/filename/bg_c1_w2_f1_r1.png/height/1920/width/1080\"", log);
+            Assert.Contains("filename/bg_c2_w2_f1_r1.png/height/1920/width/1080 file bg_c2_w2_f1_r1.png -> 200", log);
+            Assert.Contains("RawImage_Render (540, 960, 0) texture=2048x1152 size=2048x1152", log);
+            // Each product where the design put it, its box hidden once its textured mesh is in.
+            Assert.Matches(@"\d+ \(-1\.2, 2\.8, -0\.6\)\n  Box .* hidden\n  lamp\.obj .*\n.*\n      lamp .* mesh=48 .*tex_black\.png", log);
+            Assert.Matches(@"\d+ \(-1\.2, 0, -0\.6\) rot=\(0, 270, 0\)\n  Box .* hidden\n  table\.obj .*\n.*\n      table .* mesh=120 .*tex_oak\.png", log);
+            Assert.Matches(@"\d+ \(0, 1\.5, 2\)\n  Box .* hidden\n  frame\.obj .*\n.*\n      frame .* mesh=24 .*tex_canvas\.png", log);
+            Assert.Matches(@"\d+ \(0, 0, 1\.5\)\n  Box .* hidden\n  sofa\.obj .*\n.*\n      sofa .* mesh=96 .*tex_fabric\.png", log);
+        }
+
+        [Fact]
+        public void ASlidePageTheServerDoesNotKnowShowsTheWarningPanel()
+        {
+            string log = Start(Run(), Edit.Replace("5b447122ca982e087c8b457f", "5b447122ca982e087c8b4599"), "frames 30", "tree UIRoot", "click Button_MyDesigns");
+            Assert.Contains("-> 404 slide page 5b447122ca982e087c8b4599 not found", log);
+            Assert.Contains("  Panel_Warning(Clone) (540, 960, 0)\n    Text_Warning (540, 960, 0) text=\"Loading failed, please try again later.\"", log);
+            Assert.DoesNotContain("LoadingImage", log.Substring(log.IndexOf("UIRoot (")));
+            Assert.Contains("[activity] currentActivity.Finish()", log);
+        }
+    }
+}
