@@ -22,8 +22,10 @@ namespace Host
             var warning = Child(root, "Panel_ViewWarning", typeof(Image));
             Child(warning, "Text_ViewWarning", typeof(Text));
             warning.SetActive(false);
-            var controls = Child(root, "Panel_ProductsController");
+            var controls = Buttons(Child(root, "Panel_ProductsController"), "button_Cancel", "button_Introduction", "button_Replace", "button_Copy", "button_Delete", "button_CustomMade", "button_Recommend");
             controls.SetActive(false);
+            var introduce = Child(root, "panal_ProductIntroduce");
+            introduce.SetActive(false);
             var menu = Child(root, "Panel_Menu", typeof(MenuButtonsController));
             Child(menu, "button_Quit", typeof(Button));
             Buttons(Child(menu, "panal_FourButtons"), "button_Four_SceneAdjust", "button_Four_AddProduct", "button_Four_EmptyEvery", "button_Four_SaveAndQuit");
@@ -33,7 +35,7 @@ namespace Host
             Child(menu, "panal_Product").SetActive(false);
             Child(menu, "Button_resetFreeLook", typeof(Image), typeof(Button)).SetActive(false);
             var windows = Child(root, "LittleWindows", typeof(Image), typeof(LittleWindowsController));
-            Child(windows, "panal_OperationIntroduce").SetActive(false);
+            Buttons(Child(windows, "panal_OperationIntroduce"), "button_Close").SetActive(false);
             Buttons(Child(windows, "panal_ClearAll"), "button_Wait", "button_Sure").SetActive(false);
             Child(windows, "panal_Loading").SetActive(false);
             Buttons(Child(windows, "panal_XifuWarning"), "button_CloseXifuWarning").SetActive(false);
@@ -71,6 +73,11 @@ namespace Host
             var products = Obj("ProductsController", typeof(ProductsController)).GetComponent<ProductsController>();
             products.panal_ProductsController = controls;
             products.panel_Menu = menu;
+            products.panal_ProductIntroduce = introduce;
+            foreach (Button b in controls.GetComponentsInChildren<Button>(true)) typeof(ProductsController).GetField(b.name).SetValue(products, b);
+            var web = Child(products.gameObject, "_UniWebView", typeof(UniWebView));
+            web.SetActive(false);
+            products._UniWebView = web;
             products.objectLayer = LayerMask.GetMask("Default");
             products.wallLayer = products.layerMask_Wall = LayerMask.GetMask("Wall");
             products.GroundLayer = products.layerMask_Ground = LayerMask.GetMask("Floor");
