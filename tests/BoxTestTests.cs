@@ -43,7 +43,7 @@ namespace Tests
         // The last centimetres a size label showed in `tree`.
         static int Cm(string log, string label)
         {
-            var m = Regex.Matches(log, label + @" \([^)]*\)\s+Text \([^)]*\) text=""(\d+)cm""");
+            var m = Regex.Matches(log, label + @" \([^)]*\)[^\n]*\s+Text \([^)]*\) text=""(\d+)cm""");
             return int.Parse(m[m.Count - 1].Groups[1].Value);
         }
 
