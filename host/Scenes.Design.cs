@@ -88,7 +88,17 @@ namespace Host
             Unwired(Obj("PanelManager", typeof(PanelManager)).GetComponent<PanelManager>(), "productPanel");
             Obj("FreeLookController", typeof(FreeLookController));
             DesignPrefabs();
+            DesignViews(root);
+            DesignCatalogue(root);
+            DesignEditing(root);
+            DesignSaving(root);
         }
+
+        // The design scene's parts for the later jobs, one file each (Scenes.Design.Views.cs ...).
+        static partial void DesignViews(GameObject root);
+        static partial void DesignCatalogue(GameObject root);
+        static partial void DesignEditing(GameObject root);
+        static partial void DesignSaving(GameObject root);
 
         static GameObject Buttons(GameObject panel, params string[] names)
         {
