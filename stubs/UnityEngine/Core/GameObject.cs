@@ -120,7 +120,13 @@ namespace UnityEngine
             foreach (var k in kids.ToArray())
                 foreach (var x in k.Tree(includeInactive)) yield return x;
         }
-        public Component GetComponentInChildren(Type type, bool includeInactive) { return GetComponentsInChildren(type, includeInactive).FirstOrDefault(); }
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            var c = GetComponentsInChildren(type, includeInactive).FirstOrDefault();
+            // Prefab content: an engine part (a button's label Text) is made on first lookup; the project's own scripts are only found.
+            if (c == null && placeholder && !destroyed && type.Assembly == typeof(GameObject).Assembly && Runtime.CanAdd(type)) c = Runtime.NewChild(this, type.Name, null).GetComponent(type);
+            return c;
+        }
         public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }

@@ -86,9 +86,11 @@ namespace UnityEngine.StandIn
         static object Resolve(Type t, string name, Component owner, int depth, bool own)
         {
             var g = owner.go;
+            // A part made for another instance of the same script (two columns of one prefab) is its own, not shared.
+            Func<GameObject, bool> others = o => o.madeBy != null && o.madeBy != owner && o.madeFor == name && o.madeBy.GetType() == owner.GetType();
             if (t == typeof(GameObject) || t == typeof(Transform) || t == typeof(RectTransform))
             {
-                var x = Scope(g).FirstOrDefault(o => o.name == name) ?? NewChild(g, name, owner);
+                var x = Scope(g).FirstOrDefault(o => o.name == name && !others(o)) ?? NewChild(g, name, owner);
                 if (t == typeof(GameObject)) return x;
                 if (t == typeof(RectTransform)) x.ToRect();
                 return x.tr;
@@ -100,7 +102,7 @@ namespace UnityEngine.StandIn
                 foreach (var o in Scope(g))
                     foreach (var c in o.comps)
                     {
-                        if (!t.IsInstanceOfType(c)) continue;
+                        if (!t.IsInstanceOfType(c) || others(o)) continue;
                         if (o.name == name) return c;
                         if (first == null && !(o.madeBy == owner && o.madeFor != name)) first = c;
                     }

@@ -199,6 +199,8 @@ namespace UnityEngine.StandIn
             if (g.parentGo != null) g.parentGo.kids.Remove(g);
             g.parentGo = p;
             if (p != null) { if (index < 0 || index > p.kids.Count) p.kids.Add(g); else p.kids.Insert(index, g); }
+            // Scene and prefab content put under UI is laid out by a RectTransform, as in Unity's UI prefabs.
+            if (p != null && g.placeholder && p.tr is RectTransform) g.ToRect();
         }
 
         // ---- destroy ----
