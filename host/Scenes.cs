@@ -3,6 +3,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -41,13 +42,32 @@ namespace Host
 
         static void Launcher()
         {
-            Obj("UIRoot", typeof(Canvas), typeof(UIRoot));
+            // ZheDang (J19) tells ProductsController when a touch is on this canvas.
+            Transform ui = Obj("UIRoot", typeof(Canvas), typeof(GraphicRaycaster), typeof(UIRoot), typeof(ZheDang)).transform;
             Obj("LoadingController", typeof(LoadingController));
             // A developer scene: its DataManager wakes (launch data, translations) but is disabled, so it starts no loading.
             Obj("DataManager", typeof(DataManager)).GetComponent<DataManager>().enabled = false;
+            // The dialogs read ResourceManager (room type, name) and the related goods strip ProductsController (item type).
+            Obj("ResourceManager", typeof(ResourceManager));
+            Obj("ProductsController", typeof(ProductsController));
+            Obj("relatedGoods", typeof(RelatedGoods)).SetActive(false);
             var main = Obj("WeldadexMain", typeof(WeldadexMain)).GetComponent<WeldadexMain>();
             main.param1 = "5bd7d55a8a580aba478b45c3";
             main.param2 = "sku";
+            main.param3 = "continueDesign";
+            main.param4 = "saveProduct";
+            // The ruler prefab's columns: metres 0..12 and centimetres 0..99.
+            var ruler = Resources.Load<ScrollViewRuler>("Prefabs/ScrollViewRuler/ScrollViewRuler");
+            ruler.FirstScrollRect.MaxValue = 12;
+            ruler.SecondScrollRect.MaxValue = 99;
+            ruler.SecondScrollRect.scrollRectType = ScrollRectType.Assistant_CM;
+            // The developer buttons: Button_Close shows and hides the others under UIButtons.
+            Obj("Button_Close", typeof(Button)).transform.SetParent(ui, false);
+            Transform group = Obj("UIButtons").transform;
+            group.SetParent(ui, false);
+            foreach (string b in new[] { "AddModel", "BoxTest", "AR", "LZ_Test", "ScrollViewRuler_Show", "ScrollViewRuler_Change", "ProductPanel",
+                "StartCoroutineManager", "RelatedGoods", "ProductDetailInfo", "MessageNoTitle", "MessageInput" })
+                Obj("Button_" + b, typeof(Button)).transform.SetParent(group, false);
             Attached("WeldadexMain");
         }
     }

@@ -18,7 +18,10 @@ namespace Tests
             try
             {
                 global::Host.Program.Setup(launch, Path.Combine(Path.GetTempPath(), "weldadex-test-" + Guid.NewGuid().ToString("N")));
+                bool over = UnityEngine.SceneManagement.SceneManager.GetActiveScene().IsValid();
                 global::Host.Program.Start(scene);
+                // A scene loaded over an earlier test's is built at the end of the frame: one more frame starts it, as a fresh start does.
+                if (over) global::Host.Program.Frames(1);
                 global::Host.Program.Commands(new StringReader(string.Join("\n", commands)));
             }
             finally { Console.SetOut(old); }
@@ -28,6 +31,38 @@ namespace Tests
 
     public class LauncherTests
     {
+        public const string Edit = "{\"SceneIndex\":2,\"uid\":\"sal5b2a0e155ad2eb\",\"token\":\"tok-5b2a0e155ad2eb\",\"type\":\"update\",\"slide_page_id\":\"5b447122ca982e087c8b457f\",\"add_type\":\"soft\"}";
+
+        [Fact]
+        public void EveryLauncherButtonDoesItsJob()
+        {
+            string log = Run.Host("WeldadexMain", Edit, "click Button_LZ_Test", "wait 1",
+                "click Button_ScrollViewRuler_Show", "tree ScrollViewRuler(Clone)", "click Button_ScrollViewRuler_Change", "tree ScrollViewRuler(Clone)",
+                "click Button_ProductPanel", "wait 2", "click ProductPanel(Clone)/Button_Close", "tree ProductPanel(Clone)", "click Button_ProductPanel", "wait 2", "tree UIRoot/Center",
+                "click Button_RelatedGoods", "wait 2", "click RelatedGoods(Clone)/Item_AR(Clone)", "click Button_ProductDetailInfo", "wait 1",
+                "click Button_MessageNoTitle", "click MessageNoTitle(Clone)/Button_GoOn", "click Button_MessageNoTitle", "click MessageNoTitle(Clone)/Button_Cancle",
+                "click Button_MessageInput", "type MessageInput(Clone)/InputField my room", "click MessageInput(Clone)/Button_GoOn",
+                "click Button_MessageInput", "click MessageInput(Clone)/Button_Cancle", "click Button_Close", "click Button_Close", "tree UIButtons");
+            string[] lines = log.Split('\n').Select(l => l.Trim()).ToArray();
+            Assert.Contains("v -0.6 0.71 -0.3", lines);
+            // The ruler's chosen row sits one row below its columns: 3 m 7 cm, then 2 m 8 cm.
+            string[] rulers = log.Split(new[] { "ScrollViewRuler(Clone) (540, 960, 0)" }, StringSplitOptions.None);
+            foreach (string row in new[] { "3 m", "7 cm" }) Assert.Contains("t_value (540, 860, 0) text=\"" + row + "\"", rulers[1]);
+            foreach (string row in new[] { "2 m", "8 cm" }) Assert.Contains("t_value (540, 860, 0) text=\"" + row + "\"", rulers[2]);
+            Assert.Contains("ProductPanel(Clone) (inactive)", lines);
+            Assert.Single(lines, l => l.StartsWith("ProductPanel(Clone) (540"));
+            Assert.Contains("---------------北欧餐桌", lines);
+            Assert.Contains("\"subcmd\":\"getProductDetail\",\"token\":\"\",\"cmd\":\"hickorycommon\",\"val\":{\"detailType\":\"sku\",\"detailId\":\"5bd7d55a8a580aba478b45c3\"}", log);
+            Assert.Contains("\"platform_number\":\"HK478B45C3\"", log);
+            Assert.Equal(new[] { "continueDesign", "sku", "saveProduct", "continueDesign" }, lines.Where(l => l == "sku" || l == "continueDesign" || l == "saveProduct"));
+            Assert.Contains("UIButtons (540, 960, 0)", lines);
+            foreach (var b in new[] { "AddModel:Loading", "BoxTest:BoxTest", "AR:WeldadexAR" })
+            {
+                Run.Host("WeldadexMain", Edit, "click Button_" + b.Split(':')[0]);
+                Assert.Equal(b.Split(':')[1], UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            }
+        }
+
         [Fact]
         public void CoroutineManagerRunsTenStepsThenReportsItRanOut()
         {
