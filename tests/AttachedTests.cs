@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    // J19: the scene-attached scripts, driven by typed input in the scenes that hold them.
+    public class AttachedTests
+    {
+        static GameObject Obj(string name) { return Host.Program.Find(name, false); }
+        static T Get<T>(string name) { return Obj(name).GetComponent<T>(); }
+
+        [Fact]
+        public void LauncherExperimentsAndLocalisedSetupLabels()
+        {
+            string log = Run.Host("WeldadexMain", LauncherTests.Edit, "tree stop", "key H", "tree ProductPanelTest",
+                "tap 100 200", "tap 900 200", "tap 100 1500", "tap 900 1500", "key L", "key W", "wait 2", "tree", "key K", "wait 1");
+            Assert.Contains("stop (0, 0, 0)\n  A (0, 0, 0)\n  Item (0, 0, 0)\n  B (0, 0, 0)", log.Replace("\r", ""));
+            Assert.Contains("text (0, 0, 0) text=\"product panel test\"", log);
+            Assert.Contains("900   1500", log);
+            Assert.Equal(4, log.Split('\n').Count(l => l.StartsWith("go(Clone)")));
+            Assert.Contains("ProductPanel(Clone)", log);
+            Assert.Contains("\"cmd\":\"bcamerasettingmax\"", log);
+            Assert.Contains("(0.0, 0.0, 0.0)", log);
+            Assert.NotNull(Get<ZheDang>("UIRoot"));
+
+            log = Run.Host("WeldadexMain", LauncherTests.Edit, "click Button_BoxTest", "tree");
+            Assert.Contains("\nDonotDes (0, 0, 0)", log);
+            Assert.Equal(DataManager.Instance.getLanguageValue("back"), Get<Text>("Text_Back").text);
+            Assert.Equal("tip-en", Get<Image>("Image_Tip").sprite.name);
+        }
+
+        [Fact]
+        public void DesignExperimentsFollowKeysTouchesAndClicks()
+        {
+            Run.Host("Design", LauncherTests.Edit, "frames 1");
+            Assert.Equal(new Color(0.47f, 0.47f, 0.47f), Get<Image>("ChangeButtonColor/Image").color);
+            string log = Run.Host("Design", LauncherTests.Edit, "key RightArrow", "key L", "swipe 400 500 700 500", "click ChangeButtonColor", "type InputField_MText hello",
+                "toggle ExpandedView off", "wait 2", "tree ExpandedView");
+            Assert.Equal("2", Get<Test>("Test").texture.sprite.name);
+            Assert.True(Get<HighlightableObject>("ProductsFlashingController").flashing);
+            Assert.NotEqual(0f, Obj("TriggerTest").transform.eulerAngles.y);
+            Assert.Equal(Color.white, Get<Image>("ChangeButtonColor/Image").color);
+            Assert.Equal(new Vector2(300, 60), ((RectTransform)Obj("MText_Background").transform).sizeDelta);
+            Assert.Contains("Panel (540, 2416, 0)", log);
+            Assert.True(Get<HighlightableObject>("HighlightingToggle").constantly);
+            Assert.Equal(new Vector3(1, 0.5f, 2), RotController.Instance.transform.position);
+            var mesh = Get<NewBehaviourScript3>("NewBehaviourScript3");
+            Assert.Same(mesh.t, mesh.GetComponent<MeshRenderer>().material.mainTexture);
+            Assert.True(Get<ModelController>("ModelController").target == null);
+            Assert.Same(DebugGUIManager.Instance, Get<DebugGUIManager>("DebugGUIManager"));
+            Assert.NotNull(Camera.main.GetComponent<TwirlScripts>());
+            Assert.NotNull(Get<SQLiteDemo>("SQLiteDemo"));
+            Assert.NotNull(Get<NewBehaviourScript2>("NewBehaviourScript2"));
+        }
+
+        [Fact]
+        public void ARCountsTouchPhasesAndHoldsTheARKitParts()
+        {
+            string log = Run.Host("WeldadexAR", null, "tap 300 300", "tap 300 300", "tree Canvas_Touches");
+            Assert.Contains("t1 (540, 960, 0) text=\"2\"", log);
+            Assert.Contains("t2 (540, 960, 0) text=\"2\"", log);
+            Assert.NotNull(Get<UnityEngine.XR.iOS.IOSUnityARAmbient>("IOSUnityARAmbient"));
+            Assert.Equal(300, Get<IOSPointCloudParticleExample>("IOSPointCloudParticleExample").maxPointsToShow);
+            Assert.Equal(LayerMask.GetMask("Floor"), Get<UnityEngine.XR.iOS.EditorHitTest>("EditorHitTest").collisionLayerMask.value);
+
+            var output = new StringWriter();
+            TextWriter old = Console.Out;
+            Console.SetOut(output);
+            var room = new DropDownItemData("room", "1");
+            room.childrens.Add(new DropDownItemData("bed", "2"));
+            room.Print();
+            Console.SetOut(old);
+            Assert.Equal("room  1\nbed  2\n", output.ToString().Replace("\r", ""));
+        }
+    }
+}
