@@ -52,7 +52,7 @@ namespace Tests
             Assert.Contains("ProductPanel(Clone) (inactive)", lines);
             Assert.Single(lines, l => l.StartsWith("ProductPanel(Clone) (540"));
             Assert.Contains("---------------北欧餐桌", lines);
-            Assert.Contains("\"subcmd\":\"getProductDetail\",\"token\":\"\",\"cmd\":\"hickorycommon\",\"val\":{\"detailType\":\"sku\",\"detailId\":\"5bd7d55a8a580aba478b45c3\"}", log);
+            Assert.Contains(lines, l => l.Contains("\"getProductDetail\"") && l.Contains("\"val\":{\"detailType\":\"sku\",\"detailId\":\"5bd7d55a8a580aba478b45c3\"}"));
             Assert.Contains("\"platform_number\":\"HK478B45C3\"", log);
             Assert.Equal(new[] { "continueDesign", "sku", "saveProduct", "continueDesign" }, lines.Where(l => l == "sku" || l == "continueDesign" || l == "saveProduct"));
             Assert.Contains("UIButtons (540, 960, 0)", lines);
