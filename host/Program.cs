@@ -63,7 +63,8 @@ namespace Host
         {
             if (scene == null) Runtime.LoadFirst(0);
             else UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
-            Frames(1);
+            // A named scene loads at the end of a frame once a scene has run: its first frame follows.
+            Frames(scene == null ? 1 : 2);
         }
 
         static string FindUp(string relative)

@@ -87,6 +87,7 @@ namespace Host
             Obj("AutoSaveController", typeof(AutoSaveController));
             Unwired(Obj("PanelManager", typeof(PanelManager)).GetComponent<PanelManager>(), "productPanel");
             Obj("FreeLookController", typeof(FreeLookController));
+            Prefabs();
             DesignPrefabs();
         }
 

@@ -23,8 +23,7 @@ namespace Tests
         // A fresh start of the module (a new process on the phone): nothing of an earlier start is left.
         static string Start(string run, string launch, params string[] commands)
         {
-            foreach (GameObject g in Runtime.Roots()) UnityEngine.Object.DestroyImmediate(g);
-            EventManager.Instance.RemoveListening(EventKey.OnReturnErr);
+            Stop();
             var output = new StringWriter();
             TextWriter old = Console.Out;
             Console.SetOut(output);
@@ -34,8 +33,14 @@ namespace Tests
                 Host.Program.Start(null);
                 Host.Program.Commands(new StringReader(string.Join("\n", commands)));
             }
-            finally { Console.SetOut(old); }
+            finally { Console.SetOut(old); Stop(); }
             return output.ToString();
+        }
+
+        static void Stop()
+        {
+            foreach (GameObject g in Runtime.Roots()) UnityEngine.Object.DestroyImmediate(g);
+            EventManager.Instance.RemoveListening(EventKey.OnReturnErr);
         }
 
         static string Run() { return Path.Combine(Path.GetTempPath(), "weldadex-start-" + Guid.NewGuid().ToString("N")); }
@@ -84,7 +89,7 @@ namespace Tests
             Assert.Contains("Up (0, 0, 0) mesh=4 bounds=(-2.5, 2.8, -2)..(2.5, 2.8, 2)", log);
             // Wall 2, floor 1, curtain 1 of camera 1, and the other camera's photo loaded beside it; the view 16:9 in 2048 wide.
             Assert.Contains("Image_Background (540, 960, 0) image=\"/page/lemon/NEWreadFile/read/blockid/2/filename/bg_c1_w2_f1_r1.png/height/1920/width/1080\"", log);
-            Assert.Contains("filename/bg_c2_w2_f1_r1.png/height/1920/width/1080 file bg_c2_w2_f1_r1.png -> 200", log);
+            Assert.Contains("GetBackgroundPath:bg_c2_w2_f1_r1.png", log);
             Assert.Contains("RawImage_Render (540, 960, 0) texture=2048x1152 size=2048x1152", log);
             // Each product where the design put it, its box hidden once its textured mesh is in.
             Assert.Matches(@"\d+ \(-1\.2, 2\.8, -0\.6\)\n  Box .* hidden\n  lamp\.obj .*\n.*\n      lamp .* mesh=48 .*tex_black\.png", log);
@@ -97,7 +102,7 @@ namespace Tests
         public void ASlidePageTheServerDoesNotKnowShowsTheWarningPanel()
         {
             string log = Start(Run(), Edit.Replace("5b447122ca982e087c8b457f", "5b447122ca982e087c8b4599"), "frames 30", "tree UIRoot", "click Button_MyDesigns");
-            Assert.Contains("-> 404 slide page 5b447122ca982e087c8b4599 not found", log);
+            Assert.Contains("[answer] {\"err\":404,\"errmsg\":\"slide page 5b447122ca982e087c8b4599 not found\"", log);
             Assert.Contains("  Panel_Warning(Clone) (540, 960, 0)\n    Text_Warning (540, 960, 0) text=\"Loading failed, please try again later.\"", log);
             Assert.DoesNotContain("LoadingImage", log.Substring(log.IndexOf("UIRoot (")));
             Assert.Contains("[activity] currentActivity.Finish()", log);

@@ -65,7 +65,7 @@ namespace UnityEngine.StandIn
 
         internal static void Fill(Component c, int depth)
         {
-            if (c.filled || c.go == null) return;
+            if (c.filled || c.go == null || c.destroyed) return;
             c.filled = true;
             foreach (var f in Fields(c.GetType()))
             {
