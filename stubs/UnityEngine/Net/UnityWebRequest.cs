@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Networking (UnityWebRequest and its handlers): real HTTP and file reads, done by the time isDone is asked.
+// Stand-in for UnityEngine.Networking (UnityWebRequest and its handlers): real HTTP and file reads; isDone waits for the answer (a network one from the next frame on).
 using System;
 using System.Collections.Generic;
 using System.Text;
