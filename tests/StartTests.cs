@@ -51,7 +51,7 @@ namespace Tests
         public void LaunchDataOpensTheDesignAndALocalDraftIsOfferedThenResumedOrDropped()
         {
             string run = Run(), draft = Path.Combine(run, "persistent", Uid);
-            string log = Start(run, Edit, "frames 40", "tree Text_Percent", "frames 200", "tree Main Camera");
+            string log = Start(run, Edit, "frames 40", "tree Text_Percent", "frames 200", "tree");
             Assert.Matches("Text_Percent .* text=\"[1-9][0-9]?%\"", log);
             Assert.Contains("Main Camera (0, 1.5, -1.8)", log);
             Assert.Contains("\"tag\":\"cranberry.magicBox.designPro.visit\"", log);
