@@ -53,10 +53,6 @@ public class Product
     /// 资源文件下载地址（如果在项目保存的时候上传的话，2D不上传，3D上传，这个字段应该为空字符串）
     /// </summary>
     public string imageSrc;
-    /// <summary>
-    /// Not serialized, so productsType comes back as 0 after a reload.
-    /// </summary>
-    [NonSerialized]
     public int productsType;
 
     /// <summary>
