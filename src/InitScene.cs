@@ -63,7 +63,7 @@ public class InitScene : MonoBehaviour {
     }
     void LoadingAllProducts()
     {
-        ModelPool.Instance.AddDaata(CameraSettingData.Instace.LoginProductData);
+        ModelPool.Instance.AddDaata(new List<ProductItemData>(CameraSettingData.Instace.LoginProductData));
     }
     void OnDisable()
     {
