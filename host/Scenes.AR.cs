@@ -35,12 +35,7 @@ namespace Host
             var rot = Resources.Load<RotController>("Prefabs/Tube001");
             rot.gameObject.layer = ARHandleLayer;
             rot.layer = 1 << ARHandleLayer;
-            // The dialogs' buttons and input field hold a Text child, which the code reads.
-            Resources.Load<MessageInput>("Prefabs/Common/MessageInput");
-            Resources.Load<MessageNoTitle>("Prefabs/Common/MessageNoTitle");
-            foreach (string path in new[] { "MessageInput/InputField/Placeholder", "MessageInput/Button_Cancle/Text", "MessageInput/Button_GoOn/Text",
-                "MessageNoTitle/Button_Cancle/Text", "MessageNoTitle/Button_GoOn/Text" })
-                Resources.Load<GameObject>("Prefabs/Common/" + path.Substring(0, path.IndexOf('/'))).transform.Find(path.Substring(path.IndexOf('/') + 1)).GetComponent<Text>();
+            DialogPrefabs();
             var cube = Resources.Load<GameObject>("Cube");
             if (cube.transform.childCount > 0) return;
             var info = cube.AddComponent<ProductsInfo>();
@@ -51,6 +46,17 @@ namespace Host
             cube.AddComponent<ProductHighlightingController>();
             var box = new GameObject("Box", typeof(MeshFilter), typeof(MeshRenderer));
             box.transform.SetParent(cube.transform, false);
+        }
+
+        // The dialogs' buttons and input field and the error toast hold a Text child, which the code reads (AR and design scenes).
+        static void DialogPrefabs()
+        {
+            Resources.Load<MessageInput>("Prefabs/Common/MessageInput");
+            Resources.Load<MessageNoTitle>("Prefabs/Common/MessageNoTitle");
+            foreach (string path in new[] { "MessageInput/InputField/Placeholder", "MessageInput/Button_Cancle/Text", "MessageInput/Button_GoOn/Text",
+                "MessageNoTitle/Button_Cancle/Text", "MessageNoTitle/Button_GoOn/Text" })
+                Resources.Load<GameObject>("Prefabs/Common/" + path.Substring(0, path.IndexOf('/'))).transform.Find(path.Substring(path.IndexOf('/') + 1)).GetComponent<Text>();
+            Resources.Load<GameObject>("ErrMsg").transform.Find("Text").GetComponent<Text>();
         }
 
         static partial void ARScene()
