@@ -23,6 +23,7 @@ namespace Host
             slider.maxValue = 100;
             percent.GetComponent<LoadingPercent>().slider = slider;
             root.GetComponent<UIRoot>().LoadingImage = view.transform;
+            Child(view, "Button_Return", typeof(Image), typeof(Button), typeof(ReturnButtonClickedEvent));
             Prefabs();
         }
 
