@@ -183,7 +183,7 @@ public class CanvasController : MonoBehaviour {
         yield return new WaitForSeconds(1f);
         minimap_WithSize.parent.parent.gameObject.SetActive(false);
         int show_times = (int)(SceneDataController.Instance.background_size_times * 100);
-        panal_Scale.GetComponentInChildren<Text>().text = show_times + "%";
+        panal_Scale.GetComponentInChildren<Text>(true).text = show_times + "%";
         panal_Scale.SetActive(true);
         yield return new WaitForSeconds(1f);
         panal_Scale.SetActive(false);

@@ -163,11 +163,11 @@ public class ConfigButtonEvent : MonoBehaviour
                 cb.IDname = cb.transform.GetChild(1).GetComponent<Text>().text = panal.transform.GetChild(1).GetChild(0).GetComponent<Text>().text + t++;
                 cb.action += ConfigButton_action;
 
-                cb.GetComponentInChildren<Toggle>().group = panal.transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<ToggleGroup>();
+                cb.GetComponentInChildren<Toggle>(true).group = panal.transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<ToggleGroup>();
 
                 // The default entry starts switched on inside the group, and its label gets a
                 // highlight colour.
-                cb.GetComponentInChildren<Toggle>().isOn = item.defult;
+                cb.GetComponentInChildren<Toggle>(true).isOn = item.defult;
                 if (item.defult)
                 {
                     cb.transform.GetChild(1).GetComponent<Text>().color = new Color(0.12f, 0.5f, 255);
@@ -252,7 +252,7 @@ public class ConfigButtonEvent : MonoBehaviour
 
        
         go.transform.GetChild(0).GetComponent<Image>().sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
-        go.GetComponentInChildren<Image>().material = null;
+        go.GetComponentInChildren<Image>(true).material = null;
     }
 
     //界面出现的动画

@@ -46,7 +46,7 @@ public partial class SusToggle : MonoBehaviour
         // Captures the designer-set colours of the close notice once, so every notice restarts
         // from these even after an earlier fade left them transparent.
         close_warning_image = xifu_Close.color;
-        close_warning_text = xifu_Close.GetComponentInChildren<Text>().color;
+        close_warning_text = xifu_Close.GetComponentInChildren<Text>(true).color;
 
         // The open notice's position is the start and the close notice's position is the end, so
         // both notices slide along the same path.
