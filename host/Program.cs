@@ -275,11 +275,14 @@ namespace Host
             }
         }
 
-        // NAME or a path A/B/C (its end); active objects first.
+        // NAME or a path A/B/C (its end); active objects first; NAME#N is the Nth active one where names repeat.
         public static GameObject Find(string name, bool activeFirst)
         {
+            int h = name.LastIndexOf('#'), n = 0;
+            if (h > 0 && int.TryParse(name.Substring(h + 1), out n)) name = name.Substring(0, h);
             string[] parts = name.Split('/');
             var found = All().Where(g => g.name == parts[parts.Length - 1] && Matches(g.transform, parts)).ToList();
+            if (n > 0) return found.Where(g => g.activeInHierarchy).ElementAtOrDefault(n - 1);
             return found.FirstOrDefault(g => g.activeInHierarchy || !activeFirst) ?? found.FirstOrDefault();
         }
 
