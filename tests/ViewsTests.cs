@@ -78,7 +78,7 @@ namespace Tests
                 "toggle xifuToggle on", "tree panal_XifuWarning", "click button_CloseXifuWarning", "toggle xifuToggle off", "frames 2", "tree xifu_Open", "wait 3", "tree xifu_Open",
                 "toggle xifuToggle on", "toggle totalToggle off", "frames 20", "tree SusToggle",
                 "click rendersetting", "tree Center", "slide slider_brightness 20", "toggle Toggle_tile on", "toggle Toggle_left on", "click Panel_BackgroundClick(Clone)",
-                "tap 540 800", "frames 3", "tree SusToggle", "click button_Cancel", "frames 2", "tree SusToggle",
+                "tap 540 1050", "frames 3", "tree SusToggle", "click button_Cancel", "frames 2", "tree SusToggle",
                 "click freebutton", "drag joystick 0 100", "swipe 300 900 500 900", "pinch 540 960 200", "swipe 300 900 300 1100 2", "frames 2", "tree" }).ToArray());
             Assert.Matches(@"panal_buttons \(980, 1260\.\d+, 0\)", log);
             Assert.Contains("Revocation (540, 960, 0)\npanal_XifuWarning (540, 960, 0)", log);
