@@ -57,7 +57,9 @@ namespace Host
                 cam.AddComponent<TwirlScripts>();
                 var test = Obj("Test", typeof(Image), typeof(Test)).GetComponent<Test>();
                 test.sprites = new List<Sprite> { Resources.Load<Sprite>("Backgrounds/1"), Resources.Load<Sprite>("Backgrounds/2"), Resources.Load<Sprite>("Backgrounds/3") };
-                Obj("TriggerTest", typeof(BoxCollider), typeof(TriggerTest)).GetComponent<TriggerTest>().layer = LayerMask.GetMask("Floor");
+                var trigger = Obj("TriggerTest", typeof(BoxCollider), typeof(TriggerTest));
+                trigger.GetComponent<TriggerTest>().layer = LayerMask.GetMask("Floor");
+                trigger.layer = LayerMask.NameToLayer("Ignore Raycast");   // a test object, not a product to pick
                 Obj("slidertest", typeof(slidertest)).transform.position = new Vector3(1, 0.5f, 2);
                 Obj("NewBehaviourScript3", typeof(MeshFilter), typeof(MeshRenderer), typeof(NewBehaviourScript3));
                 Obj("HighlightingToggle", typeof(HighlightingToggle));
