@@ -129,7 +129,8 @@ namespace UnityEngine
             {
                 Vector3 a = v[tri[i]], e1 = v[tri[i + 1]] - a, e2 = v[tri[i + 2]] - a, p = Vector3.Cross(d, e2);
                 float det = Vector3.Dot(e1, p);
-                if (Math.Abs(det) < 1e-12f) continue;
+                // det > 0: the ray meets the front (clockwise) side; back faces count only when queriesHitBackfaces.
+                if (Math.Abs(det) < 1e-12f || (det < 0f && !Physics.queriesHitBackfaces)) continue;
                 float inv = 1f / det; Vector3 s = o - a;
                 float u = Vector3.Dot(s, p) * inv; if (u < 0f || u > 1f) continue;
                 Vector3 q = Vector3.Cross(s, e1);
@@ -151,6 +152,7 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2, DefaultRaycastLayers = ~IgnoreRaycastLayer, AllLayers = ~0;
         public static bool queriesHitTriggers { get; set; } = true;
+        public static bool queriesHitBackfaces { get; set; }
 
         static List<Collider> Live()
         {
