@@ -280,6 +280,8 @@ namespace Host
         {
             string[] parts = name.Split('/');
             var found = All().Where(g => g.name == parts[parts.Length - 1] && Matches(g.transform, parts)).ToList();
+            // Else an entry by the label it shows (a list's copies share one name): the object whose Text reads NAME.
+            if (found.Count == 0 && parts.Length == 1) found = All().Where(g => g.GetComponents<Text>().Any(t => t.text == name)).ToList();
             return found.FirstOrDefault(g => g.activeInHierarchy || !activeFirst) ?? found.FirstOrDefault();
         }
 

@@ -94,6 +94,7 @@ namespace Host
             tip.SetActive(false);
 
             ARPrefabs();
+            CataloguePrefabs();
             var pc = Obj("ProductsController", typeof(ProductsController), typeof(ModelPool), typeof(RevocationCantroller), typeof(PanelManager));
             var products = pc.GetComponent<ProductsController>();
             products.productItemType = ProductItemType.DownTip;

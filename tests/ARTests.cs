@@ -31,7 +31,7 @@ namespace Tests
                 "click MessageInput(Clone)/Button_GoOn", "wait 3", "tree");
             Assert.Contains("ScanGroup (540, 960, 0)", log);
             Assert.Contains("ScanTip (0, 0.002, 1.999)", log);
-            Assert.Contains("DownTip (540, 960, 0)", log);
+            Assert.Contains("DownTip (540, -590, 0)", log);
             Assert.Matches(@"\n  table\.obj \(1\.8, 0(\.00\d)?, 1\.999\)", log);
             Assert.Matches(@"\n  sofa\.obj \(0, 0(\.00\d)?, 1\.999\)", log);
             Assert.Contains("currentActivity.Finish()", log);
