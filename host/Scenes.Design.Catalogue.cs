@@ -11,6 +11,9 @@ namespace Host
         static partial void DesignCatalogue(GameObject root)
         {
             CataloguePrefabs();
+            // The menu's add-product buttons wait for the catalogue's categories (InitScene turns them on).
+            foreach (string add in new[] { "Panel_Menu/panal_FourButtons/button_Four_AddProduct", "Panel_Menu/panal_ThreeButtons/button_Three_AddProduct" })
+                root.transform.Find(add).GetComponent<Button>().interactable = false;
             var place = Obj("AllProductController", typeof(BELBENEXAllProductController)).GetComponent<BELBENEXAllProductController>();
             place.layerMask_Ground = LayerMask.GetMask("Floor");
             place.layerMask_Wall = LayerMask.GetMask("Wall");
@@ -29,7 +32,7 @@ namespace Host
             Stretch(Part(list, ".", typeof(Image)));
             Hidden(Label(list, "Tip", "No products in the room yet"));
             Part(list, "closebutton", typeof(Image), typeof(Button));
-            var rows = List(list, "ScrollRect", 1080, 1400);
+            List(list, "ScrollRect", 1080, 1400);
             var row = Hidden(Part(list, "ScrollRect/Content/producLtistItem", typeof(Image), typeof(Button), typeof(ProductListItem)));
             row.GetComponent<RectTransform>().sizeDelta = new Vector2(1000, 160);
             Part(list, "ScrollRect/Content/producLtistItem/ItemPic", typeof(RawImage));

@@ -18,6 +18,9 @@ namespace Tests
             // As a fresh app: nothing kept from an earlier run in this process (kept objects, event listeners).
             foreach (var g in UnityEngine.StandIn.Runtime.Roots()) UnityEngine.Object.DestroyImmediate(g);
             foreach (EventKey k in Enum.GetValues(typeof(EventKey))) EventManager.Instance.RemoveListening(k);
+            // and the catalogue's filters (its two lazily made singletons).
+            foreach (var t in new[] { typeof(ProductCategoryManager), typeof(ProductPanelData) })
+                foreach (var f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)) if (f.FieldType == t) f.SetValue(null, null);
             try
             {
                 global::Host.Program.Setup(launch, Path.Combine(Path.GetTempPath(), "weldadex-test-" + Guid.NewGuid().ToString("N")));
