@@ -18,7 +18,7 @@ public class Filteritems : MonoBehaviour
     {
         if (BtnBrandAll != null)
         {
-            BtnBrandAll.GetComponentInChildren<Text>().text = DataManager.Instance.getLanguageValue("allBrand");
+            BtnBrandAll.GetComponentInChildren<Text>(true).text = DataManager.Instance.getLanguageValue("allBrand");
         }
 
         // The layout is rebuilt one frame later, after the label text set above has taken its

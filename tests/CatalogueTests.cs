@@ -32,6 +32,7 @@ namespace Tests
                 "click Button_Search", "wait 1", "tree Grid_Tips", "click Oak", "wait 1", "click BtnSearch", "wait 1",
                 "click BtnFunction", "click 餐桌", "wait 1", "tree ScrollRect_Product",
                 "click BtnBrandAll", "click 山核桃家居", "click 北欧原木", "wait 1", "tree ScrollRect_Product",
+                "click Button_Close", "click button_Four_AddProduct", "wait 1", "tree FilteritemsTwo",
                 "click BtnFunction", "click Toggle_Ornaments", "click 吊灯", "wait 1", "tree ScrollRect_Product",
                 "click Btn_Collection", "tree DelayedMessage(Clone)" }).ToArray());
             string[][] lists = Lists(log);
@@ -48,6 +49,9 @@ namespace Tests
             Assert.Equal(new[] { "橡木餐桌" }, lists[4]);
             Assert.Equal(new[] { "北欧吊灯", "玻璃吊灯" }, lists[5]);
             Assert.Contains("text=\"Coming soon\"", log);
+            // Reopened with a brand chosen (the "all brands" label hidden): the bar shows it and nothing throws.
+            Assert.Matches(@"FilteritemsTwo .*\n  BtnBrand .* text=""山核桃家居""\n  BtnlifeStyle .* text=""北欧原木""", log);
+            Assert.DoesNotContain("Exception", log);
 
             // Each filter reaches the backend as the request's parameters; the empty search asks nothing.
             string[] requests = Requests(log);
@@ -87,6 +91,7 @@ namespace Tests
             var selected = Regex.Matches(log, @"\nTube001\(Clone\) (\(.*?\))").Cast<Match>().Select(m => m.Groups[1].Value);
             Assert.Equal(new[] { "(-1.2, 0, -0.6)", "(0, 0, 0.56)", "(0, 0, 1.5)" }, selected.Take(3));
             Assert.DoesNotContain("ProductListNew", scene);
+            Assert.DoesNotContain("Exception", log);
         }
     }
 }
