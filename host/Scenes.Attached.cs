@@ -37,6 +37,8 @@ namespace Host
                 In(stop, "A");
                 In(stop, "B");
                 stop.AddComponent<stop>().go = Obj("Item");
+                // The height and rotate handles following an object of their own (they follow the selected product in the design scene).
+                Obj("slidertest", typeof(slidertest)).transform.position = new Vector3(1, 0.5f, 2);
             }
             else if (scene == "BoxTest")
             {
@@ -50,7 +52,7 @@ namespace Host
             else if (scene == "Design")
             {
                 // Experiments on the design scene's parts: the background photos on the arrow keys, an object kept over the floor,
-                // the height and rotate handles following an object, the rendered room on a mesh, highlight and flashing (L, K),
+                // the rendered room on a mesh, highlight and flashing (L, K),
                 // the older handle (its selection handler is never wired), a selected button's icon, a label's background width,
                 // a collapsing panel, the debug overlay, the camera's twirl effect and two that hold only inspector values.
                 var cam = MainCamera();
@@ -60,7 +62,6 @@ namespace Host
                 var trigger = Obj("TriggerTest", typeof(BoxCollider), typeof(TriggerTest));
                 trigger.GetComponent<TriggerTest>().layer = LayerMask.GetMask("Floor");
                 trigger.layer = LayerMask.NameToLayer("Ignore Raycast");   // a test object, not a product to pick
-                Obj("slidertest", typeof(slidertest)).transform.position = new Vector3(1, 0.5f, 2);
                 Obj("NewBehaviourScript3", typeof(MeshFilter), typeof(MeshRenderer), typeof(NewBehaviourScript3));
                 Obj("HighlightingToggle", typeof(HighlightingToggle));
                 Obj("ProductsFlashingController", typeof(ProductsFlashingController));

@@ -26,6 +26,7 @@ namespace Tests
             Assert.Contains("\"cmd\":\"bcamerasettingmax\"", log);
             Assert.Contains("(0.0, 0.0, 0.0)", log);
             Assert.NotNull(Get<ZheDang>("UIRoot"));
+            Assert.Equal(new Vector3(1, 0.5f, 2), RotController.Instance.transform.position);
 
             log = Run.Host("WeldadexMain", LauncherTests.Edit, "click Button_BoxTest", "tree");
             Assert.Contains("\nDonotDes (0, 0, 0)", log);
@@ -47,7 +48,6 @@ namespace Tests
             Assert.Equal(new Vector2(300, 60), ((RectTransform)Obj("MText_Background").transform).sizeDelta);
             Assert.Contains("Panel (540, 2416, 0)", log);
             Assert.True(Get<HighlightableObject>("HighlightingToggle").constantly);
-            Assert.Equal(new Vector3(1, 0.5f, 2), RotController.Instance.transform.position);
             var mesh = Get<NewBehaviourScript3>("NewBehaviourScript3");
             Assert.Same(mesh.t, mesh.GetComponent<MeshRenderer>().material.mainTexture);
             Assert.True(Get<ModelController>("ModelController").target == null);
