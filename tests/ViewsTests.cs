@@ -95,14 +95,14 @@ namespace Tests
             Assert.Contains("SusToggle (980", After(log, "SusToggle (inactive)"));
             // Free look: the joystick walks, a swipe turns, a pinch narrows, two fingers raise; the walls see-through.
             string free = After(log, "方向键抬起");
-            Assert.Contains("player (0.234, 0.4, 0.187)\n  FreeCamera (-2.966, 4.6, 0.262) rot=(52.7, 91.3, 0) fov=73.3", free);
+            Assert.Contains("player (0.234, 0.4, -0.187)\n  FreeCamera (-0.395, 4.6, 2.952) rot=(52.7, 168.7, 0) fov=73.3", free);
             Assert.Contains("  joystick (540, 960, 0)", free);
             Assert.DoesNotContain("Main Camera", free);
             Assert.DoesNotContain("Canvas_Background", free);
             Assert.All(FreeLookController.Instance.walls, w => Assert.Equal("FreeLookMat", w.sharedMaterial.name));
 
             log = More("click Button_resetFreeLook", "tree player", "click normalbutton", "frames 2", "tree");
-            Assert.Contains("player (0, 0, 0)\n  FreeCamera (-2.5, 4.2, -2) rot=(52.7, 51.3, 0) fov=80", log);
+            Assert.Contains("player (0, 0, 0)\n  FreeCamera (-2.5, 4.2, 2) rot=(52.7, 128.7, 0) fov=80", log);
             Assert.Contains("Main Camera (0, 1.5, -1.8) rot=(10, 0, 0)", log);
             Assert.DoesNotContain("joystick", log);
             Assert.All(FreeLookController.Instance.walls, w => Assert.Equal("FX_Matte Shadow", w.sharedMaterial.name));
