@@ -19,13 +19,6 @@ namespace Host
             place.layerMask_Wall = LayerMask.GetMask("Wall");
             place.layerMask_Ceiling = LayerMask.GetMask("Ceiling");
             place.panel_LittleWindows = root.transform.Find("LittleWindows").gameObject;
-            // The floating toolbar (J11) opens the product list; a bare one while the scene has none.
-            if (Object.FindObjectOfType<SusToggle>() == null)
-            {
-                var bar = Child(root, "Panel_SusToggle", typeof(SusToggle));
-                foreach (string notice in new[] { "xifu_Close", "xifu_Open" }) Child(Child(bar, notice, typeof(Image)), "Text", typeof(Text));
-            }
-
             // The product list: a row a product (picture, name, count) from the template, the tip when the room is empty, close.
             var list = Resources.Load<GameObject>("Prefabs/ProductListNew").transform;
             if (list.childCount > 0) return;
