@@ -91,8 +91,6 @@ namespace UnityEngine.StandIn
             Time.t += Time.deltaTime;
             Time.rt += FrameTime;
             Input.Sample();
-            var h = BeforeUpdate;
-            if (h != null) { try { h(); } catch (Exception e) { Debug.LogException(e); } }
             for (int pass = 0; pass < 10; pass++)
             {
                 var todo = behaviours.Where(b => !b.destroyed && !b.started && b.isOn).ToArray();
@@ -101,6 +99,9 @@ namespace UnityEngine.StandIn
             }
             Call("FixedUpdate");
             Resume(1);
+            // As in Unity, the physics step (triggers) and the plug-ins' own updates (gestures) come after FixedUpdate.
+            var h = BeforeUpdate;
+            if (h != null) { try { h(); } catch (Exception e) { Debug.LogException(e); } }
             Call("Update");
             RunInvokes();
             Resume(0);
