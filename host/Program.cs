@@ -145,7 +145,7 @@ namespace Host
                 case "wait": Frames((int)Math.Round(f(1) / Runtime.FrameTime)); return true;
                 case "tree": Console.WriteLine(Tree(w.Length > 1 ? Find(w[1], false) : null)); return true;
                 case "key": Runtime.Keys.Add((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Frames(1); Runtime.Keys.Clear(); Frames(1); return true;
-                case "tap": Touch(new[] { new[] { new Vector2(f(1), f(2)), new Vector2(f(1), f(2)) } }); return true;
+                case "tap": Touch(new[] { new[] { new Vector2(f(1), f(2)), new Vector2(f(1), f(2)) } }, 2); return true;
                 case "swipe":
                     int fingers = w.Length > 5 ? int.Parse(w[5]) : 1;
                     var paths = new Vector2[fingers][];
@@ -208,8 +208,8 @@ namespace Host
             const int steps = 5;
             EventSystem.standInPointerOver = go;
             var data = Pointer(go);
-            // A control held without taking drag events (a press-and-hold handle) reads the finger from Input.
-            bool finger = ExecuteEvents.GetEventHandler<IDragHandler>(go) == null;
+            // A control that does not take the drag events itself (a press-and-hold handle, a slider's handle) reads the finger from Input.
+            bool finger = !ExecuteEvents.CanHandleEvent<IDragHandler>(go);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler);
             data.dragging = true;
@@ -235,28 +235,28 @@ namespace Host
             Runtime.MouseButtons[0] = phase != TouchPhase.Ended;
         }
 
-        // Fingers move from their first to their last point over a few frames: began, moved..., ended.
-        static void Touch(Vector2[][] paths)
+        // Fingers move from their first to their last point over a few frames: began, moved..., ended; they lift one a frame.
+        static void Touch(Vector2[][] paths, int steps = 8)
         {
-            const int steps = 8;
-            for (int s = 0; s <= steps + 1; s++)
+            for (int s = 0; s <= steps + paths.Length; s++)
             {
                 Runtime.Touches.Clear();
                 for (int i = 0; i < paths.Length; i++)
                 {
+                    if (s > steps + 1 + i) continue;
                     float t = Math.Min(s, steps) / (float)steps, t0 = Math.Max(0, s - 1) / (float)steps;
                     Vector2 pos = Vector2.Lerp(paths[i][0], paths[i][1], t);
                     var touch = new UnityEngine.Touch();
                     touch.fingerId = i;
                     touch.position = pos;
                     touch.deltaPosition = s == 0 || s > steps ? Vector2.zero : pos - Vector2.Lerp(paths[i][0], paths[i][1], t0);
-                    touch.phase = s == 0 ? TouchPhase.Began : s > steps ? TouchPhase.Ended : TouchPhase.Moved;
+                    touch.phase = s == 0 ? TouchPhase.Began : s == steps + 1 + i ? TouchPhase.Ended : s > steps ? TouchPhase.Stationary : TouchPhase.Moved;
                     touch.tapCount = 1;
                     touch.deltaTime = Runtime.FrameTime;
                     Runtime.Touches.Add(touch);
                 }
                 Runtime.MousePosition = Runtime.Touches[0].position;
-                Runtime.MouseButtons[0] = s <= steps;
+                Runtime.MouseButtons[0] = s < steps + paths.Length;
                 Frames(1);
             }
             Runtime.Touches.Clear();
@@ -324,6 +324,7 @@ namespace Host
             }
             var mr = Comp<MeshRenderer>(t); if (mr != null && !mr.enabled) sb.Append(" hidden");
             if (mr != null && mesh != null && mr.sharedMaterial != null && mr.sharedMaterial.mainTexture != null) sb.Append(" texture=\"").Append(mr.sharedMaterial.mainTexture.name).Append('"');
+            if (mr != null && mr.sharedMaterial != null && mr.sharedMaterial.color != Color.white) sb.Append(string.Format(CultureInfo.InvariantCulture, " color=({0:0.###}, {1:0.###}, {2:0.###})", mr.sharedMaterial.color.r, mr.sharedMaterial.color.g, mr.sharedMaterial.color.b));
             sb.AppendLine();
             for (int i = 0; i < t.childCount; i++)
                 if (t.GetChild(i).gameObject.activeSelf) Tree(t.GetChild(i), depth + 1, sb);
