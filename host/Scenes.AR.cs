@@ -46,7 +46,7 @@ namespace Host
             var info = cube.AddComponent<ProductsInfo>();
             foreach (var f in typeof(ProductsInfo).GetFields())
                 if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(info, ARUnset(f.FieldType));
-            cube.AddComponent<BoxCollider>();
+            cube.AddComponent<BoxCollider>().isTrigger = true;
             cube.AddComponent<Rigidbody>().isKinematic = true;
             cube.AddComponent<ProductHighlightingController>();
             var box = new GameObject("Box", typeof(MeshFilter), typeof(MeshRenderer));

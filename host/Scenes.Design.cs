@@ -113,7 +113,7 @@ namespace Host
             if (cube.transform.childCount > 0) return;
             Unwired(cube.AddComponent<ProductsInfo>(), "image_Product", "image_Logo", "image_Feimaipin", "name", "productNum", "productPrice", "productSize", "howLong");
             cube.transform.Find("Box").GetComponent<MeshRenderer>();
-            cube.GetComponent<BoxCollider>();
+            cube.GetComponent<BoxCollider>().isTrigger = true;
             cube.GetComponent<Rigidbody>().isKinematic = true;
             cube.GetComponent<ProductHighlightingController>();
         }
