@@ -161,27 +161,27 @@ public class PropertyController : MonoBehaviour {
     {
         // The change callback lives on the SliderChangedBase under the handle area and is called
         // when the drag ends; each call replaces the previous callback rather than adding to it.
-        Slider_Scale.transform.Find("Handle Slide Area").GetComponentInChildren<SliderChangedBase>().valChangedAction = action;
+        Slider_Scale.transform.Find("Handle Slide Area").GetComponentInChildren<SliderChangedBase>(true).valChangedAction = action;
         scaleChangedaction_reset = action;
     }
     public void AddLenghtChangedListener(System.Action<int, int> action)
     {
-        Slider_Length.transform.Find("Handle Slide Area").GetComponentInChildren<SliderChangedBase>().valChangedAction = action;
+        Slider_Length.transform.Find("Handle Slide Area").GetComponentInChildren<SliderChangedBase>(true).valChangedAction = action;
         lenghtChangedaction_reset = action;
     }
     public void AddWidthChangedListener(System.Action<int, int> action)
     {
-        Slider_Width.transform.Find("Handle Slide Area").GetComponentInChildren<SliderChangedBase>().valChangedAction = action;
+        Slider_Width.transform.Find("Handle Slide Area").GetComponentInChildren<SliderChangedBase>(true).valChangedAction = action;
         widthChangedaction_reset = action;
     }
     public void AddHeigthChangedListener(System.Action<int, int> action)
     {
-        Slider_Heigth.transform.Find("Handle Slide Area").GetComponentInChildren<SliderChangedBase>().valChangedAction = action;
+        Slider_Heigth.transform.Find("Handle Slide Area").GetComponentInChildren<SliderChangedBase>(true).valChangedAction = action;
         heigthChangedaction_reset = action;
     }
     public void AddBrightnessChangedListener(System.Action<int, int> action)
     {
-        Slider_Brightness.transform.Find("Handle Slide Area").GetComponentInChildren<SliderChangedBase>().valChangedAction = action;
+        Slider_Brightness.transform.Find("Handle Slide Area").GetComponentInChildren<SliderChangedBase>(true).valChangedAction = action;
         brightnessChangedaction_reset = action;
     }
     #endregion
