@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -15,9 +16,12 @@ namespace Tests
             var output = new StringWriter();
             TextWriter old = Console.Out;
             Console.SetOut(output);
-            // As a fresh app: nothing kept from an earlier run in this process (kept objects, event listeners).
+            // As a fresh app: nothing kept from an earlier run in this process (kept objects, event and gesture listeners, the catalogue's filters).
             foreach (var g in UnityEngine.StandIn.Runtime.Roots()) UnityEngine.Object.DestroyImmediate(g);
             foreach (EventKey k in Enum.GetValues(typeof(EventKey))) EventManager.Instance.RemoveListening(k);
+            foreach (var t in new[] { typeof(HedgehogTeam.EasyTouch.EasyTouch), typeof(ProductPanelData), typeof(ProductCategoryManager) })
+                foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                    if (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.FieldType == t) f.SetValue(null, null);
             try
             {
                 global::Host.Program.Setup(launch, Path.Combine(Path.GetTempPath(), "weldadex-test-" + Guid.NewGuid().ToString("N")));
