@@ -20,15 +20,6 @@ namespace Host
             cancel.showbuttons = Child(root, "Button_Showbuttons", typeof(Image), typeof(Button)).GetComponent<Button>();
             cancel.showbuttons.gameObject.SetActive(false);
             root.transform.Find("Panel_Render/RawImage_Render").gameObject.AddComponent<CancelCurrentProduct>().objectLayer = products.objectLayer;
-            // Replace hands the catalogue's pick to the placing controller (J6), unless the catalogue part has put one in.
-            if (Object.FindObjectOfType<BELBENEXAllProductController>() == null)
-            {
-                var place = Obj("AllProductController", typeof(BELBENEXAllProductController)).GetComponent<BELBENEXAllProductController>();
-                place.panel_LittleWindows = root.transform.Find("LittleWindows").gameObject;
-                place.layerMask_Ground = products.layerMask_Ground;
-                place.layerMask_Wall = products.layerMask_Wall;
-                place.layerMask_Ceiling = products.layerMask_Ceiling;
-            }
             // The detail page: a backdrop (child 0) and the page (child 1): picture with its spu mark, drag handle, logos, texts.
             var intro = products.panal_ProductIntroduce;
             Child(intro, "Image_Mask", typeof(Image));
