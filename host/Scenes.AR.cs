@@ -16,18 +16,6 @@ namespace Host
             return go;
         }
 
-        // A field the scene leaves empty (the code assigns it at run time): a destroyed object, which the code sees as null
-        // and the placeholder rule leaves alone.
-        static Component ARUnset(System.Type t)
-        {
-            var go = new GameObject(t.Name);
-            var c = t == typeof(Transform) ? go.transform : go.AddComponent(t);
-            Object.DestroyImmediate(go);
-            return c;
-        }
-        static T ARUnset<T>() where T : Component { return (T)ARUnset(typeof(T)); }
-
-        // The product prefab: ProductsInfo (its detail-page fields are set at run time), collider, body, highlight; child 0 the box.
         // The rotate handle sits on its own layer (the project's interaction layer), which product picking leaves out.
         const int ARHandleLayer = 11;
         static void ARPrefabs()
@@ -36,16 +24,7 @@ namespace Host
             rot.gameObject.layer = ARHandleLayer;
             rot.layer = 1 << ARHandleLayer;
             DialogPrefabs();
-            var cube = Resources.Load<GameObject>("Cube");
-            if (cube.transform.childCount > 0) return;
-            var info = cube.AddComponent<ProductsInfo>();
-            foreach (var f in typeof(ProductsInfo).GetFields())
-                if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(info, ARUnset(f.FieldType));
-            cube.AddComponent<BoxCollider>().isTrigger = true;
-            cube.AddComponent<Rigidbody>().isKinematic = true;
-            cube.AddComponent<ProductHighlightingController>();
-            var box = new GameObject("Box", typeof(MeshFilter), typeof(MeshRenderer));
-            box.transform.SetParent(cube.transform, false);
+            ProductPrefab();
         }
 
         // The dialogs' buttons and input field and the error toast hold a Text child, which the code reads (AR and design scenes).
@@ -108,12 +87,10 @@ namespace Host
             products.objectLayer = LayerMask.GetMask("Default");
             products.jiaohuLayer = 1 << ARHandleLayer;
             products.GroundLayer = products.layerMask_Ground = 1 << floor;
-            products.highControllerSlider = ARUnset<HighControllerSlider>();
-            products.relatedGoods = ARUnset<RelatedGoods>();
-            pc.GetComponent<PanelManager>().productPanel = ARUnset<ProductPanel>();
-            products.old_product = pc.GetComponent<ModelPool>().theFirstProduct = ARUnset<Transform>();
-            pc.GetComponent<ModelPool>().GO_ResourceTools = new System.Collections.Generic.List<ResourceTool>();
-            bar.GetComponent<ARButtonPanel>().MessageInput = ARUnset<MessageInput>();
+            Unwired(products, "highControllerSlider", "relatedGoods", "old_product");
+            Unwired(pc.GetComponent<PanelManager>(), "productPanel");
+            Unwired(pc.GetComponent<ModelPool>(), "theFirstProduct", "GO_ResourceTools");
+            Unwired(bar.GetComponent<ARButtonPanel>(), "MessageInput");
         }
     }
 }

@@ -65,10 +65,7 @@ namespace Host
                 Obj("NewBehaviourScript3", typeof(MeshFilter), typeof(MeshRenderer), typeof(NewBehaviourScript3));
                 Obj("HighlightingToggle", typeof(HighlightingToggle));
                 Obj("ProductsFlashingController", typeof(ProductsFlashingController));
-                var handle = Obj("ModelController", typeof(ModelController)).GetComponent<ModelController>();
-                var unset = new GameObject("target");
-                handle.target = unset.transform;
-                Object.DestroyImmediate(unset);
+                Unwired(Obj("ModelController", typeof(ModelController)).GetComponent<ModelController>(), "target");
                 var ui = Obj("Canvas_Tests", typeof(Canvas));
                 In(In(ui, "ChangeButtonColor", typeof(Image), typeof(Button), typeof(ChangeButtonColor)), "Image", typeof(Image));
                 var label = In(ui, "MText", typeof(Text), typeof(MText));

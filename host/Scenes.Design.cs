@@ -88,7 +88,7 @@ namespace Host
             Unwired(Obj("PanelManager", typeof(PanelManager)).GetComponent<PanelManager>(), "productPanel");
             Obj("FreeLookController", typeof(FreeLookController));
             Prefabs();
-            DesignPrefabs();
+            ProductPrefab();
             DesignViews(root);
             DesignCatalogue(root);
             DesignEditing(root);
@@ -107,9 +107,10 @@ namespace Host
             return panel;
         }
 
-        static void DesignPrefabs()
+        // The product prefab (design and AR scenes): the box shown until its model is loaded (child 0), a trigger collider, a body and
+        // highlighting; the models go under it. ProductsInfo's detail-page fields are set at run time.
+        static void ProductPrefab()
         {
-            // A product: the box shown until its model is loaded (child 0), a collider, a body and highlighting; the models go under it.
             var cube = Resources.Load<GameObject>("Cube");
             if (cube.transform.childCount > 0) return;
             Unwired(cube.AddComponent<ProductsInfo>(), "image_Product", "image_Logo", "image_Feimaipin", "name", "productNum", "productPrice", "productSize", "howLong");
