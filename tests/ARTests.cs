@@ -1,8 +1,5 @@
-using System;
-using System.IO;
 using System.Linq;
 using Server;
-using UnityEngine.StandIn;
 using Xunit;
 
 namespace Tests
@@ -12,12 +9,7 @@ namespace Tests
     {
         const string Table = "5bd7d55a8a580aba478b45c3", Sofa = "5bd7d55a8a580aba478b45c4";
 
-
-        static string AR(params string[] commands)
-        {
-            string launch = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../host/launch/ar.json"));
-            return Run.Host("WeldadexAR", launch, commands);
-        }
+        static string AR(params string[] commands) { return Run.Host("WeldadexAR", Run.Launch("ar"), commands); }
 
         [Fact]
         public void ScansPlacesMovesTurnsAddsASecondProductAndSavesWithTheSnapshot()

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,7 +14,7 @@ namespace Tests
         [Fact]
         public void LauncherExperimentsAndLocalisedSetupLabels()
         {
-            string log = Run.Host("WeldadexMain", LauncherTests.Edit, "tree stop", "key H", "tree ProductPanelTest",
+            string log = Run.Host("WeldadexMain", Run.Launch("edit"), "tree stop", "key H", "tree ProductPanelTest",
                 "tap 100 200", "tap 900 200", "tap 100 1500", "tap 900 1500", "key L", "key W", "wait 2", "tree", "key K", "wait 1");
             Assert.Contains("stop (0, 0, 0)\n  A (0, 0, 0)\n  Item (0, 0, 0)\n  B (0, 0, 0)", log.Replace("\r", ""));
             Assert.Contains("text (0, 0, 0) text=\"product panel test\"", log);
@@ -28,7 +26,7 @@ namespace Tests
             Assert.NotNull(Get<ZheDang>("UIRoot"));
             Assert.Equal(new Vector3(1, 0.5f, 2), RotController.Instance.transform.position);
 
-            log = Run.Host("WeldadexMain", LauncherTests.Edit, "click Button_BoxTest", "tree");
+            log = Run.Host("WeldadexMain", Run.Launch("edit"), "click Button_BoxTest", "tree");
             Assert.Contains("\nDonotDes (0, 0, 0)", log);
             Assert.Equal(DataManager.Instance.getLanguageValue("back"), Get<Text>("Text_Back").text);
             Assert.Equal("tip-en", Get<Image>("Image_Tip").sprite.name);
@@ -37,9 +35,9 @@ namespace Tests
         [Fact]
         public void DesignExperimentsFollowKeysTouchesAndClicks()
         {
-            Run.Host("Design", LauncherTests.Edit, "frames 1");
+            Run.Host("Design", Run.Launch("edit"), "frames 1");
             Assert.Equal(new Color(0.47f, 0.47f, 0.47f), Get<Image>("ChangeButtonColor/Image").color);
-            string log = Run.Host("Design", LauncherTests.Edit, "key RightArrow", "key L", "swipe 400 500 700 500", "click ChangeButtonColor", "type InputField_MText hello",
+            string log = Run.Host("Design", Run.Launch("edit"), "key RightArrow", "key L", "swipe 400 500 700 500", "click ChangeButtonColor", "type InputField_MText hello",
                 "toggle ExpandedView off", "wait 2", "tree ExpandedView");
             Assert.Equal("2", Get<Test>("Test").texture.sprite.name);
             Assert.True(Get<HighlightableObject>("ProductsFlashingController").flashing);
@@ -67,14 +65,9 @@ namespace Tests
             Assert.Equal(300, Get<IOSPointCloudParticleExample>("IOSPointCloudParticleExample").maxPointsToShow);
             Assert.Equal(LayerMask.GetMask("Floor"), Get<UnityEngine.XR.iOS.EditorHitTest>("EditorHitTest").collisionLayerMask.value);
 
-            var output = new StringWriter();
-            TextWriter old = Console.Out;
-            Console.SetOut(output);
             var room = new DropDownItemData("room", "1");
             room.childrens.Add(new DropDownItemData("bed", "2"));
-            room.Print();
-            Console.SetOut(old);
-            Assert.Equal("room  1\nbed  2\n", output.ToString().Replace("\r", ""));
+            Assert.Equal("room  1\nbed  2\n", Run.Capture(room.Print).Replace("\r", ""));
         }
     }
 }

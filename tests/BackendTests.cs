@@ -13,7 +13,7 @@ namespace Tests
 
         public BackendTests()
         {
-            Run.Host("WeldadexMain", Samples.Edit);
+            Run.Host("WeldadexMain", Run.Launch("edit"));
             Connection.GetConnection().serveraddress = "http://127.0.0.1:" + backend.Port + "/api";
         }
 
@@ -51,10 +51,5 @@ namespace Tests
             Assert.Equal(new object[] { 404 }, codes.ToArray());
             Assert.False(called);
         }
-    }
-
-    static class Samples
-    {
-        public static string Edit { get { return System.IO.File.ReadAllText(Host.Program.FindUp("host/launch/edit.json")); } }
     }
 }

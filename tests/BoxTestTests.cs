@@ -1,44 +1,19 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.StandIn;
 using Xunit;
 
 namespace Tests
 {
     // The photo room setup (J14), from --scene BoxTest with sceneIndex 1 launch data and host/launch/room.jpg
     // (640x480, EXIF: turn 90 degrees): the scene first does the Loading scene's part, then opens on the photo.
-    public class BoxTestTests : IDisposable
+    public class BoxTestTests
     {
-        // No DataManager or other kept object from another run: this scene then starts with the Loading scene's part.
-        public void Dispose()
-        {
-            foreach (GameObject g in Runtime.Roots()) UnityEngine.Object.DestroyImmediate(g);
-            EventManager.Instance.RemoveListening(EventKey.OnReturnErr);
-        }
-
-        string Open(params string[] commands)
-        {
-            Dispose();
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "host/launch/photo.json"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-            string launch = File.ReadAllText(Path.Combine(dir, "host/launch/photo.json")).Replace("host/launch/", dir + "/host/launch/");
-            return Run.Host("BoxTest", launch, new[] { "wait 5" }.Concat(commands).ToArray());
-        }
-
-        static string Type(params string[] commands)
-        {
-            var output = new StringWriter();
-            TextWriter old = Console.Out;
-            Console.SetOut(output);
-            try { global::Host.Program.Commands(new StringReader(string.Join("\n", commands))); }
-            finally { Console.SetOut(old); }
-            return output.ToString();
-        }
+        // Run.Host keeps no DataManager or other kept object from another run: this scene then starts with the Loading scene's part.
+        static string Open(params string[] commands) { return Run.Host("BoxTest", Run.Launch("photo"), new[] { "wait 5" }.Concat(commands).ToArray()); }
 
         // The last centimetres a size label showed in `tree`.
         static int Cm(string log, string label)
@@ -82,12 +57,12 @@ namespace Tests
             Open("click stepFirst_Next", "wait 1", "click height_Right", "wait 1", "click ButtonINCH", "wait 0.2");
             ScrollViewRuler ruler = UnityEngine.Object.FindObjectOfType<ScrollViewRuler>();
             Assert.Equal(new[] { 9, 2 }, new[] { ruler.FirstScrollRect.CurrentValue, ruler.SecondScrollRect.CurrentValue });
-            string log = Type("drag SecondScrollRect 0 540", "wait 0.5", "click SetScaleToolButton_Next", "tree height_Right");
+            string log = Run.More("drag SecondScrollRect 0 540", "wait 0.5", "click SetScaleToolButton_Next", "tree height_Right");
             Assert.Contains("ValueM:2 ValueCM:99 ValueINFT:9 ValueINCH:10", log);
             Assert.Equal(299, Cm(log, "height_Right"));
-            Type("click height_Right", "wait 0.5");
+            Run.More("click height_Right", "wait 0.5");
             Assert.Equal(new[] { 9, 9 }, new[] { ruler.FirstScrollRect.CurrentValue, ruler.SecondScrollRect.CurrentValue });
-            Type("click ButtonCM", "wait 0.2");
+            Run.More("click ButtonCM", "wait 0.2");
             Assert.Equal(new[] { 2, 99 }, new[] { ruler.FirstScrollRect.CurrentValue, ruler.SecondScrollRect.CurrentValue });
         }
 
@@ -104,8 +79,8 @@ namespace Tests
             float high = box.high, yaw = root.eulerAngles.y, pitch = Camera.main.transform.eulerAngles.x;
             Assert.NotEqual(0f, yaw);
 
-            Assert.Contains("panal_Warning", Type("click stepOneButton_Next", "tree UIRoot"));
-            Type("click Warning_Enter", "wait 2");
+            Assert.Contains("panal_Warning", Run.More("click stepOneButton_Next", "tree UIRoot"));
+            Run.More("click Warning_Enter", "wait 2");
             Server.JObj cs = global::Host.Program.Backend.CameraSettings[SceneDataController.Instance._id], per = cs.Obj("arlayout").Obj("perspective");
             Assert.Equal(3.2 / 2.8, D(per, "proportion"), 4);
             for (int i = 0; i < 4; i++)

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -9,7 +7,6 @@ namespace Tests
     // The catalogue (J5) and placing its products (J6) in the design of host/launch/edit.json.
     public class CatalogueTests
     {
-        static readonly string Edit = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../host/launch/edit.json"));
         static readonly string[] Open = { "frames 300", "click button_CloseCanChangeView", "click button_Four_AddProduct", "wait 1" };
 
         // The product names of each "tree ScrollRect_Product", in order.
@@ -24,7 +21,7 @@ namespace Tests
         [Fact]
         public void FiltersByKeywordFunctionBrandLifestyleAndModuleAndPagesToTheEnd()
         {
-            string log = Run.Host(null, Edit, Open.Concat(new[] {
+            string log = Run.Host(null, Run.Launch("edit"), Open.Concat(new[] {
                 "drag ScrollRect_Product 0 4000", "wait 1", "drag ScrollRect_Product 0 2000", "frames 3", "tree ScrollRect_Product", "tree NoMoreObject",
                 "click toTop", "tree ScrollRect_Product",
                 "click Button_Search", "wait 1", "type InputField_Search", "type InputField_Search Oak", "wait 1", "tree ScrollRect_Product",
@@ -69,7 +66,7 @@ namespace Tests
         [Fact]
         public void PicksGoOnTheFloorOnAWallOrHangingAndTheListSelectsEachCopy()
         {
-            string log = Run.Host(null, Edit, Open.Concat(new[] {
+            string log = Run.Host(null, Run.Launch("edit"), Open.Concat(new[] {
                 "click 橡木餐桌", "frames 1", "tree", "wait 2", "tree MessageOnlyClose(Clone)", "click MessageOnlyClose(Clone)/Button_Close", "click button_Cancel",
                 "click button_Four_AddProduct", "click BtnFunction", "click Toggle_Ornaments", "click 挂画", "wait 1", "click 抽象装饰画", "wait 2", "click button_Cancel",
                 "click button_Four_AddProduct", "click BtnFunction", "click 吊灯", "wait 1", "click 北欧吊灯", "wait 2", "click button_Cancel",

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -12,23 +10,10 @@ namespace Tests
     // vase 840,696 beside the table; the picture's 4 x 3 m room).
     public class EditingTests
     {
-        static string Launch(string name) { return File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../host/launch/" + name + ".json")); }
-
         static string Open(string launch, params string[] commands)
         {
             // The edit design's two cameras first show a notice about changing the view, which is closed.
-            return Run.Host(null, Launch(launch), new[] { "frames 300", launch == "edit" ? "click button_CloseCanChangeView" : "frames 1" }.Concat(commands).ToArray());
-        }
-
-        // More typed input to the running app.
-        static string More(params string[] commands)
-        {
-            var output = new StringWriter();
-            TextWriter old = Console.Out;
-            Console.SetOut(output);
-            try { global::Host.Program.Commands(new StringReader(string.Join("\n", commands))); }
-            finally { Console.SetOut(old); }
-            return output.ToString();
+            return Run.Host(null, Run.Launch(launch), new[] { "frames 300", launch == "edit" ? "click button_CloseCanChangeView" : "frames 1" }.Concat(commands).ToArray());
         }
 
         // The products' mesh lines of the last tree (pose, scale, colour), without textures and bounds.
@@ -47,22 +32,22 @@ namespace Tests
             Open("edit", "tap 540 882");
             Transform sofa = Selected;
             Assert.True(Lit(sofa));
-            Assert.Contains("      sofa (0.6, 0, 1.5) mesh=", More("swipe 540 882 740 882", "tree"));
-            Assert.Contains("      sofa (0.6, 0, 1.525) mesh=", More("swipe 540 882 540 1082", "tree"));
-            Assert.Contains("      sofa (0.6, 0, 1.525) rot=(0, 310, 0) mesh=", More("swipe 626 727 726 727", "tree"));
-            Assert.Contains("      sofa (0.6, 0, 1.525) rot=(0, 265, 0) mesh=", More("twist 540 300 45", "tree"));
-            Assert.Contains("      sofa (0.6, 0.08, 1.525) rot=(0, 265, 0) mesh=", More("swipe 540 300 540 400 2", "tree"));
-            string log = More("drag Slider_HighController(Clone)/Slider 0 30", "tree");
+            Assert.Contains("      sofa (0.6, 0, 1.5) mesh=", Run.More("swipe 540 882 740 882", "tree"));
+            Assert.Contains("      sofa (0.6, 0, 1.525) mesh=", Run.More("swipe 540 882 540 1082", "tree"));
+            Assert.Contains("      sofa (0.6, 0, 1.525) rot=(0, 310, 0) mesh=", Run.More("swipe 626 727 726 727", "tree"));
+            Assert.Contains("      sofa (0.6, 0, 1.525) rot=(0, 265, 0) mesh=", Run.More("twist 540 300 45", "tree"));
+            Assert.Contains("      sofa (0.6, 0.08, 1.525) rot=(0, 265, 0) mesh=", Run.More("swipe 540 300 540 400 2", "tree"));
+            string log = Run.More("drag Slider_HighController(Clone)/Slider 0 30", "tree");
             Assert.Contains("      sofa (0.6, 0.8, 1.525) rot=(0, 265, 0) mesh=", log);
             Assert.Contains("Slider (540, 960, 0) slider=80\n        Text_value (540, 960, 0) text=\"80\"", log);
             Assert.Contains("XuXian(Clone) (0.6, 0.01, 1.525)\n  neiquan", log);
 
             // The wall picture moves on its wall and stops below the ceiling; a tap on the floor cancels.
-            More("tap 540 1053");
+            Run.More("tap 540 1053");
             Assert.True(Lit(Selected) && !Lit(sofa));
-            Assert.Contains("      frame (0.6, 1.8, 2) mesh=", More("swipe 540 1053 740 1153", "tree"));
-            Assert.Contains("      frame (0.6, 2.363, 2) mesh=", More("swipe 540 1053 540 1553", "tree"));
-            More("tap 900 700");
+            Assert.Contains("      frame (0.6, 1.8, 2) mesh=", Run.More("swipe 540 1053 740 1153", "tree"));
+            Assert.Contains("      frame (0.6, 2.363, 2) mesh=", Run.More("swipe 540 1053 540 1553", "tree"));
+            Run.More("tap 900 700");
             Assert.Null(Selected);
             Assert.DoesNotContain(ProductsController.Instance.products, p => Lit(p));
 
@@ -77,25 +62,25 @@ namespace Tests
         public void TheProductMenuShowsTheDetailPageRelatedGoodsAndReplacesCopiesDeletesCancelsAndOpensTheCustomPage()
         {
             Assert.Equal(2, Regex.Matches(Open("edit", "tap 540 882", "click button_Copy", "tree"), "\n      sofa \\(0, 0, 1.5\\) mesh=").Count);
-            Assert.Equal(1, Regex.Matches(More("click button_Delete", "tree"), "\n      sofa \\(0, 0, 1.5\\) mesh=").Count);
+            Assert.Equal(1, Regex.Matches(Run.More("click button_Delete", "tree"), "\n      sofa \\(0, 0, 1.5\\) mesh=").Count);
             // Replace lists the table's own category and brand; the pick stands where the old table stood.
             Transform table = ProductsController.Instance.products.Single(p => p.GetChild(1).name == "table.obj");
-            string log = More("tap 150 790", "click button_Replace", "wait 3", "click ProductItem", "wait 3", "tree");
+            string log = Run.More("tap 150 790", "click button_Replace", "wait 3", "click ProductItem", "wait 3", "tree");
             Assert.Contains("\"category\":\"餐桌\",\"brand\":\"BR01\"", log);
             Assert.False(table.gameObject.activeSelf);
             Assert.Contains("      table (-1.2, 0, -0.6) rot=(0, 270, 0) mesh=", log);
 
-            log = More("tap 540 882", "click button_Introduction", "wait 2", "tree panal_ProductIntroduce", "tree Center");
+            log = Run.More("tap 540 882", "click button_Introduction", "wait 2", "tree panal_ProductIntroduce", "tree Center");
             Assert.Contains("Text_name (540, 960, 0) text=\"布艺三人沙发\"\n      Text_num (540, 960, 0) text=\"Product code：HK478B45C4\"\n      Text_price (540, 960, 0) text=\"Price：¥4599\"\n      Text_size (540, 960, 0) text=\"Size：2000*850*800\"", log);
             Assert.Contains("Image_product (540, 960, 0) image=\"/page/lemon/NEWreadFile/read/blockid/2/filename/pic_5bd7d55a8a580aba478b45c4.png", log);
             Assert.Equal(new[] { "皮质双人沙发", "北欧单人沙发", "新中式转角沙发" }, Regex.Matches(log, "tname .* text=\"(.*)\"").Cast<Match>().Select(m => m.Groups[1].Value));
-            log = More("click ButtoReplace", "wait 2", "tree Center");
+            log = Run.More("click ButtoReplace", "wait 2", "tree Center");
             Assert.Equal(new[] { "橡木茶几", "大理石茶几" }, Regex.Matches(log, "tname .* text=\"(.*)\"").Cast<Match>().Select(m => m.Groups[1].Value));
             // Closing the page selects the sofa again; a pick from the strip adds that product half a metre from it.
-            More("click RelatedGoods(Clone)/Button_Close");
+            Run.More("click RelatedGoods(Clone)/Button_Close");
             Assert.Equal("sofa.obj", Selected.GetChild(1).name);
-            Assert.Contains("      sofa (0.29, 0, 1.907) mesh=", More("click button_Introduction", "wait 2", "click Item_AR(Clone)", "wait 3", "tree"));
-            Assert.Contains("panal_ProductIntroduce (inactive)", More("tap 540 882", "click button_Cancel", "tree panal_ProductIntroduce"));
+            Assert.Contains("      sofa (0.29, 0, 1.907) mesh=", Run.More("click button_Introduction", "wait 2", "click Item_AR(Clone)", "wait 3", "tree"));
+            Assert.Contains("panal_ProductIntroduce (inactive)", Run.More("tap 540 882", "click button_Cancel", "tree panal_ProductIntroduce"));
             Assert.Null(Selected);
 
             // Custom-made is offered for an spu product (the clone design's table): its page opens in the web view.
@@ -111,18 +96,18 @@ namespace Tests
             Assert.DoesNotContain("Panel_Toggle", log);
             Assert.Contains("Slider_Scale (540, 960, 0) slider=100", log);
             Assert.Contains("Slider_Brightness (540, 960, 0) slider=29", log);
-            Assert.Contains("      sofa (0, 0, 1.5) scale=(1.2, 1.2, 1.2) mesh=", More("drag Handle_Scale 20 0", "tree"));
-            Assert.Contains("color=(1.69, 1.69, 1.69)", More("drag Handle_Brightness 30 0", "tree"));
-            log = More("click Button_Scale", "click Button_Brightness", "tree");
+            Assert.Contains("      sofa (0, 0, 1.5) scale=(1.2, 1.2, 1.2) mesh=", Run.More("drag Handle_Scale 20 0", "tree"));
+            Assert.Contains("color=(1.69, 1.69, 1.69)", Run.More("drag Handle_Brightness 30 0", "tree"));
+            log = Run.More("click Button_Scale", "click Button_Brightness", "tree");
             Assert.Contains("      sofa (0, 0, 1.5) mesh=96 bounds=(-1, 0, -0.425)..(1, 0.8, 0.425) texture=\"/page/lemon/NEWreadFile/read/blockid/2/filename/tex_fabric.png/size/158\" color=(1.02, 1.02, 1.02)", log);
-            Assert.Contains("Panel_ProductsController", More("click Panel_BackgroundClick(Clone)", "tree UIRoot"));
+            Assert.Contains("Panel_ProductsController", Run.More("click Panel_BackgroundClick(Clone)", "tree UIRoot"));
 
             // A curtain can be sized per axis: length, width and height apart.
             log = Open("clone", "tap 344 1160", "click button_Recommend", "wait 1", "toggle ScaleToggle on", "drag Handle_Length 20 0", "drag Handle_Width -10 0",
                 "drag Handle_Heigth 30 0", "tree", "tree PropertyController(Clone)");
             Assert.Contains("      curtain (-1, 1.3, 1.5) scale=(1.2, 1.3, 0.9) mesh=", log);
             Assert.DoesNotContain("Panel_Scale", log);
-            Assert.Contains("      curtain (-1, 1.3, 1.5) scale=(1, 1.3, 0.9) mesh=", More("click Button_Length", "tree"));
+            Assert.Contains("      curtain (-1, 1.3, 1.5) scale=(1, 1.3, 0.9) mesh=", Run.More("click Button_Length", "tree"));
         }
 
         [Fact]
@@ -132,22 +117,22 @@ namespace Tests
                 "click button_Recommend|drag Handle_Scale 20 0", "drag Handle_Brightness 30 0|click Panel_BackgroundClick(Clone)",
                 "click button_Cancel", "tap 620 980", "click button_Copy", "click button_Delete" };
             var states = new[] { Products(Open("edit", "tree")) }.ToList();
-            Assert.Equal(states[0], Products(More("click revocationButton", "click recoverButton", "tree")));
-            foreach (string step in steps) states.Add(Products(More(step.Split('|').Concat(new[] { "tree" }).ToArray())));
+            Assert.Equal(states[0], Products(Run.More("click revocationButton", "click recoverButton", "tree")));
+            foreach (string step in steps) states.Add(Products(Run.More(step.Split('|').Concat(new[] { "tree" }).ToArray())));
             Assert.Contains("sofa (0.6, 0.8, 1.5) rot=(0, 315, 0) scale=(1.2, 1.2, 1.2) color=(1.69, 1.69, 1.69)", states[6]);
             Assert.Equal(steps.Length, RevocationCantroller.Instance.revocationBehaviours.Count);
-            for (int i = steps.Length; i > 0; i--) Assert.Equal(states[i - 1], Products(More("click revocationButton", "tree")));
-            for (int i = 1; i <= steps.Length; i++) Assert.Equal(states[i], Products(More("click recoverButton", "tree")));
+            for (int i = steps.Length; i > 0; i--) Assert.Equal(states[i - 1], Products(Run.More("click revocationButton", "tree")));
+            for (int i = 1; i <= steps.Length; i++) Assert.Equal(states[i], Products(Run.More("click recoverButton", "tree")));
         }
 
         [Fact]
         public void WallSnappingStopsAtTheWallSlidesAlongItAndLetsGo()
         {
             Open("edit", "tap 540 882");
-            Assert.Contains("      sofa (0, 0, 1.525) mesh=", More("swipe 540 882 540 1082", "tree"));
-            Assert.Contains("      sofa (0.9, 0, 1.525) mesh=", More("swipe 540 882 840 882", "tree"));
-            Assert.Contains("      sofa (1.463, 0, 1.525) mesh=", More("swipe 540 882 840 882", "swipe 540 882 840 882", "tree"));
-            Assert.Contains("      sofa (0.563, 0, 1.225) mesh=", More("swipe 840 882 540 782", "tree"));
+            Assert.Contains("      sofa (0, 0, 1.525) mesh=", Run.More("swipe 540 882 540 1082", "tree"));
+            Assert.Contains("      sofa (0.9, 0, 1.525) mesh=", Run.More("swipe 540 882 840 882", "tree"));
+            Assert.Contains("      sofa (1.463, 0, 1.525) mesh=", Run.More("swipe 540 882 840 882", "swipe 540 882 840 882", "tree"));
+            Assert.Contains("      sofa (0.563, 0, 1.225) mesh=", Run.More("swipe 840 882 540 782", "tree"));
         }
 
         [Fact]
@@ -155,11 +140,11 @@ namespace Tests
         {
             Open("edit", "tap 540 882", "click button_Copy");
             Transform copy = Selected, sofa = ProductsController.Instance.products.First(p => p != copy && p.position == copy.position);
-            More("tap 540 882");
+            Run.More("tap 540 882");
             Assert.Same(sofa, Selected);
-            More("tap 540 882");
+            Run.More("tap 540 882");
             Assert.Same(copy, Selected);
-            More("tap 540 882");
+            Run.More("tap 540 882");
             Assert.Same(sofa, Selected);
         }
 
@@ -168,12 +153,12 @@ namespace Tests
         {
             Open("edit", "tap 540 882", "click button_Copy", "click button_Cancel");
             Transform copy = ProductsController.Instance.products.Last();
-            More("click revocationButton", "click revocationButton");
+            Run.More("click revocationButton", "click revocationButton");
             Assert.False(copy.gameObject.activeSelf);
             Assert.False(ProductsController.Instance.products.Contains(copy));
             Assert.Equal(4, ProductsController.Instance.products.Count(p => p.gameObject.activeSelf));
             Assert.Null(Selected);
-            More("click recoverButton");
+            Run.More("click recoverButton");
             Assert.True(copy.gameObject.activeSelf);
             Assert.True(ProductsController.Instance.products.Contains(copy));
         }
@@ -184,11 +169,11 @@ namespace Tests
             Open("edit", "click button_Four_AddProduct", "wait 3", "click ProductItem", "wait 3", "click MessageOnlyClose(Clone)/Button_Close", "click button_Cancel",
                 "click button_Four_EmptyEvery", "click button_Sure");
             Assert.Empty(ProductsController.Instance.products);
-            More("click revocationButton");
+            Run.More("click revocationButton");
             Assert.Equal(5, ProductsController.Instance.products.Count(p => p.gameObject.activeSelf));
-            More("click revocationButton", "click revocationButton");
+            Run.More("click revocationButton", "click revocationButton");
             Assert.Equal(4, ProductsController.Instance.products.Count(p => p.gameObject.activeSelf));
-            More("click recoverButton", "click recoverButton", "click recoverButton");
+            Run.More("click recoverButton", "click recoverButton", "click recoverButton");
             Assert.Empty(ProductsController.Instance.products);
         }
     }

@@ -11,26 +11,48 @@ namespace Tests
     // Runs typed input through the host, as README's start command does, and returns what it printed.
     static class Run
     {
-        public static string Host(string scene, string launch, params string[] commands)
+        // host/launch/NAME.json, its host/launch/ paths made absolute.
+        public static string Launch(string name)
         {
-            var output = new StringWriter();
-            TextWriter old = Console.Out;
-            Console.SetOut(output);
+            string dir = global::Host.Program.FindUp("host/launch");
+            return File.ReadAllText(Path.Combine(dir, name + ".json")).Replace("host/launch/", dir + "/");
+        }
+
+        public static string NewRun() { return Path.Combine(Path.GetTempPath(), "weldadex-test-" + Guid.NewGuid().ToString("N")); }
+
+        public static string Host(string scene, string launch, params string[] commands) { return In(NewRun(), scene, launch, string.Join("\n", commands)); }
+
+        // The same on a given run folder, which keeps what earlier starts left there; a step is typed input or an Action doing what the UI would.
+        public static string In(string run, string scene, string launch, params object[] steps)
+        {
             // As a fresh app: nothing kept from an earlier run in this process (kept objects, event and gesture listeners, the catalogue's filters).
             foreach (var g in UnityEngine.StandIn.Runtime.Roots()) UnityEngine.Object.DestroyImmediate(g);
             foreach (EventKey k in Enum.GetValues(typeof(EventKey))) EventManager.Instance.RemoveListening(k);
             foreach (var t in new[] { typeof(HedgehogTeam.EasyTouch.EasyTouch), typeof(ProductPanelData), typeof(ProductCategoryManager) })
                 foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.FieldType == t) f.SetValue(null, null);
-            try
+            return Capture(() =>
             {
-                global::Host.Program.Setup(launch, Path.Combine(Path.GetTempPath(), "weldadex-test-" + Guid.NewGuid().ToString("N")));
+                global::Host.Program.Setup(launch, run);
                 bool over = UnityEngine.SceneManagement.SceneManager.GetActiveScene().IsValid();
                 global::Host.Program.Start(scene);
                 // A scene loaded over an earlier test's is built at the end of the frame: one more frame starts it, as a fresh start does.
                 if (over) global::Host.Program.Frames(1);
-                global::Host.Program.Commands(new StringReader(string.Join("\n", commands)));
-            }
+                foreach (object step in steps)
+                    if (step is Action) ((Action)step)();
+                    else global::Host.Program.Commands(new StringReader((string)step));
+            });
+        }
+
+        // More typed input to the app left running.
+        public static string More(params string[] commands) { return Capture(() => global::Host.Program.Commands(new StringReader(string.Join("\n", commands)))); }
+
+        public static string Capture(Action act)
+        {
+            var output = new StringWriter();
+            TextWriter old = Console.Out;
+            Console.SetOut(output);
+            try { act(); }
             finally { Console.SetOut(old); }
             return output.ToString();
         }
@@ -38,12 +60,10 @@ namespace Tests
 
     public class LauncherTests
     {
-        public const string Edit = "{\"SceneIndex\":2,\"uid\":\"sal5b2a0e155ad2eb\",\"token\":\"tok-5b2a0e155ad2eb\",\"type\":\"update\",\"slide_page_id\":\"5b447122ca982e087c8b457f\",\"add_type\":\"soft\"}";
-
         [Fact]
         public void EveryLauncherButtonDoesItsJob()
         {
-            string log = Run.Host("WeldadexMain", Edit, "click Button_LZ_Test", "wait 1",
+            string log = Run.Host("WeldadexMain", Run.Launch("edit"), "click Button_LZ_Test", "wait 1",
                 "click Button_ScrollViewRuler_Show", "tree ScrollViewRuler(Clone)", "click Button_ScrollViewRuler_Change", "tree ScrollViewRuler(Clone)",
                 "click Button_ProductPanel", "wait 2", "click ProductPanel(Clone)/Button_Close", "tree ProductPanel(Clone)", "click Button_ProductPanel", "wait 2", "tree UIRoot/Center",
                 "click Button_RelatedGoods", "wait 2", "click RelatedGoods(Clone)/Item_AR(Clone)", "click Button_ProductDetailInfo", "wait 1",
@@ -65,7 +85,7 @@ namespace Tests
             Assert.Contains("UIButtons (540, 960, 0)", lines);
             foreach (var b in new[] { "AddModel:Loading", "BoxTest:BoxTest", "AR:WeldadexAR" })
             {
-                Run.Host("WeldadexMain", Edit, "click Button_" + b.Split(':')[0]);
+                Run.Host("WeldadexMain", Run.Launch("edit"), "click Button_" + b.Split(':')[0]);
                 Assert.Equal(b.Split(':')[1], UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             }
         }

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Mono.Data.Sqlite;
 using UnityEngine;
-using UnityEngine.StandIn;
 using Xunit;
 
 namespace Tests
@@ -11,36 +10,10 @@ namespace Tests
     // Autosave and resume (J12), save and leave (J13), the local database (J16): starts of the module on one run folder.
     public class SavingTests
     {
-        static readonly string Root = Path.GetDirectoryName(Path.GetDirectoryName(Host.Program.FindUp("host/launch")));
-
-        static string Launch(string name) { return File.ReadAllText(Path.Combine(Root, "host/launch", name)).Replace("host/launch/", Root + "/host/launch/"); }
-
-        static string NewRun() { return Path.Combine(Path.GetTempPath(), "weldadex-saving-" + Guid.NewGuid().ToString("N")); }
-
-        // A fresh start of the module on the run folder, from scene 0; a step is a typed command or what the UI would call.
-        static string Start(string run, string launch, params object[] steps)
-        {
-            foreach (GameObject g in Runtime.Roots()) UnityEngine.Object.DestroyImmediate(g);
-            foreach (EventKey k in Enum.GetValues(typeof(EventKey))) EventManager.Instance.RemoveListening(k);
-            var output = new StringWriter();
-            TextWriter old = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                Host.Program.Setup(launch, run);
-                Host.Program.Start(null);
-                foreach (object step in steps)
-                    if (step is Action) ((Action)step)();
-                    else Host.Program.Commands(new StringReader((string)step));
-            }
-            finally { Console.SetOut(old); }
-            return output.ToString();
-        }
-
         [Fact]
         public void AutosaveWritesTheEditedDesignAndTheNextStartResumesIt()
         {
-            string run = NewRun();
+            string run = Run.NewRun();
             // The sofa moved, turned and made longer, as dragging, twisting and the length slider set it.
             Action edit = () =>
             {
@@ -54,14 +27,14 @@ namespace Tests
             string file = null;
             // The first draft, two seconds after the design opened, already holds the design's four products.
             Action first = () => Assert.Equal(5, File.ReadAllText(file = Path.Combine(Application.persistentDataPath, "sal5b2a0e155ad2eb")).Split(new[] { "\"uid\"" }, 0).Length);
-            string log = Start(run, Launch("edit.json"), "frames 300\nclick button_CloseCanChangeView", first, edit,
+            string log = Run.In(run, null, Run.Launch("edit"), "frames 300\nclick button_CloseCanChangeView", first, edit,
                 "wait 61\nkey Escape\ntree MessageNoTitle(Clone)\nclick MessageNoTitle(Clone)/Button_Cancle");
             Assert.Contains("Text_Contont (540, 960, 0) text=\"Quit the editor?\"", log);
             Assert.Contains("[activity] currentActivity.Finish()", log);
             string draft = File.ReadAllText(file);
             Assert.Contains("\"model_Position_x\":\"1000\",\"model_Position_y\":\"500\",\"model_Position_z\":\"0\"", draft);
 
-            log = Start(run, Launch("edit.json"), "frames 5\nclick Button_GoOn\nframes 250\ntree");
+            log = Run.In(run, null, Run.Launch("edit"), "frames 5\nclick Button_GoOn\nframes 250\ntree");
             Assert.Matches(@"\n\d+ \(1, 0, 0\.5\) rot=\(0, 90, 0\) scale=\(1\.5, 1, 1\)\n  Box .* hidden\n  sofa\.obj", log);
             Assert.Matches(@"\n\d+ \(-1\.2, 0, -0\.6\) rot=\(0, 270, 0\)\n  Box .* hidden\n  table\.obj", log);
             // The lamp hangs from its point and the picture stands out from the wall, as before: their placing types came back.
@@ -72,7 +45,7 @@ namespace Tests
         [Fact]
         public void APhotoDesignIsSavedWithItsNameAndRoomTypeThenLeft()
         {
-            string log = Start(NewRun(), Launch("photo.json"), "wait 8\nclick stepFirst_Next\nwait 1\nclick stepOneButton_Next\nclick Warning_Enter\nwait 5",
+            string log = Run.Host(null, Run.Launch("photo"), "wait 8\nclick stepFirst_Next\nwait 1\nclick stepOneButton_Next\nclick Warning_Enter\nwait 5",
                 "click button_Quit\ntree MessageNoTitle(Clone)\nclick MessageNoTitle(Clone)/Button_GoOn",
                 "type MessageInput(Clone)/InputField\nclick MessageInput(Clone)/Button_GoOn\ntree UIRoot",
                 "type MessageInput(Clone)/InputField Corner sofa\nchoose MessageInput(Clone)/Dropdown 2\nclick MessageInput(Clone)/Button_GoOn\ntree UIRoot",
@@ -106,13 +79,13 @@ namespace Tests
         [Fact]
         public void TheLocalDatabaseIsCopiedOnTheFirstRunAndKeepsUseCountsAndModelEntries()
         {
-            string run = NewRun();
+            string run = Run.NewRun();
             string[] add = { "wait 12\nclick Button_Place\nwait 3\nclick MessageOnlyClose(Clone)/Button_Close\nwait 1\nclick Button_AddProduct\nwait 3\nclick ProductItem\nwait 2" };
-            string first = Start(run, Launch("ar.json"), add);
+            string first = Run.In(run, null, Run.Launch("ar"), add);
             string db = Path.Combine(Application.persistentDataPath, "model.db");
             const string uses = "SELECT UseCount FROM Product WHERE Name = '5bd7d55a8a580aba478b45c4'";
             long once = Count(db, uses);
-            string second = Start(run, Launch("ar.json"), add);
+            string second = Run.In(run, null, Run.Launch("ar"), add);
             Assert.Contains("CopyEnd", first);
             Assert.DoesNotContain("CreateDataSource", second);
             Assert.Equal(1, once);

@@ -1,8 +1,6 @@
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.StandIn;
 using Xunit;
 
 namespace Tests
@@ -11,47 +9,11 @@ namespace Tests
     public class StartTests
     {
         const string Uid = "sal5b2a0e155ad2eb";
-        static readonly string Launch = Path.Combine(Root(), "host", "launch");
-
-        static string Root()
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "host", "launch"))) dir = dir.Parent;
-            return dir.FullName;
-        }
-
-        // A fresh start of the module (a new process on the phone): nothing of an earlier start is left.
-        static string Start(string run, string launch, params string[] commands)
-        {
-            Stop();
-            var output = new StringWriter();
-            TextWriter old = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                Host.Program.Setup(launch, run);
-                Host.Program.Start(null);
-                Host.Program.Commands(new StringReader(string.Join("\n", commands)));
-            }
-            finally { Console.SetOut(old); Stop(); }
-            return output.ToString();
-        }
-
-        static void Stop()
-        {
-            foreach (GameObject g in Runtime.Roots()) UnityEngine.Object.DestroyImmediate(g);
-            EventManager.Instance.RemoveListening(EventKey.OnReturnErr);
-        }
-
-        static string Run() { return Path.Combine(Path.GetTempPath(), "weldadex-start-" + Guid.NewGuid().ToString("N")); }
-
-        static string Edit { get { return File.ReadAllText(Path.Combine(Launch, "edit.json")); } }
-
         [Fact]
         public void LaunchDataOpensTheDesignAndALocalDraftIsOfferedThenResumedOrDropped()
         {
-            string run = Run();
-            string log = Start(run, Edit, "frames 40", "tree Text_Percent", "frames 200", "tree");
+            string run = Run.NewRun();
+            string log = Run.In(run, null, Run.Launch("edit"), "frames 40", "tree Text_Percent", "frames 200", "tree");
             string draft = Path.Combine(Application.persistentDataPath, Uid);
             Assert.Matches("Text_Percent .* text=\"[1-9][0-9]?%\"", log);
             Assert.Contains("Main Camera (0, 1.5, -1.8)", log);
@@ -63,7 +25,7 @@ namespace Tests
                 + "{\"uid\":\"12\",\"model_Position_x\":\"-1000\",\"model_Position_y\":\"1000\",\"model_Position_z\":\"0\",\"model_angle_x\":\"0\",\"model_angle_y\":\"0\",\"model_angle_z\":\"0\",\"model_scale_x\":\"1\",\"model_scale_y\":\"1\",\"model_scale_z\":\"1\",\"type\":\"sku\",\"id\":\"5bd7d55a8a580aba478b45c3\",\"brand_id\":\"BR01\",\"Scale\":100,\"Length\":100,\"Width\":100,\"Heigth\":100,\"Brightness\":29,\"High\":0}]";
             string json = "{\"type\":\"update\",\"savename\":\"Draft--0101\",\"slide_page_id\":\"5b447122ca982e087c8b457f\",\"add_type\":\"soft\",\"products\":" + products + "}";
             File.WriteAllText(draft, json);
-            log = Start(run, Edit, "frames 5", "tree MessageNoTitle(Clone)", "click Button_GoOn", "frames 250", "tree 11", "tree 12");
+            log = Run.In(run, null, Run.Launch("edit"), "frames 5", "tree MessageNoTitle(Clone)", "click Button_GoOn", "frames 250", "tree 11", "tree 12");
             Assert.Contains("Text_Contont (540, 960, 0) text=\"You have an unsaved design. Continue editing it?\"", log);
             Assert.Contains("text=\"Cancel\"", log);
             Assert.Contains("text=\"OK\"", log);
@@ -72,7 +34,7 @@ namespace Tests
             Assert.Matches("sofa .* mesh=96", log);
 
             File.WriteAllText(draft, json);
-            log = Start(run, Edit, "frames 5", "click Button_Cancle", "frames 250", "tree");
+            log = Run.In(run, null, Run.Launch("edit"), "frames 5", "click Button_Cancle", "frames 250", "tree");
             Assert.False(File.Exists(draft) && File.ReadAllText(draft) == json);
             Assert.Equal(4, log.Split('\n').Count(l => l.Contains(".obj (")));
         }
@@ -80,7 +42,7 @@ namespace Tests
         [Fact]
         public void AnEditOpensWithItsCameraRoomPhotoAndProducts()
         {
-            string log = Start(Run(), Edit, "frames 250", "tree");
+            string log = Run.Host(null, Run.Launch("edit"), "frames 250", "tree");
             // Camera 1 of the setting: (0, -1800, 1500) mm, tilted 80 degrees from straight down; 60 degrees wide, clips 0.1 to 50 m.
             Assert.Contains("Main Camera (0, 1.5, -1.8) rot=(10, 0, 0) fov=60 near=0.1 far=50", log);
             // The floor outline 5 x 4 m, walls and ceiling 2.8 m high.
@@ -102,7 +64,7 @@ namespace Tests
         [Fact]
         public void ASlidePageTheServerDoesNotKnowShowsTheWarningPanel()
         {
-            string log = Start(Run(), Edit.Replace("5b447122ca982e087c8b457f", "5b447122ca982e087c8b4599"), "frames 30", "tree UIRoot", "click Button_MyDesigns");
+            string log = Run.Host(null, Run.Launch("edit").Replace("5b447122ca982e087c8b457f", "5b447122ca982e087c8b4599"), "frames 30", "tree UIRoot", "click Button_MyDesigns");
             Assert.Contains("[answer] {\"err\":404,\"errmsg\":\"slide page 5b447122ca982e087c8b4599 not found\"", log);
             Assert.Contains("  Panel_Warning(Clone) (540, 960, 0)\n    Text_Warning (540, 960, 0) text=\"Loading failed, please try again later.\"", log);
             Assert.DoesNotContain("LoadingImage", log.Substring(log.IndexOf("UIRoot (")));

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,26 +9,14 @@ namespace Tests
     // The design scene's views (J3), wall/floor/curtain options (J4), toolbar, free look and menu (J11), typed as a person would.
     public class ViewsTests
     {
-        static readonly string Edit = File.ReadAllText(global::Host.Program.FindUp("host/launch/edit.json"));
         static readonly string[] Open = { "frames 300", "click button_CloseCanChangeView" };
-
-        // More typed input to the app Run.Host left running.
-        static string More(params string[] commands)
-        {
-            var output = new StringWriter();
-            TextWriter old = Console.Out;
-            Console.SetOut(output);
-            try { global::Host.Program.Commands(new StringReader(string.Join("\n", commands))); }
-            finally { Console.SetOut(old); }
-            return output.ToString();
-        }
 
         static string After(string log, string marker) { return log.Substring(log.IndexOf(marker, StringComparison.Ordinal)); }
 
         [Fact]
         public void SwipesChangeTheCameraBothWaysAroundAndPinchZoomsWithTheMinimap()
         {
-            string log = Run.Host(null, Edit, Open.Concat(new[] { "swipe 200 1500 800 1500", "frames 2", "tree Panel_ViewWarning", "wait 3", "tree",
+            string log = Run.Host(null, Run.Launch("edit"), Open.Concat(new[] { "swipe 200 1500 800 1500", "frames 2", "tree Panel_ViewWarning", "wait 3", "tree",
                 "swipe 200 1500 800 1500", "frames 2", "tree Panel_ViewWarning", "swipe 800 1500 200 1500", "frames 2", "tree Panel_ViewWarning", "wait 3",
                 "pinch 540 960 200", "tree Panel_Minimap", "frames 31", "tree Panel_Scale", "swipe 540 960 740 960", "wait 3", "tree" }).ToArray());
             // Next camera: its id, pose and photo; then past the last one back to 1, and back from 1 to the last.
@@ -52,7 +39,7 @@ namespace Tests
         [Fact]
         public void WallAndFloorOptionsListTheirChoicesAndLoadThePhotoForTheNewCombination()
         {
-            string log = Run.Host(null, Edit, Open.Concat(new[] { "click button_Four_SceneAdjust", "frames 20", "click button_Wall", "frames 5",
+            string log = Run.Host(null, Run.Launch("edit"), Open.Concat(new[] { "click button_Four_SceneAdjust", "frames 20", "click button_Wall", "frames 5",
                 "click panal_Wall/Scroll/Viewport/Content/Button(Clone)/Toggle#2", "frames 10", "tree panal_Wall", "tree warningImage", "tree Canvas_Background",
                 "click button_Floor", "frames 5", "click panal_Floor/Scroll/Viewport/Content/Button(Clone)/Toggle#1", "frames 10", "tree warningImage", "tree Canvas_Background",
                 "click button_Return", "frames 2", "tree panal_SceneAdjust", "tree Panel_Menu", "click button_Quit", "tree MessageNoTitle(Clone)", "click Button_Cancle" }).ToArray());
@@ -74,7 +61,7 @@ namespace Tests
         [Fact]
         public void ToolbarMenuAndFreeLook()
         {
-            string log = Run.Host(null, Edit, Open.Concat(new[] { "toggle totalToggle on", "frames 20", "tree SusToggle", "tree Revocation",
+            string log = Run.Host(null, Run.Launch("edit"), Open.Concat(new[] { "toggle totalToggle on", "frames 20", "tree SusToggle", "tree Revocation",
                 "toggle xifuToggle on", "tree panal_XifuWarning", "click button_CloseXifuWarning", "toggle xifuToggle off", "frames 2", "tree xifu_Open", "wait 3", "tree xifu_Open",
                 "toggle xifuToggle on", "toggle totalToggle off", "frames 20", "tree SusToggle",
                 "click rendersetting", "tree Center", "slide slider_brightness 20", "toggle Toggle_tile on", "toggle Toggle_left on", "click Panel_BackgroundClick(Clone)",
@@ -101,7 +88,7 @@ namespace Tests
             Assert.DoesNotContain("Canvas_Background", free);
             Assert.All(FreeLookController.Instance.walls, w => Assert.Equal("FreeLookMat", w.sharedMaterial.name));
 
-            log = More("click Button_resetFreeLook", "tree player", "click normalbutton", "frames 2", "tree");
+            log = Run.More("click Button_resetFreeLook", "tree player", "click normalbutton", "frames 2", "tree");
             Assert.Contains("player (0, 0, 0)\n  FreeCamera (-2.5, 4.2, 2) rot=(52.7, 128.7, 0) fov=80", log);
             Assert.Contains("Main Camera (0, 1.5, -1.8) rot=(10, 0, 0)", log);
             Assert.DoesNotContain("joystick", log);
@@ -109,11 +96,11 @@ namespace Tests
 
             // The "no floor" warning (shown when a placed product finds no surface) fades out over some seconds.
             UnityEngine.Object.FindObjectOfType<MenuButtonsController>().NoFloorWarning("This product goes on the floor");
-            Assert.Contains("Text_Warning (540, 960, 0) text=\"This product goes on the floor\"", More("frames 2", "tree Text_Warning", "wait 8"));
+            Assert.Contains("Text_Warning (540, 960, 0) text=\"This product goes on the floor\"", Run.More("frames 2", "tree Text_Warning", "wait 8"));
             Assert.Equal(0f, GameObject.Find("Text_Warning").GetComponent<Text>().color.a);
 
             // The menu: add product opens the catalogue; empty all asks, then clears; save and quit asks for the design's name.
-            log = More("click button_Four_AddProduct", "frames 2", "tree ProductPanel(Clone)", "click clearAll", "tree panal_ClearAll", "click button_Wait",
+            log = Run.More("click button_Four_AddProduct", "frames 2", "tree ProductPanel(Clone)", "click clearAll", "tree panal_ClearAll", "click button_Wait",
                 "click button_Four_EmptyEvery", "click button_Sure", "frames 2", "tree", "click button_Four_SaveAndQuit", "tree MessageInput(Clone)");
             Assert.Contains("ProductPanel(Clone) (540, 960, 0)", log);
             Assert.Contains("panal_ClearAll (540, 960, 0)\n  button_Wait", log);
