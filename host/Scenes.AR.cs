@@ -10,8 +10,7 @@ namespace Host
     {
         static GameObject ARChild(GameObject parent, string name, bool active, params System.Type[] scripts)
         {
-            var go = Obj(name, scripts);
-            go.transform.SetParent(parent.transform, false);
+            var go = Child(parent, name, scripts);
             go.SetActive(active);
             return go;
         }

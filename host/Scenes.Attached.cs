@@ -8,13 +8,6 @@ namespace Host
 {
     public static partial class Scenes
     {
-        static GameObject In(GameObject parent, string name, params System.Type[] scripts)
-        {
-            var go = Obj(name, scripts);
-            go.transform.SetParent(parent.transform, false);
-            return go;
-        }
-
         static GameObject MainCamera()
         {
             if (Camera.main != null) return Camera.main.gameObject;
@@ -34,8 +27,8 @@ namespace Host
                 Obj("ProductPanelTest", typeof(ProductPanelTest)).GetComponent<ProductPanelTest>().test = "product panel test";
                 Obj("DonotDes", typeof(DonotDes));
                 var stop = Obj("stop");
-                In(stop, "A");
-                In(stop, "B");
+                Child(stop, "A");
+                Child(stop, "B");
                 stop.AddComponent<stop>().go = Obj("Item");
                 // The height and rotate handles following an object of their own (they follow the selected product in the design scene).
                 Obj("slidertest", typeof(slidertest)).transform.position = new Vector3(1, 0.5f, 2);
@@ -44,8 +37,8 @@ namespace Host
             {
                 // The set-up screen's localised label and picture.
                 var ui = Obj("Canvas_Localised", typeof(Canvas));
-                In(ui, "Text_Back", typeof(Text), typeof(ExtensionText)).GetComponent<ExtensionText>().key = "back";
-                var image = In(ui, "Image_Tip", typeof(Image), typeof(ExtensionImage)).GetComponent<ExtensionImage>();
+                Child(ui, "Text_Back", typeof(Text), typeof(ExtensionText)).GetComponent<ExtensionText>().key = "back";
+                var image = Child(ui, "Image_Tip", typeof(Image), typeof(ExtensionImage)).GetComponent<ExtensionImage>();
                 image.path = "Sprites/";
                 image.key = "tip";
             }
@@ -67,15 +60,15 @@ namespace Host
                 Obj("ProductsFlashingController", typeof(ProductsFlashingController));
                 Unwired(Obj("ModelController", typeof(ModelController)).GetComponent<ModelController>(), "target");
                 var ui = Obj("Canvas_Tests", typeof(Canvas));
-                In(In(ui, "ChangeButtonColor", typeof(Image), typeof(Button), typeof(ChangeButtonColor)), "Image", typeof(Image));
-                var label = In(ui, "MText", typeof(Text), typeof(MText));
+                Child(Child(ui, "ChangeButtonColor", typeof(Image), typeof(Button), typeof(ChangeButtonColor)), "Image", typeof(Image));
+                var label = Child(ui, "MText", typeof(Text), typeof(MText));
                 ((RectTransform)label.transform).sizeDelta = new Vector2(300, 60);
                 var mtext = label.GetComponent<MText>();
-                mtext.widthChangeEffectObject = In(ui, "MText_Background", typeof(Image));
-                In(ui, "InputField_MText", typeof(InputField)).GetComponent<InputField>().onValueChanged.AddListener(s => mtext.SetEffectObjectSize());
-                var expand = In(ui, "ExpandedView", typeof(Toggle), typeof(ExpandedView));
+                mtext.widthChangeEffectObject = Child(ui, "MText_Background", typeof(Image));
+                Child(ui, "InputField_MText", typeof(InputField)).GetComponent<InputField>().onValueChanged.AddListener(s => mtext.SetEffectObjectSize());
+                var expand = Child(ui, "ExpandedView", typeof(Toggle), typeof(ExpandedView));
                 expand.GetComponent<Toggle>().isOn = true;
-                expand.GetComponent<ExpandedView>().rect = (RectTransform)In(expand, "Panel", typeof(Image)).transform;
+                expand.GetComponent<ExpandedView>().rect = (RectTransform)Child(expand, "Panel", typeof(Image)).transform;
                 Obj("DebugGUIManager", typeof(DebugGUIManager));
                 Obj("SQLiteDemo", typeof(SQLiteDemo));
                 Obj("NewBehaviourScript2", typeof(NewBehaviourScript2));
@@ -87,7 +80,7 @@ namespace Host
                 Obj("IOSPointCloudParticleExample", typeof(IOSPointCloudParticleExample)).GetComponent<IOSPointCloudParticleExample>().maxPointsToShow = 300;
                 Obj("EditorHitTest", typeof(EditorHitTest)).GetComponent<EditorHitTest>().collisionLayerMask = LayerMask.GetMask("Floor");
                 var ui = Obj("Canvas_Touches", typeof(Canvas));
-                In(ui, "OnpointerdownTest", typeof(OnpointerdownTest));
+                Child(ui, "OnpointerdownTest", typeof(OnpointerdownTest));
             }
         }
     }
