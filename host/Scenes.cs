@@ -56,6 +56,8 @@ namespace Host
             main.param2 = "sku";
             main.param3 = "continueDesign";
             main.param4 = "saveProduct";
+            // The catalogue the launcher's buttons open, as the design scene has it (Resources keeps it for later scenes).
+            CataloguePrefabs();
             // The ruler prefab's columns: metres 0..12 and centimetres 0..99.
             var ruler = Resources.Load<ScrollViewRuler>("Prefabs/ScrollViewRuler/ScrollViewRuler");
             ruler.FirstScrollRect.MaxValue = 12;

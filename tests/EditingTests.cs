@@ -62,7 +62,7 @@ namespace Tests
         public void TheProductMenuShowsTheDetailPageRelatedGoodsAndReplacesCopiesDeletesCancelsAndOpensTheCustomPage()
         {
             Assert.Equal(2, Regex.Matches(Open("edit", "tap 540 882", "click button_Copy", "tree"), "\n      sofa \\(0, 0, 1.5\\) mesh=").Count);
-            Assert.Equal(1, Regex.Matches(Run.More("click button_Delete", "tree"), "\n      sofa \\(0, 0, 1.5\\) mesh=").Count);
+            Assert.Single(Regex.Matches(Run.More("click button_Delete", "tree"), "\n      sofa \\(0, 0, 1.5\\) mesh=").Cast<Match>());
             // Replace lists the table's own category and brand; the pick stands where the old table stood.
             Transform table = ProductsController.Instance.products.Single(p => p.GetChild(1).name == "table.obj");
             string log = Run.More("tap 150 790", "click button_Replace", "wait 3", "click ProductItem", "wait 3", "tree");
@@ -155,12 +155,12 @@ namespace Tests
             Transform copy = ProductsController.Instance.products.Last();
             Run.More("click revocationButton", "click revocationButton");
             Assert.False(copy.gameObject.activeSelf);
-            Assert.False(ProductsController.Instance.products.Contains(copy));
+            Assert.DoesNotContain(ProductsController.Instance.products, p => p == copy);
             Assert.Equal(4, ProductsController.Instance.products.Count(p => p.gameObject.activeSelf));
             Assert.Null(Selected);
             Run.More("click recoverButton");
             Assert.True(copy.gameObject.activeSelf);
-            Assert.True(ProductsController.Instance.products.Contains(copy));
+            Assert.Contains(ProductsController.Instance.products, p => p == copy);
         }
 
         [Fact]
