@@ -117,7 +117,7 @@ namespace Host
             cube.transform.Find("Box").GetComponent<MeshRenderer>();
             cube.GetComponent<BoxCollider>().isTrigger = true;
             cube.GetComponent<Rigidbody>().isKinematic = true;
-            cube.GetComponent<ProductHighlightingController>();
+            cube.GetComponent<ProductHighlightingController>().OnAtbegin = false;
         }
     }
 }

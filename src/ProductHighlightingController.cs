@@ -1,36 +1,21 @@
 using UnityEngine;
 
-// The selection outline of a placed product, over the highlighting plug-in.
-public class ProductHighlightingController : MonoBehaviour
+// The selection outline of a placed product: a HighlightingToggle that the product prefab leaves off at start.
+public class ProductHighlightingController : HighlightingToggle
 {
-    public Color highlightColor = Color.cyan;
-    HighlightableObject ho;
-    bool on;
-
-    void Awake()
-    {
-        ho = GetComponent<HighlightableObject>();
-        if (ho == null)
-            ho = gameObject.AddComponent<HighlightableObject>();
-    }
-
     public void HighlightingOn()
     {
-        on = true;
-        ho.ConstantOn(highlightColor);
+        TrunOn();
     }
 
     public void HighlightingOff()
     {
-        on = false;
-        ho.ConstantOff();
+        TrunOff();
     }
 
-    // Re-applies the current state after new model parts were added under the product.
+    // Re-reads the product's renderers after new model parts were added under it.
     public void ResetHighliting()
     {
-        ho.ConstantOff();
-        if (on)
-            ho.ConstantOn(highlightColor);
+        ho.ReinitMaterials();
     }
 }

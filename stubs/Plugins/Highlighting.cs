@@ -14,6 +14,7 @@ public class HighlightableObject : MonoBehaviour
         flashingStartColor = color1; flashingEndColor = color2; flashingFrequency = freq; flashing = true;
     }
     public void FlashingOff() { flashing = false; }
+    public void ReinitMaterials() { }
 }
 
 public class HighlightingController : MonoBehaviour

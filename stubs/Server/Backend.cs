@@ -51,7 +51,7 @@ namespace Server
             {
                 ProductById[p.Str("id")] = p;
                 List<object> tex = (List<object>)imgs[p.Str("texture")];
-                images[Pic(p)] = Png.Bands(160, 160, new[] { "f4f4f4", Json.Text(tex[2]), Json.Text(tex[2]), "f4f4f4" });
+                images[Pic(p)] = Bands(160, 160, new[] { "f4f4f4", Json.Text(tex[2]), Json.Text(tex[2]), "f4f4f4" });
             }
             foreach (string f in Directory.GetFiles(Path.Combine(dataDir, "models"), "*.obj")) models[Path.GetFileName(f)] = File.ReadAllText(f);
             if (StoreDir != null) Directory.CreateDirectory(StoreDir);
@@ -83,7 +83,21 @@ namespace Server
 
         static byte[] Picture(List<object> spec)
         {
-            return Png.Bands(Convert.ToInt32(spec[0]), Convert.ToInt32(spec[1]), spec.Skip(2).Select(Json.Text).ToArray());
+            return Bands(Convert.ToInt32(spec[0]), Convert.ToInt32(spec[1]), spec.Skip(2).Select(Json.Text).ToArray());
+        }
+
+        // A PNG of horizontal colour bands, top to bottom (the engine stand-in's rows run bottom up).
+        static byte[] Bands(int w, int h, string[] colours)
+        {
+            UnityEngine.Texture2D t = new UnityEngine.Texture2D(w, h, UnityEngine.TextureFormat.RGB24, false);
+            UnityEngine.Color[] pixels = new UnityEngine.Color[w * h];
+            for (int i = 0; i < pixels.Length; i++)
+            {
+                int rgb = Convert.ToInt32(colours[Math.Min((h - 1 - i / w) * colours.Length / h, colours.Length - 1)].TrimStart('#'), 16);
+                pixels[i] = new UnityEngine.Color32((byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb, 255);
+            }
+            t.SetPixels(pixels);
+            return t.EncodeToPNG();
         }
 
         Response Handle(Request req)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Pose (Unity 2017+), which ARCore's DetectedPlane.CenterPose returns; the engine stand-in does not declare it.
+// Stand-in for UnityEngine.Pose (Unity 2017+), which ARCore's DetectedPlane.CenterPose returns.
 namespace UnityEngine
 {
     public struct Pose
