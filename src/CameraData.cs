@@ -7,7 +7,8 @@ using UnityEngine.Rendering;
 [System.Serializable]
 public class CameraData
 {
-    public Vector3 position; public Quaternion rotation = Quaternion.identity;
+    public Vector3 position;
+    public Quaternion rotation;
     public float fov;
     public float near;
     public float far;

@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 public partial class ModelController : MonoBehaviour
 {
-	private Vector3 startPointer; private Vector2 v1, v2;
+	private Vector3 startPointer;
+	private Vector2 v1, v2;
 	/// <summary>
 	/// 旋转时底面使用的mesh
 	/// </summary>

@@ -6,10 +6,10 @@ using UnityEngine.UI;
 
 public partial class MoveProductBehaviour : RevocationBehaviour
 {
-    private Vector3 oldPosition, newPosition; private Action<Transform, Vector3, Vector3> recover_action, revocation_action;
+    private Vector3 oldPosition, newPosition;
+    private Action<Transform, Vector3, Vector3> recover_action, revocation_action;
     /// <summary>
-    /// oldPosition, newPosition and both callbacks are declared in the other part of this partial
-    /// class.
+    /// oldPosition, newPosition and both callbacks are declared just above.
     /// </summary>
     public Transform product;
 

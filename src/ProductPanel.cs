@@ -8,7 +8,9 @@ using UnityEngine.UI;
 
 public partial class ProductPanel : MonoBehaviour
 {
-    // Adds one product tile per list entry (a reply Hashtable) under the list's content, one a frame, then calls onDone.
+    /// <summary>
+    /// Adds one product tile per list entry (a reply Hashtable) under the list's content, one a frame, then calls onDone.
+    /// </summary>
     IEnumerator InitChildItem(ArrayList list, Action onDone)
     {
         Transform content = ScrollRect_Product.GetComponent<ScrollRect>().content;

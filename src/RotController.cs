@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 public partial class RotController : RotAndHighController<RotController>
 {
-    public Vector3 originscale; private Quaternion oldrot;
+    public Vector3 originscale;
+    private Quaternion oldrot;
 
     /// <summary>
     /// Created lazily from the prefab on first use; its starting scale is saved at that moment.

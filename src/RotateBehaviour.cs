@@ -8,9 +8,10 @@ using Quaternion = UnityEngine.Quaternion;
 
 public partial class RotateBehaviour : RevocationBehaviour
 {
-    private Quaternion oldrot, newrot; private Action<Transform, Quaternion, Quaternion> recover_action, revocation_action;
+    private Quaternion oldrot, newrot;
+    private Action<Transform, Quaternion, Quaternion> recover_action, revocation_action;
     /// <summary>
-    /// oldrot, newrot and both callbacks are declared in the other part of this partial class.
+    /// oldrot, newrot and both callbacks are declared just above.
     /// </summary>
     public Transform product;
 

@@ -3,8 +3,6 @@ using UnityEngine.UI;
 
 public partial class StepTwoEventsController : MonoBehaviour
 {
-    // Step two is done: box editing resumes, as after the other steps, and its panel closes.
-    public void Over() { MeshController.Instance.b = true; gameObject.SetActive(false); }
     public Button button_Return;
     public Button button_Over;
     public RectTransform arrow;
@@ -17,13 +15,20 @@ public partial class StepTwoEventsController : MonoBehaviour
     void Start()
     {
         button_Return.onClick.AddListener(Return);
-        // Over is declared in another part of this partial class.
+        // Over is declared below.
         button_Over.onClick.AddListener(Over);
     }
 
     private void Return()
     {
 
+    }
+
+    // Step two is done: box editing resumes, as after the other steps, and its panel closes.
+    public void Over()
+    {
+        MeshController.Instance.b = true;
+        gameObject.SetActive(false);
     }
 
     // Update is called once per frame

@@ -30,7 +30,7 @@ public partial class ToggleSetSpaceType : MonoBehaviour
         {
 			MeshController.Instance.high = _high;
             SceneDataController.Instance.scale = _high / 2.8f;
-            // The floor corners v_1..v_4 come from another part of the partial class. The outline
+            // The floor corners v_1..v_4 are this preset's fields, declared at the top. The outline
             // lines are rebuilt after the meshes so they match the new box.
             MeshController.Instance.CreateNewTypeBox(v_1, v_2, v_3, v_4, _high);
 			MeshController.Instance.g1.GetComponent<BoxLineRenderer>().CreateLine();
