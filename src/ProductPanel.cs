@@ -28,6 +28,7 @@ public partial class ProductPanel : MonoBehaviour
         if (onDone != null)
             onDone();
     }
+
     /// <summary>
     /// Entry point for opening the panel: loads the prefab, parents it without keeping world
     /// position, and runs Init before returning, so button listeners and the data callback exist
