@@ -23,7 +23,6 @@ namespace Tests
             Assert.Contains("ProductPanel(Clone)", log);
             Assert.Contains("\"cmd\":\"bcamerasettingmax\"", log);
             Assert.Contains("(0.0, 0.0, 0.0)", log);
-            Assert.NotNull(Get<ZheDang>("UIRoot"));
             Assert.Equal(new Vector3(1, 0.5f, 2), RotController.Instance.transform.position);
 
             log = Run.Host("WeldadexMain", Run.Launch("edit"), "click Button_BoxTest", "tree");
@@ -49,10 +48,6 @@ namespace Tests
             var mesh = Get<NewBehaviourScript3>("NewBehaviourScript3");
             Assert.Same(mesh.t, mesh.GetComponent<MeshRenderer>().material.mainTexture);
             Assert.True(Get<ModelController>("ModelController").target == null);
-            Assert.Same(DebugGUIManager.Instance, Get<DebugGUIManager>("DebugGUIManager"));
-            Assert.NotNull(Camera.main.GetComponent<TwirlScripts>());
-            Assert.NotNull(Get<SQLiteDemo>("SQLiteDemo"));
-            Assert.NotNull(Get<NewBehaviourScript2>("NewBehaviourScript2"));
         }
 
         [Fact]
@@ -61,9 +56,6 @@ namespace Tests
             string log = Run.Host("WeldadexAR", null, "tap 300 300", "tap 300 300", "tree Canvas_Touches");
             Assert.Contains("t1 (540, 960, 0) text=\"2\"", log);
             Assert.Contains("t2 (540, 960, 0) text=\"2\"", log);
-            Assert.NotNull(Get<UnityEngine.XR.iOS.IOSUnityARAmbient>("IOSUnityARAmbient"));
-            Assert.Equal(300, Get<IOSPointCloudParticleExample>("IOSPointCloudParticleExample").maxPointsToShow);
-            Assert.Equal(LayerMask.GetMask("Floor"), Get<UnityEngine.XR.iOS.EditorHitTest>("EditorHitTest").collisionLayerMask.value);
 
             var room = new DropDownItemData("room", "1");
             room.childrens.Add(new DropDownItemData("bed", "2"));

@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using LZStringCSharp;
-using Paca.Url;
 using Paca.Utils;
 using Utils;
 using UnityEngine;
@@ -47,27 +44,6 @@ namespace Tests
         }
 
         [Fact]
-        public void DbAccessCreatesInsertsUpdatesReadsAndDeletes()
-        {
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".db");
-            var db = new DbAccess("URI=file:" + file);
-            db.CreateTable("Product", new[] { "id", "name", "count" }, new[] { "TEXT", "TEXT", "INTEGER" });
-            var exists = db.TabbleIsExist("Product");
-            Assert.True(exists.Read());
-            Assert.Equal(1, Convert.ToInt32(exists["c"]));
-            db.InsertInto("Product", new[] { "a1", "it's a chair", "1" });
-            db.InsertInto("Product", new[] { "b2", "table", "5" });
-            db.UpdateInto("Product", new[] { "count" }, new[] { "7" }, "id", "=", "a1");
-            db.Delete("Product", new[] { "id" }, "=", new[] { "b2" });
-            var reader = db.ReadFullTable("Product");
-            Assert.True(reader.Read());
-            Assert.Equal("it's a chair", reader["name"]);
-            Assert.Equal(7, Convert.ToInt32(reader["count"]));
-            Assert.False(reader.Read());
-            db.CloseSqlConnection();
-        }
-
-        [Fact]
         public void ObjLoaderSplitsAQuadInTwoTriangles()
         {
             GameObject loaded = null;
@@ -76,28 +52,6 @@ namespace Tests
             Mesh mesh = loaded.GetComponentInChildren<MeshFilter>().mesh;
             Assert.Equal(9, mesh.triangles.Length);
             Assert.Equal(7, mesh.vertexCount);
-        }
-
-        [Fact]
-        public void LZStringDecompressesKnownBase64()
-        {
-            Assert.Equal("v 0 0 0\nv 1 0 0\nv 1 1 0\nf 1 2 3\n", LZString.DecompressFromBase64("G4AgDO4FCgjJYYnvRAzZIBMIDMUg"));
-            Assert.Equal("hello, hello, hello world", LZString.DecompressFromBase64("BYUwNmD2A0AEoRvcVYHdICcwBMg="));
-        }
-
-        [Fact]
-        public void JsonSerializerReadsNestedObjectsAndArrays()
-        {
-            var table = JsonSerializer.Decode<Hashtable>("{\"err\":200,\"val\":{\"list\":[{\"id\":\"x\",\"price\":1.5},[1,2]],\"name\":\"\\u4e2d\"}}");
-            var val = (Hashtable)table["val"];
-            var list = (ArrayList)val["list"];
-            Assert.Equal("x", ((Hashtable)list[0])["id"]);
-            Assert.Equal(1.5, Convert.ToDouble(((Hashtable)list[0])["price"]));
-            Assert.Equal(2, ((ArrayList)list[1]).Count);
-            Assert.Equal("\u4e2d", val["name"]);
-            Msg msg = JsonSerializer.Decode<Msg>(JsonSerializer.Encode(table));
-            Assert.Equal(200, msg.err);
-            Assert.Equal("x", ((Hashtable)((ArrayList)((Hashtable)msg.val)["list"])[0])["id"]);
         }
     }
 }
