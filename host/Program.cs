@@ -31,7 +31,9 @@ namespace Host
                 else if (args[i] == "--no-server") noServer = true;
                 else launch = args[i];
             }
-            Setup(launch == null ? null : File.ReadAllText(launch), run);
+            // The phone app always hands launch data.
+            if (launch == null) { Console.WriteLine("Host.exe needs a launch data file: Host.exe LAUNCH.json [--scene NAME] [--run DIR], see host/launch/"); return 1; }
+            Setup(File.ReadAllText(launch), run);
             Start(scene);
             Commands(Console.In);
             return 0;

@@ -12,6 +12,8 @@ namespace Tests
         [Fact]
         public void LaunchDataOpensTheDesignAndALocalDraftIsOfferedThenResumedOrDropped()
         {
+            // The phone app always hands launch data: without a launch file the host says so in one line and stops.
+            Assert.Matches("^Host.exe needs a launch data file[^\n]*\n$", Run.Capture(() => Host.Program.Main(new[] { "--scene", "WeldadexMain" })));
             string run = Run.NewRun();
             string log = Run.In(run, null, Run.Launch("edit"), "frames 40", "tree Text_Percent", "frames 200", "tree");
             string draft = Path.Combine(Application.persistentDataPath, Uid);
