@@ -53,15 +53,11 @@ namespace Host
             StartBackend();
         }
 
-        // What the app package ships in its streaming assets: the model cache database with its empty tables.
+        // What the app package ships in its streaming assets (src/StreamingAssets: the model cache database), packed as a player build packs them.
         static void StreamingAssets()
         {
-            string file = Path.Combine(Application.streamingAssetsPath, "model.db");
-            if (File.Exists(file)) return;
-            var db = new DbAccess("URI=file:" + file);
-            db.CreateTable("Product", new[] { "Name", "UseTime", "UseCount" }, new[] { "TEXT", "INTEGER", "INTEGER" });
-            db.CreateTable("FileModel", new[] { "Name", "Size", "ProductName" }, new[] { "TEXT", "INTEGER", "TEXT" });
-            db.CloseSqlConnection();
+            foreach (string file in Directory.GetFiles(FindUp("src/StreamingAssets")))
+                File.Copy(file, Path.Combine(Application.streamingAssetsPath, Path.GetFileName(file)), true);
         }
 
         // The backend stand-in, on the port of the module's own server address; URLs with a fixed host reach it as a proxy.
