@@ -94,6 +94,8 @@ namespace Host
             switch (method)
             {
                 case "GetInterfaceData": return LaunchData;
+                // The phone app closes the module's activity: the run ends there, as on quit.
+                case "Finish": Runtime.Quit = true; return null;
                 case "Getlanguage": return Language;
                 case "GetEXIFInfo": return Exif(Convert.ToString(args[0]));
                 default: return null;

@@ -19,8 +19,8 @@ namespace Tests
                 "swipe 300 1200 900 1200", "twist 540 1200 45", "wait 1",
                 "click Button_AddProduct", "wait 3", "click ProductItem", "tree ProductItem/DownTip", "wait 2", "click ProductItem", "wait 2",
                 "tap 540 960", "wait 3", "click Button_TakePicture", "wait 2", "click Button_Save", "wait 1",
-                "type MessageInput(Clone)/InputField Dining corner", "choose MessageInput(Clone)/Dropdown 2",
-                "click MessageInput(Clone)/Button_GoOn", "wait 3", "tree");
+                "type MessageInput(Clone)/InputField Dining corner", "choose MessageInput(Clone)/Dropdown 2", "tree",
+                "click MessageInput(Clone)/Button_GoOn", "wait 3");
             Assert.Contains("ScanGroup (540, 960, 0)", log);
             Assert.Contains("ScanTip (0, 0.002, 1.999)", log);
             Assert.Contains("DownTip (540, -590, 0)", log);

@@ -66,11 +66,12 @@ namespace Tests
         [Fact]
         public void ASlidePageTheServerDoesNotKnowShowsTheWarningPanel()
         {
-            string log = Run.Host(null, Run.Launch("edit").Replace("5b447122ca982e087c8b457f", "5b447122ca982e087c8b4599"), "frames 30", "tree UIRoot", "click Button_MyDesigns");
+            string log = Run.Host(null, Run.Launch("edit").Replace("5b447122ca982e087c8b457f", "5b447122ca982e087c8b4599"), "frames 30", "tree UIRoot", "click Button_MyDesigns", "wait 1", "tree");
             Assert.Contains("[answer] {\"err\":404,\"errmsg\":\"slide page 5b447122ca982e087c8b4599 not found\"", log);
             Assert.Contains("  Panel_Warning(Clone) (540, 960, 0)\n    Text_Warning (540, 960, 0) text=\"Loading failed, please try again later.\"", log);
             Assert.DoesNotContain("LoadingImage", log.Substring(log.IndexOf("UIRoot (")));
-            Assert.Contains("[activity] currentActivity.Finish()", log);
+            // The phone app closes the module's activity on Finish: the run ends there.
+            Assert.EndsWith("[activity] currentActivity.Finish()" + System.Environment.NewLine, log);
         }
     }
 }
