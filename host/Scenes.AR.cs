@@ -41,7 +41,7 @@ namespace Host
         {
             // Started with --scene WeldadexAR: what scene 0 leaves (the kept DataManager, which then prepares the AR product).
             if (DataManager.Instance == null)
-                Obj("Manager_Elec", typeof(DataManager), typeof(ResourceManager)).GetComponent<DataManager>().ProductItemData_AR = new ProductItemData();
+                Obj("Manager_Elec", typeof(DataManager), typeof(ResourceManager));
 
             var ui = Obj("UIRoot", typeof(Canvas), typeof(GraphicRaycaster), typeof(UIRoot), typeof(ZheDang));
             Obj("EventSystem", typeof(EventSystem));

@@ -10,8 +10,7 @@ namespace Host
     {
         static partial void LoadingScene()
         {
-            var manager = Obj("Manager_Elec", typeof(DataManager), typeof(ResourceManager));
-            manager.GetComponent<DataManager>().ProductItemData_AR = new ProductItemData();
+            Obj("Manager_Elec", typeof(DataManager), typeof(ResourceManager));
             Obj("SceneDataController", typeof(SceneDataController));
             Obj("LoadingController", typeof(LoadingController));
             Obj("EventSystem", typeof(UnityEngine.EventSystems.EventSystem));

@@ -47,6 +47,9 @@ namespace Host
             Obj("LoadingController", typeof(LoadingController));
             // A developer scene: its DataManager wakes (launch data, translations) but is disabled, so it starts no loading.
             Obj("DataManager", typeof(DataManager)).GetComponent<DataManager>().enabled = false;
+            // Scene 1 opened from here has no photo from launch data: the scene data's background image is its own art (a blank placeholder).
+            var art = Resources.Load<Texture2D>("background");
+            Obj("SceneDataController", typeof(SceneDataController)).GetComponent<SceneDataController>().background = Sprite.Create(art, new Rect(0, 0, art.width, art.height), new Vector2(0.5f, 0.5f));
             // The dialogs read ResourceManager (room type, name) and the related goods strip ProductsController (item type).
             Obj("ResourceManager", typeof(ResourceManager));
             Obj("ProductsController", typeof(ProductsController));

@@ -83,10 +83,13 @@ namespace Tests
             Assert.Contains("\"platform_number\":\"HK478B45C3\"", log);
             Assert.Equal(new[] { "continueDesign", "sku", "saveProduct", "continueDesign" }, lines.Where(l => l == "sku" || l == "continueDesign" || l == "saveProduct"));
             Assert.Contains("UIButtons (540, 960, 0)", lines);
-            foreach (var b in new[] { "AddModel:Loading", "BoxTest:BoxTest", "AR:WeldadexAR" })
+            // The scene each opens goes on without an exception: the room setup turns and steps on, AR places a product from the panel.
+            foreach (var b in new[] { "AddModel:Loading:", "BoxTest:BoxTest:wait 3\nclick turnLeft\nclick stepFirst_Next\nwait 2",
+                "AR:WeldadexAR:wait 8\nclick Button_AddProduct\nwait 3\nclick ProductItem\nwait 2\nclick ProductItem\nwait 2\nclick Button_Place\nwait 3" })
             {
-                Run.Host("WeldadexMain", Run.Launch("edit"), "click Button_" + b.Split(':')[0]);
+                log = Run.Host("WeldadexMain", Run.Launch("edit"), "click Button_" + b.Split(':')[0], b.Split(':')[2]);
                 Assert.Equal(b.Split(':')[1], UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+                Assert.DoesNotContain("Exception", log);
             }
         }
 

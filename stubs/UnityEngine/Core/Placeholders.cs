@@ -74,6 +74,9 @@ namespace UnityEngine.StandIn
                 if (!Serialized(f) || (StandIn(f.DeclaringType) && !f.IsDefined(typeof(SerializeField), false))) continue;
                 if (f.GetValue(c) != null) continue;
                 Type ft = f.FieldType, et = ft;
+                // As Unity does, a field of a [Serializable] class of the project's holds an instance.
+                if (ft.IsClass && !ft.IsArray && !ft.IsAbstract && !ft.IsGenericType && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false)
+                    && ft.Assembly != typeof(object).Assembly && ft.Assembly != typeof(Uri).Assembly) { f.SetValue(c, New(ft)); continue; }
                 bool arr = ft.IsArray, list = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
                 if (arr) et = ft.GetElementType(); else if (list) et = ft.GetGenericArguments()[0];
                 if (!typeof(Object).IsAssignableFrom(et) && !et.IsInterface) continue;
