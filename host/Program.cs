@@ -31,7 +31,9 @@ namespace Host
                 else if (args[i] == "--no-server") noServer = true;
                 else launch = args[i];
             }
-            Setup(launch == null ? null : File.ReadAllText(launch), run);
+            // The phone app always hands launch data.
+            if (launch == null) { Console.WriteLine("Host.exe needs a launch data file: Host.exe LAUNCH.json [--scene NAME] [--run DIR], see host/launch/"); return 1; }
+            Setup(File.ReadAllText(launch), run);
             Start(scene);
             Commands(Console.In);
             return 0;
@@ -51,15 +53,11 @@ namespace Host
             StartBackend();
         }
 
-        // What the app package ships in its streaming assets: the model cache database with its empty tables.
+        // What the app package ships in its streaming assets (src/StreamingAssets: the model cache database), packed as a player build packs them.
         static void StreamingAssets()
         {
-            string file = Path.Combine(Application.streamingAssetsPath, "model.db");
-            if (File.Exists(file)) return;
-            var db = new DbAccess("URI=file:" + file);
-            db.CreateTable("Product", new[] { "Name", "UseTime", "UseCount" }, new[] { "TEXT", "INTEGER", "INTEGER" });
-            db.CreateTable("FileModel", new[] { "Name", "Size", "ProductName" }, new[] { "TEXT", "INTEGER", "TEXT" });
-            db.CloseSqlConnection();
+            foreach (string file in Directory.GetFiles(FindUp("src/StreamingAssets")))
+                File.Copy(file, Path.Combine(Application.streamingAssetsPath, Path.GetFileName(file)), true);
         }
 
         // The backend stand-in, on the port of the module's own server address; URLs with a fixed host reach it as a proxy.
@@ -96,6 +94,8 @@ namespace Host
             switch (method)
             {
                 case "GetInterfaceData": return LaunchData;
+                // The phone app closes the module's activity: the run ends there, as on quit.
+                case "Finish": Runtime.Quit = true; return null;
                 case "Getlanguage": return Language;
                 case "GetEXIFInfo": return Exif(Convert.ToString(args[0]));
                 default: return null;
