@@ -41,7 +41,7 @@ namespace Host
 
         public static void Setup(string launchData, string runFolder)
         {
-            LaunchData = launchData ?? "{}";
+            LaunchData = launchData;
             Runtime.Quit = false;
             Runtime.RunFolder = Path.GetFullPath(runFolder);
             Directory.CreateDirectory(Runtime.RunFolder);

@@ -53,7 +53,7 @@ namespace Tests
         [Fact]
         public void ARCountsTouchPhasesAndHoldsTheARKitParts()
         {
-            string log = Run.Host("WeldadexAR", null, "tap 300 300", "tap 300 300", "tree Canvas_Touches");
+            string log = Run.Host("WeldadexAR", Run.Launch("ar"), "tap 300 300", "tap 300 300", "tree Canvas_Touches");
             Assert.Contains("t1 (540, 960, 0) text=\"2\"", log);
             Assert.Contains("t2 (540, 960, 0) text=\"2\"", log);
 

@@ -96,7 +96,7 @@ namespace Tests
         [Fact]
         public void CoroutineManagerRunsTenStepsThenReportsItRanOut()
         {
-            string log = Run.Host("WeldadexMain", null, "click Button_StartCoroutineManager", "wait 6", "click Button_Close", "tree UIButtons");
+            string log = Run.Host("WeldadexMain", Run.Launch("edit"), "click Button_StartCoroutineManager", "wait 6", "click Button_Close", "tree UIButtons");
             string[] lines = log.Split('\n').Select(l => l.Trim()).ToArray();
             Assert.Equal(10, lines.Count(l => l == "-------1----------"));
             int two = Array.IndexOf(lines, "-------2----------");
