@@ -149,12 +149,8 @@ public class CameraSettingData
                         // result is divided by the scene scale. For example, z = 1500, pointer y =
                         // 0.5 and scale = 1 gives 150 - 50 = 100.
                         var hie = Mathf.RoundToInt((ea.model_Position.z/10f - SceneDataController.Instance.pointers[0].y*100)/SceneDataController.Instance.scale);
-                        // For productsType 2, the product's own Size.z/10 is also subtracted, so
-                        // High is measured from its lower edge rather than from its origin.
-                        if(ea.productsType == 2){
-                            // 悬浮类型
-                            hie = Mathf.RoundToInt((ea.model_Position.z/10f-SceneDataController.Instance.pointers[0].y*100 - ea.Size.z/10f)/SceneDataController.Instance.scale);
-                        }
+                        // For productsType 2, DataManager.IEperfectCameraSettingData subtracts the
+                        // product's Size.z/10 once the size is known, so High is measured from its lower edge.
                         ea.High = hie;
                         currentTime = currentTime + 1;
                         LoginProductData.Add(ea);

@@ -1372,6 +1372,8 @@ public class DataManager : MonoBehaviour
             {
                 yield return null;
             }
+            if (item.productsType == 2 && !uselocaldata) // 悬浮类型
+                item.High = Mathf.RoundToInt((item.model_Position.z/10f-SceneDataController.Instance.pointers[0].y*100 - item.Size.z/10f)/SceneDataController.Instance.scale);
         }
 
         if (OnCameraSettingDataFinish != null)

@@ -19,6 +19,8 @@ namespace Tests
             Assert.Contains("Main Camera (0, 1.5, -1.8)", log);
             Assert.Contains("\"tag\":\"cranberry.magicBox.designPro.visit\"", log);
             Assert.True(File.Exists(draft));
+            // The hanging lamp's height (2.8 m high, 0.7 m tall) is counted from its lower edge.
+            Assert.Contains("\"High\":210", File.ReadAllText(draft));
 
             // A draft as autosave writes it: two products of the first design, in the server's axes and millimetres.
             string products = "[{\"uid\":\"11\",\"model_Position_x\":\"500\",\"model_Position_y\":\"-1000\",\"model_Position_z\":\"0\",\"model_angle_x\":\"0\",\"model_angle_y\":\"0\",\"model_angle_z\":\"90\",\"model_scale_x\":\"1\",\"model_scale_y\":\"1\",\"model_scale_z\":\"1\",\"type\":\"sku\",\"id\":\"5bd7d55a8a580aba478b45c4\",\"brand_id\":\"BR01\",\"Scale\":100,\"Length\":100,\"Width\":100,\"Heigth\":100,\"Brightness\":29,\"High\":0},"
