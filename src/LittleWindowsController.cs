@@ -30,7 +30,7 @@ public class LittleWindowsController : MonoBehaviour
     {
         // Removes a leftover click-to-cancel backdrop so the next Show call does not leave two
         // backdrops under the panels.
-        if(GetComponentInChildren<WarningWindowClicked>()) Destroy(GetComponentInChildren<WarningWindowClicked>().gameObject);
+        if(GetComponentInChildren<WarningWindowClicked>(true)) Destroy(GetComponentInChildren<WarningWindowClicked>(true).gameObject);
        
         button_Wait.onClick.RemoveListener(Button_Wait);
         button_Sure.onClick.RemoveListener(Button_Sure);

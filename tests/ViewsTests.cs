@@ -100,10 +100,11 @@ namespace Tests
             Assert.Equal(0f, GameObject.Find("Text_Warning").GetComponent<Text>().color.a);
 
             // The menu: add product opens the catalogue; empty all asks, then clears; save and quit asks for the design's name.
-            log = Run.More("click button_Four_AddProduct", "frames 2", "tree ProductPanel(Clone)", "click clearAll", "tree panal_ClearAll", "click button_Wait",
+            log = Run.More("click button_Four_AddProduct", "frames 2", "tree ProductPanel(Clone)", "click clearAll", "tree LittleWindows", "click button_Wait",
                 "click button_Four_EmptyEvery", "click button_Sure", "frames 2", "tree", "click button_Four_SaveAndQuit", "tree MessageInput(Clone)");
             Assert.Contains("ProductPanel(Clone) (540, 960, 0)", log);
-            Assert.Contains("panal_ClearAll (540, 960, 0)\n  button_Wait", log);
+            // Clear all's dialog has one backdrop, the view hint's gone with it.
+            Assert.Contains("LittleWindows (540, 960, 0)\n  ClickToCancle(Clone) (540, 960, 0)\n    warning_text (540, 960, 0)\n  panal_ClearAll (540, 960, 0)\n    button_Wait", log);
             Assert.DoesNotContain(".obj (", log);
             Assert.Empty(ProductsController.Instance.products);
             Assert.Contains("MessageInput(Clone) (540, 960, 0)", log);
