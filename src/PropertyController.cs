@@ -244,12 +244,11 @@ public class PropertyController : MonoBehaviour {
                 heigthChangedaction_reset((int)Slider_Heigth.value, 100);
             }
             Slider_Heigth.value = 100; });
-        // Brightness resets the slider to 29, but the callback is still skipped and reported
-        // against 100.
+        // Brightness resets, and reports, against its default 29 instead.
         Button_Brightness.onClick.AddListener(delegate {
-            if (brightnessChangedaction_reset != null && (int)Slider_Brightness.value != 100)
+            if (brightnessChangedaction_reset != null && (int)Slider_Brightness.value != 29)
             {
-                brightnessChangedaction_reset((int)Slider_Brightness.value, 100);
+                brightnessChangedaction_reset((int)Slider_Brightness.value, 29);
             }
             Slider_Brightness.value = 29; });
 

@@ -100,6 +100,8 @@ namespace Tests
             Assert.Contains("color=(1.69, 1.69, 1.69)", Run.More("drag Handle_Brightness 30 0", "tree"));
             log = Run.More("click Button_Scale", "click Button_Brightness", "tree");
             Assert.Contains("      sofa (0, 0, 1.5) mesh=96 bounds=(-1, 0, -0.425)..(1, 0.8, 0.425) texture=\"/page/lemon/NEWreadFile/read/blockid/2/filename/tex_fabric.png/size/158\" color=(1.02, 1.02, 1.02)", log);
+            // Undo and redo of the brightness reset: back to the default 29.
+            Assert.Matches(@"\n      sofa \(0, 0, 1\.5\) mesh=96 .* color=\(1\.02, 1\.02, 1\.02\)", Run.More("click revocationButton", "click recoverButton", "tree"));
             Assert.Contains("Panel_ProductsController", Run.More("click Panel_BackgroundClick(Clone)", "tree UIRoot"));
 
             // A curtain can be sized per axis: length, width and height apart.
