@@ -34,11 +34,11 @@ public class HighSliderPointDownUp :MonoBehaviour, IPointerDownHandler, IPointer
             highChanged.Init(ProductsController.Instance.CurrentProduct, oldval, highControllerSlider._Value,
                 (obj, _oldhigh, _newhigh) =>
                 {
-                    highControllerSlider.SetSliderValue(_oldhigh);
+                    if (obj == ProductsController.Instance.CurrentProduct) highControllerSlider.SetSliderValue(_oldhigh); else ProductsController.Instance.SetHigh(obj, _oldhigh);
                 },
                 (obj, _oldhigh, _newhigh) =>
                 {
-                    highControllerSlider.SetSliderValue(_newhigh);
+                    if (obj == ProductsController.Instance.CurrentProduct) highControllerSlider.SetSliderValue(_newhigh); else ProductsController.Instance.SetHigh(obj, _newhigh);
                 });
         }
 

@@ -94,22 +94,7 @@ public class ProductsController : MonoBehaviour
                 highControllerSlider.AddSliderListener((slidervalue) => {
                     if (highControllerSlider.gameObject.activeSelf)
                     {
-                        if (currentProduct.GetComponent<ProductsInfo>().productItemData.productsType == 2)
-                        {
-                            // Raised items (type 2) sit with their pivot Size.z*scale/1000 above
-                            // the floor, plus the slider offset. Floor items add only the slider
-                            // offset to the floor height pointers[0].y.
-                            currentProduct.transform.position = new Vector3(currentProduct.transform.position.x,
-                                currentProduct.GetComponent<ProductsInfo>().productItemData.Size.z * SceneDataController.Instance.scale / 1000 + slidervalue * SceneDataController.Instance.scale / 100 + SceneDataController.Instance.pointers[0].y,
-                            currentProduct.transform.position.z);
-                        }
-                        else
-                        {
-                            currentProduct.transform.position = new Vector3(currentProduct.transform.position.x,
-                                 slidervalue * SceneDataController.Instance.scale / 100 + SceneDataController.Instance.pointers[0].y,
-                             currentProduct.transform.position.z);
-                        }
-                        currentProduct.GetComponent<ProductsInfo>().productItemData.High = slidervalue;
+                        SetHigh(currentProduct, slidervalue);
                         ShowHighController.Instance.ExecuteFollowFunction();
                         RotController.Instance.ExecuteFollowFunction();
                     }
@@ -149,6 +134,29 @@ public class ProductsController : MonoBehaviour
                 panal_ProductsController.SetActive(false);
             }
         }
+    }
+
+    /// <summary>
+    /// 设置物体的高度（墙面物体不动，如同它的slider不显示）：高度slider的监听和高度的撤销/重做（对记录的物体）都用它
+    /// </summary>
+    public void SetHigh(Transform product, int slidervalue)
+    {
+        if (product.GetComponent<ProductsInfo>().productItemData.productsType == 2)
+        {
+            // Raised items (type 2) sit with their pivot Size.z*scale/1000 above
+            // the floor, plus the slider offset. Floor items add only the slider
+            // offset to the floor height pointers[0].y.
+            product.transform.position = new Vector3(product.transform.position.x,
+                product.GetComponent<ProductsInfo>().productItemData.Size.z * SceneDataController.Instance.scale / 1000 + slidervalue * SceneDataController.Instance.scale / 100 + SceneDataController.Instance.pointers[0].y,
+            product.transform.position.z);
+        }
+        else if (product.GetComponent<ProductsInfo>().productItemData.productsType == 0)
+        {
+            product.transform.position = new Vector3(product.transform.position.x,
+                 slidervalue * SceneDataController.Instance.scale / 100 + SceneDataController.Instance.pointers[0].y,
+             product.transform.position.z);
+        }
+        product.GetComponent<ProductsInfo>().productItemData.High = slidervalue;
     }
 
     private Vector3 v_Up = Vector3.zero;
@@ -569,11 +577,11 @@ public class ProductsController : MonoBehaviour
             moveProductBehaviour.Init(CurrentProduct, oldhigh, CurrentProduct.GetComponent<ProductsInfo>().productItemData.High, (obj, _oldhigh, _newhigh) =>
             {
                 //撤销的时候：还原到该动作执行前的高度
-                highControllerSlider.SetSliderValue(_oldhigh);
+                if (obj == currentProduct) highControllerSlider.SetSliderValue(_oldhigh); else SetHigh(obj, _oldhigh);
             }, (obj, _oldhigh, _newhigh) =>
             {
                 //重做的时候：直接设为新的高度
-                highControllerSlider.SetSliderValue(_newhigh);
+                if (obj == currentProduct) highControllerSlider.SetSliderValue(_newhigh); else SetHigh(obj, _newhigh);
             });
         }
     }
@@ -748,13 +756,11 @@ public class ProductsController : MonoBehaviour
             ScaleChangedBehaviour scaleChangedBehaviour = new ScaleChangedBehaviour();
             scaleChangedBehaviour.Init(CurrentProduct, oldval, newval, (obj, oval, nval) =>
             {
-                CurrentProduct_Size = currentProduct.GetComponent<ProductsInfo>().productItemData.Size;
-                currentProduct.localScale = new Vector3(x * productItemData.Length / 100 * oval / 100, y * productItemData.Heigth / 100 * oval / 100, z * productItemData.Width / 100 * oval / 100);
+                obj.localScale = new Vector3(x * productItemData.Length / 100 * oval / 100, y * productItemData.Heigth / 100 * oval / 100, z * productItemData.Width / 100 * oval / 100);
                 productItemData.Scale = oval;
             }, (obj, oval, nval) =>
             {
-                CurrentProduct_Size = currentProduct.GetComponent<ProductsInfo>().productItemData.Size;
-                currentProduct.localScale = new Vector3(x * productItemData.Length / 100 * nval / 100, y * productItemData.Heigth / 100 * nval / 100, z * productItemData.Width / 100 * nval / 100);
+                obj.localScale = new Vector3(x * productItemData.Length / 100 * nval / 100, y * productItemData.Heigth / 100 * nval / 100, z * productItemData.Width / 100 * nval / 100);
                 productItemData.Scale = nval;
             }, "调整缩放操作");
         });
@@ -763,13 +769,11 @@ public class ProductsController : MonoBehaviour
             ScaleChangedBehaviour scaleChangedBehaviour = new ScaleChangedBehaviour();
             scaleChangedBehaviour.Init(CurrentProduct, oldval, newval, (obj, oval, nval) =>
             {
-                CurrentProduct_Size = currentProduct.GetComponent<ProductsInfo>().productItemData.Size;
-                currentProduct.localScale = new Vector3(x * productItemData.Scale / 100 * oval / 100, currentProduct.localScale.y, currentProduct.localScale.z);
+                obj.localScale = new Vector3(x * productItemData.Scale / 100 * oval / 100, obj.localScale.y, obj.localScale.z);
                 productItemData.Length = oval;
             }, (obj, oval, nval) =>
             {
-                CurrentProduct_Size = currentProduct.GetComponent<ProductsInfo>().productItemData.Size;
-                currentProduct.localScale = new Vector3(x * productItemData.Scale / 100 * nval / 100, currentProduct.localScale.y, currentProduct.localScale.z);
+                obj.localScale = new Vector3(x * productItemData.Scale / 100 * nval / 100, obj.localScale.y, obj.localScale.z);
                 productItemData.Length = nval;
             }, "长度缩放操作");
         });
@@ -778,13 +782,11 @@ public class ProductsController : MonoBehaviour
             ScaleChangedBehaviour scaleChangedBehaviour = new ScaleChangedBehaviour();
             scaleChangedBehaviour.Init(CurrentProduct, oldval, newval, (obj, oval, nval) =>
             {
-                CurrentProduct_Size = currentProduct.GetComponent<ProductsInfo>().productItemData.Size;
-                currentProduct.localScale = new Vector3(currentProduct.localScale.x, currentProduct.localScale.y, z * productItemData.Scale / 100 * oval / 100);
+                obj.localScale = new Vector3(obj.localScale.x, obj.localScale.y, z * productItemData.Scale / 100 * oval / 100);
                 productItemData.Width = oval;
             }, (obj, oval, nval) =>
             {
-                CurrentProduct_Size = currentProduct.GetComponent<ProductsInfo>().productItemData.Size;
-                currentProduct.localScale = new Vector3(currentProduct.localScale.x, currentProduct.localScale.y, z * productItemData.Scale / 100 * nval / 100);
+                obj.localScale = new Vector3(obj.localScale.x, obj.localScale.y, z * productItemData.Scale / 100 * nval / 100);
                 productItemData.Width = nval;
             }, "宽度缩放操作");
         });
@@ -793,13 +795,11 @@ public class ProductsController : MonoBehaviour
             ScaleChangedBehaviour scaleChangedBehaviour = new ScaleChangedBehaviour();
             scaleChangedBehaviour.Init(CurrentProduct, oldval, newval, (obj, oval, nval) =>
             {
-                CurrentProduct_Size = currentProduct.GetComponent<ProductsInfo>().productItemData.Size;
-                currentProduct.localScale = new Vector3(currentProduct.localScale.x, y * productItemData.Scale / 100 * oval / 100, currentProduct.localScale.z);
+                obj.localScale = new Vector3(obj.localScale.x, y * productItemData.Scale / 100 * oval / 100, obj.localScale.z);
                 productItemData.Heigth = oval;
             }, (obj, oval, nval) =>
             {
-                CurrentProduct_Size = currentProduct.GetComponent<ProductsInfo>().productItemData.Size;
-                currentProduct.localScale = new Vector3(currentProduct.localScale.x, y * productItemData.Scale / 100 * nval / 100, currentProduct.localScale.z);
+                obj.localScale = new Vector3(obj.localScale.x, y * productItemData.Scale / 100 * nval / 100, obj.localScale.z);
                 productItemData.Heigth = nval;
             }, "高度缩放操作");
         });
@@ -808,7 +808,7 @@ public class ProductsController : MonoBehaviour
             ScaleChangedBehaviour scaleChangedBehaviour = new ScaleChangedBehaviour();
             scaleChangedBehaviour.Init(CurrentProduct, oldval, newval, (obj, oval, nval) =>
             {
-                CreateModel[] models = currentProduct.GetComponentsInChildren<CreateModel>();
+                CreateModel[] models = obj.GetComponentsInChildren<CreateModel>();
                 foreach (var item in models)
                 {
                     item.SetBrightness(oval);
@@ -816,7 +816,7 @@ public class ProductsController : MonoBehaviour
                 productItemData.Brightness = oval;
             }, (obj, oval, nval) =>
             {
-                CreateModel[] models = currentProduct.GetComponentsInChildren<CreateModel>();
+                CreateModel[] models = obj.GetComponentsInChildren<CreateModel>();
                 foreach (var item in models)
                 {
                     item.SetBrightness(nval);

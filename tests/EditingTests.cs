@@ -153,7 +153,7 @@ namespace Tests
         [Fact]
         public void UndoOfACopyTakesOnlyTheCopyAway()
         {
-            Open("edit", "tap 540 882", "click button_Copy", "click button_Cancel");
+            Open("edit", "tap 540 882", "swipe 540 300 540 400 2", "click button_Copy", "click button_Cancel");
             Transform copy = ProductsController.Instance.products.Last();
             Run.More("click revocationButton", "click revocationButton");
             Assert.False(copy.gameObject.activeSelf);
@@ -163,6 +163,8 @@ namespace Tests
             Run.More("click recoverButton");
             Assert.True(copy.gameObject.activeSelf);
             Assert.Contains(ProductsController.Instance.products, p => p == copy);
+            // With the copy undone again nothing is selected: undo of the raise lowers the sofa itself.
+            Assert.Contains("      sofa (0, 0, 1.5) mesh=", Run.More("click revocationButton", "click revocationButton", "tree"));
         }
 
         [Fact]
