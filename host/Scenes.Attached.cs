@@ -55,6 +55,7 @@ namespace Host
                 var trigger = Obj("TriggerTest", typeof(BoxCollider), typeof(TriggerTest));
                 trigger.GetComponent<TriggerTest>().layer = LayerMask.GetMask("Floor");
                 trigger.layer = LayerMask.NameToLayer("Ignore Raycast");   // a test object, not a product to pick
+                UnityEngine.StandIn.Runtime.Listed(trigger);   // written scene content: GetComponent<ProductsInfo>() on it is null, as in Unity
                 Obj("NewBehaviourScript3", typeof(MeshFilter), typeof(MeshRenderer), typeof(NewBehaviourScript3));
                 Obj("HighlightingToggle", typeof(HighlightingToggle));
                 Obj("ProductsFlashingController", typeof(ProductsFlashingController));

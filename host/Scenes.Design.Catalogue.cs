@@ -146,7 +146,7 @@ namespace Host
             foreach (string module in new[] { "Furniture", "Ornaments" })
             {
                 var child = Part(select, module, typeof(PanelSelectFunctionChild)).GetComponent<PanelSelectFunctionChild>();
-                Part(select, module + "/btn_all", typeof(Image), typeof(Button));
+                Entry(select, module + "/btn_all", typeof(FuntctionItem));
                 child.MScrollView = List(select, module + "/MScrollView", 1080, 1400).AddComponent<MScrollView>();
                 string group = module + "/MScrollView/Content/FunctionGroup";
                 var fg = child.FunctionGroup = Hidden(Part(select, group, typeof(FunctionGroup))).GetComponent<FunctionGroup>();
@@ -192,7 +192,7 @@ namespace Host
             stylePanel.LiefStyleItemGroup.LiefStyleItem = Entry(brands, styles + "/Groups/LiefStyleItemGroup/Grid/LiefStyleItem", typeof(LiefStyleItem)).GetComponent<LiefStyleItem>();
             brands.gameObject.AddComponent<PanelBrandLiefStyle>();
 
-            // Search overlay: the field, cancel, and the remembered terms as buttons in a wrapping grid (newest first) after their empty template.
+            // Search overlay: the field, cancel, and the remembered terms as buttons in a wrapping grid (newest first) after their hidden template.
             var search = Resources.Load<GameObject>("Prefabs/ProductPanel/Panel_Sreach").transform;
             Stretch(Part(search, ".", typeof(Image)));
             var input = Part(search, "InputField_Search", typeof(Image), typeof(SubmitInputField)).GetComponent<SubmitInputField>();
@@ -200,7 +200,7 @@ namespace Host
             var tips = Part(search, "Grid_Tips", typeof(MSGrid)).GetComponent<MSGrid>();
             tips.GetComponent<RectTransform>().sizeDelta = new Vector2(1000, 0);
             tips.spacingx = tips.spacingy = 20;
-            Part(search, "Grid_Tips/Button_Tip", typeof(Image), typeof(Button), typeof(RoundRect), typeof(HorizontalLayoutGroup), typeof(ContentImmediate));
+            Hidden(Part(search, "Grid_Tips/Button_Tip", typeof(Image), typeof(Button), typeof(RoundRect), typeof(HorizontalLayoutGroup), typeof(ContentImmediate)));
             Label(search, "Grid_Tips/Button_Tip/Text", string.Empty).AddComponent<ContentSizeFitter>().horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
             search.Find("Grid_Tips/Button_Tip").GetComponent<ContentSizeFitter>().horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
             var s = search.gameObject.AddComponent<PanelSerach>();

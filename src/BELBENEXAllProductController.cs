@@ -162,6 +162,17 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 			productItemData.model_angle.y = identity.eulerAngles.z * -1;
 			productItemData.model_angle.z = identity.eulerAngles.y * -1;
 
+			// Adds a new handler on every placement while firstTime stays set, so each will run
+			// when the tip closes.
+			if (ModelPool.Instance.firstTime) {
+				EventManager.Instance.RegisterEvent(EventKey.OnFirstTipClose, (obj) =>
+				{
+					bool isActive = (bool)obj;
+					ProductsController.Instance.panel_Menu.SetActive(isActive);
+					UIRoot.Instance.XuanfuAnNiuShow = isActive;
+				});
+			}
+
 			var transform = ModelPool.Instance.CreateBlueBox(productItemData);
 
 			if (currentTransform) {
@@ -191,17 +202,6 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 				}, (obj) => {
 					obj.gameObject.SetActive(true);
 					ProductsController.Instance.products.Add(obj);
-				});
-			}
-
-			// Adds a new handler on every placement while firstTime stays set, so each will run
-			// when the tip closes.
-			if (ModelPool.Instance.firstTime) {
-				EventManager.Instance.RegisterEvent(EventKey.OnFirstTipClose, (obj) =>
-				{
-					bool isActive = (bool)obj;
-					ProductsController.Instance.panel_Menu.SetActive(isActive);
-					UIRoot.Instance.XuanfuAnNiuShow = isActive;
 				});
 			}
 		}
@@ -256,6 +256,15 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 				productItemData.model_angle.x = identity.eulerAngles.x;
 				productItemData.model_angle.y = identity.eulerAngles.z * -1;
 				productItemData.model_angle.z = identity.eulerAngles.y * -1;
+				if (ModelPool.Instance.firstTime) {
+					EventManager.Instance.RegisterEvent(EventKey.OnFirstTipClose, (obj) =>
+					{
+						bool isActive = (bool)obj;
+						ProductsController.Instance.panel_Menu.SetActive(isActive);
+						UIRoot.Instance.XuanfuAnNiuShow = isActive;
+					});
+				}
+
 				var transform = ModelPool.Instance.CreateBlueBox(productItemData);
 
 				if (currentTransform) {
@@ -283,15 +292,6 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 					}, (obj) => {
 						obj.gameObject.SetActive(true);
 						ProductsController.Instance.products.Add(obj);
-					});
-				}
-
-				if (ModelPool.Instance.firstTime) {
-					EventManager.Instance.RegisterEvent(EventKey.OnFirstTipClose, (obj) =>
-					{
-						bool isActive = (bool)obj;
-						ProductsController.Instance.panel_Menu.SetActive(isActive);
-						UIRoot.Instance.XuanfuAnNiuShow = isActive;
 					});
 				}
 			}

@@ -57,15 +57,13 @@ public class PanelBrandLiefStyle : MonoBehaviour
         g_lifestyle_pkey = lifeStyle[0];
 
         g_lifestyle = lifeStyle[1];
-        // With no child key the parent key is stored, but the Instance.LifeStyle assignment below
-        // overwrites it with the child key alone when a filter listener exists.
+        // With no child key (a group's "all" entry) the parent key is stored.
         ProductCategoryManager.Instance.LifeStyle = g_lifestyle == string.Empty ? g_lifestyle_pkey : g_lifestyle;
         ChangeLifeStyle();
         OnClose();
         if (ProductCategoryManager.Instance.OnFilterChange != null)
         {
             ProductCategoryManager.Instance.Brand = g_brand;
-            ProductCategoryManager.Instance.LifeStyle = g_lifestyle;
 
             // Filter kind 1 is the lifestyle filter; 3 below is the brand reset.
             ProductCategoryManager.Instance.OnFilterChange(1, g_lifestyle);

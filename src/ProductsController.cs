@@ -1366,6 +1366,7 @@ public class ProductsController : MonoBehaviour
             PanelManager.Instance.productPanel.GetComponent<RectTransform>().SetAsLastSibling();                        //以当前位置和大小初始化
             PanelManager.Instance.productPanel.GetComponent<RectTransform>().offsetMax = Vector3.zero;
             PanelManager.Instance.productPanel.GetComponent<RectTransform>().offsetMin = Vector3.zero;
+            ProductPanelData.Instance.SomeValueChange(true, bleTmp, true, brand, true, function, true, search, false, string.Empty);
         }
 
     }

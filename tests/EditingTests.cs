@@ -83,6 +83,10 @@ namespace Tests
             Assert.Contains("panal_ProductIntroduce (inactive)", Run.More("tap 540 882", "click button_Cancel", "tree panal_ProductIntroduce"));
             Assert.Null(Selected);
 
+            // The first replace, before the catalogue was ever opened, lists the wall picture's own module and category.
+            log = Open("edit", "tap 540 1053", "click button_Replace", "wait 3", "tree ScrollRect_Product");
+            Assert.Matches(@"""module"":""装饰物"",.*""category"":""挂画""[\s\S]*tname .* text=""抽象装饰画""", log);
+
             // Custom-made is offered for an spu product (the clone design's table): its page opens in the web view.
             log = Open("clone", "tap 540 772", "click button_CustomMade", "wait 1");
             Assert.Contains("UniWebView: page started http://www.baidu.com", log);

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.UI.ScrollRect: a drag moves the content; content may overshoot while dragging and is put back in bounds when the drag ends.
+// Stand-in for UnityEngine.UI.ScrollRect: a drag moves the content; content may overshoot while dragging and is put back in bounds when the drag ends;
+// as Unity's, onValueChanged is raised in LateUpdate whenever the content has moved (a drag, normalizedPosition or the code moving it).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -10,7 +11,7 @@ namespace UnityEngine.UI
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         [SerializeField] private RectTransform m_Content;
         bool m_Horizontal = true, m_Vertical = true, m_Dragging;
-        Vector2 m_PointerStartLocalCursor, m_ContentStartPosition;
+        Vector2 m_PointerStartLocalCursor, m_ContentStartPosition, m_PrevPosition;
         ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
@@ -50,7 +51,6 @@ namespace UnityEngine.UI
             Vector2 p = m_Content.anchoredPosition; p[axis] += delta;
             m_Content.anchoredPosition = p;
             velocity = Vector2.zero;
-            m_OnValueChanged.Invoke(normalizedPosition);
         }
 
         public Vector2 normalizedPosition
@@ -68,6 +68,12 @@ namespace UnityEngine.UI
             if (!m_Vertical) position.y = old.y;
             if (position == old) return;
             m_Content.anchoredPosition = position;
+        }
+
+        protected virtual void LateUpdate()
+        {
+            if (m_Content == null || m_Content.anchoredPosition == m_PrevPosition) return;
+            m_PrevPosition = m_Content.anchoredPosition;
             m_OnValueChanged.Invoke(normalizedPosition);
         }
 
