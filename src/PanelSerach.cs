@@ -72,11 +72,11 @@ public class PanelSerach : MonoBehaviour
         if (itemname.Length > 20)
         {
             string lname = itemname.Substring(0, 20) + "...";
-            button.GetComponentInChildren<Text>().text = lname;
+            button.GetComponentInChildren<Text>(true).text = lname;
         }
         else
         {
-            button.GetComponentInChildren<Text>().text = itemname;
+            button.GetComponentInChildren<Text>(true).text = itemname;
         }
         // The child fitter is sized first so the button's own fitter measures the updated text.
         button.transform.GetChild(0).GetComponent<ContentSizeFitter>().SetLayoutHorizontal();

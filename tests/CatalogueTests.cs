@@ -45,7 +45,7 @@ namespace Tests
             Assert.Contains("\nBtnFunction (540, 960, 0) text=\"All furniture\"", log);
             Assert.Equal(new[] { "新中式转角沙发", "橡木茶几", "大理石茶几", "橡木餐桌", "圆形餐桌", "实木书柜", "橡木电视柜", "玄关鞋柜" }, lists[2]);
             Assert.Contains("EmptyObject (540, 960, 0) text=\"No matching products\"", log);
-            Assert.Matches(@"Grid_Tips .*\n  zebra .*\n(    .*\n)*?    Text .* text=""zebra""\n  Oak .*\n(    .*\n)*?    Text .* text=""Oak""\n(?!  )", log);
+            Assert.Matches(@"Grid_Tips .*\n  zebra .*\n    Text .* text=""zebra""\n  Oak .*\n    Text .* text=""Oak""\n(?!  )", log);
             Assert.Equal("Oak,zebra", DBFileManager.GetSingle().GetSetValue("Search"));
             Assert.Equal(new[] { "橡木餐桌", "北欧餐桌", "胡桃木餐桌", "圆形餐桌", "岩板餐桌" }, lists[3]);
             Assert.Equal(new[] { "橡木餐桌" }, lists[4]);
