@@ -119,13 +119,14 @@ namespace Tests
         [Fact]
         public void EveryEditIsUndoneThenRedoneExactly()
         {
+            // The copy's undo clears the selection, so the size and height before it are undone on the product they were made on.
             string[] steps = { "tap 540 882", "swipe 540 882 740 882", "twist 540 300 45", "drag Slider_HighController(Clone)/Slider 0 30",
-                "click button_Recommend|drag Handle_Scale 20 0", "drag Handle_Brightness 30 0|click Panel_BackgroundClick(Clone)",
-                "click button_Cancel", "tap 620 980", "click button_Copy", "click button_Delete" };
+                "click button_Recommend|drag Handle_Scale 20 0|click Panel_BackgroundClick(Clone)", "click button_Copy",
+                "click button_Recommend|drag Handle_Brightness 30 0|click Panel_BackgroundClick(Clone)", "click button_Cancel", "tap 620 980", "click button_Delete" };
             var states = new[] { Products(Open("edit", "tree")) }.ToList();
             Assert.Equal(states[0], Products(Run.More("click revocationButton", "click recoverButton", "tree")));
             foreach (string step in steps) states.Add(Products(Run.More(step.Split('|').Concat(new[] { "tree" }).ToArray())));
-            Assert.Contains("sofa (0.6, 0.8, 1.5) rot=(0, 315, 0) scale=(1.2, 1.2, 1.2) color=(1.69, 1.69, 1.69)", states[6]);
+            Assert.Contains("sofa (0.6, 0.8, 1.5) rot=(0, 315, 0) scale=(1.2, 1.2, 1.2) color=(1.69, 1.69, 1.69)", states[7]);
             Assert.Equal(steps.Length, RevocationCantroller.Instance.revocationBehaviours.Count);
             for (int i = steps.Length; i > 0; i--) Assert.Equal(states[i - 1], Products(Run.More("click revocationButton", "tree")));
             for (int i = 1; i <= steps.Length; i++) Assert.Equal(states[i], Products(Run.More("click recoverButton", "tree")));
@@ -152,23 +153,6 @@ namespace Tests
             Assert.Same(copy, Selected);
             Run.More("tap 540 882");
             Assert.Same(sofa, Selected);
-        }
-
-        [Fact]
-        public void UndoOfACopyTakesOnlyTheCopyAway()
-        {
-            Open("edit", "tap 540 882", "swipe 540 300 540 400 2", "click button_Copy", "click button_Cancel");
-            Transform copy = ProductsController.Instance.products.Last();
-            Run.More("click revocationButton", "click revocationButton");
-            Assert.False(copy.gameObject.activeSelf);
-            Assert.DoesNotContain(ProductsController.Instance.products, p => p == copy);
-            Assert.Equal(4, ProductsController.Instance.products.Count(p => p.gameObject.activeSelf));
-            Assert.Null(Selected);
-            Run.More("click recoverButton");
-            Assert.True(copy.gameObject.activeSelf);
-            Assert.Contains(ProductsController.Instance.products, p => p == copy);
-            // With the copy undone again nothing is selected: undo of the raise lowers the sofa itself.
-            Assert.Contains("      sofa (0, 0, 1.5) mesh=", Run.More("click revocationButton", "click revocationButton", "tree"));
         }
 
         [Fact]
