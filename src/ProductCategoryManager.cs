@@ -393,10 +393,9 @@ public class productCategory {
         // sort after ordered ones in arrival order.
         int order = (brand.order == 0 ? brand.offsetorder++ : brand.order);
         // Orders are scaled by ten so a collision can be bumped by one without landing on a
-        // neighbour: two brands with order 3 become 30 and 31. A third with order 3 would also try
-        // 31 and make Add throw.
+        // neighbour: three brands with order 3 become 30, 31 and 32.
         order = order * 10;
-        if (brandorder_keys.ContainsKey(order)) {
+        while (brandorder_keys.ContainsKey(order)) {
           order++;
         }
         brandorder_keys.Add(order, brand.key);
@@ -419,7 +418,7 @@ public class productCategory {
 
         int order = (f.order == 0 ? function.offsetorder++ : f.order);
         order = order * 10;
-        if (functionListorder_keys.ContainsKey(order)) {
+        while (functionListorder_keys.ContainsKey(order)) {
           order++;
         }
         functionListorder_keys.Add(order, f.key);
@@ -766,12 +765,12 @@ public class function {
     }
 
     // Rebuilds items in sorted order so enumerating the dictionary yields ascending order. Each
-    // pass takes the first item whose own order matches; an item whose order was zero holds 0
-    // rather than its assigned counter value, so it never matches and is dropped from items.
+    // pass takes the item that the sorted order maps to, so an item whose order was zero (given a
+    // counter value) is kept too.
     Dictionary<string, functionItem> _items = new Dictionary<string, functionItem>();
     for (int i = 0; i < this.orders.Count; i++) {
       foreach (KeyValuePair<string, functionItem> k in this.items) {
-        if (k.Value.order == this.orders[i]) {
+        if (k.Key == this.order_keys[this.orders[i]]) {
           _items.Add(k.Key, k.Value);
           items.Remove(k.Key);
           break;

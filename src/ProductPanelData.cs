@@ -271,9 +271,8 @@ public class ProductPanelData
         else
         {
             this.function = replaceCategory;
-            // Here "1" becomes the furniture label and anything else the decor label; these are
-            // display strings, not "C3"/"C4" codes.
-            this.module = replaceModule == "1" ? "家具" : "装饰物";
+            // Here "1" becomes the furniture code and anything else the decor code.
+            this.module = replaceModule == "1" ? "C4" : "C3";
             AddSelectItem(CategoryType.Module, module);
             AddSelectItem(CategoryType.Function, function);
             return true;
