@@ -92,7 +92,7 @@ namespace Host
             var goods = Resources.Load<RelatedGoods>("Prefabs/RelatedGoods");
             goods.gameObject.AddComponent<RectTransform>();
             foreach (GameObject g in new[] { goods.Item_Normal, goods.Item_AR, goods.Loading, goods.Empty }) g.SetActive(false);
-            goods.Item_AR.GetComponent<ProductItem>();
+            foreach (GameObject g in new[] { goods.Item_Normal, goods.Item_AR }) g.GetComponent<ProductItem>();
             Part(goods.gameObject, "Button_Close", typeof(Image), typeof(DesdroyProductList));
         }
 

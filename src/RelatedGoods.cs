@@ -85,9 +85,8 @@ public class RelatedGoods : MonoBehaviour
                 Empty.SetActive(list.Count == 0);
                 foreach (var item in list)
                 {
-                    // As written, the AR type instantiates Item_Normal and every other type
-                    // Item_AR.
-                    GameObject productItemObject = GameObject.Instantiate((ProductsController.Instance.productItemType == ProductItemType.AR ) ?Item_Normal:Item_AR);
+                    // The AR type instantiates Item_AR and every other type Item_Normal.
+                    GameObject productItemObject = GameObject.Instantiate((ProductsController.Instance.productItemType == ProductItemType.AR ) ?Item_AR:Item_Normal);
                     if (ProductsController.Instance.productItemType == ProductItemType.DownTip)
                     {
                         productItemObject.GetComponent<ProductItem>().isDownModel = true;

@@ -76,10 +76,10 @@ namespace Tests
             Assert.Equal(new[] { "皮质双人沙发", "北欧单人沙发", "新中式转角沙发" }, Regex.Matches(log, "tname .* text=\"(.*)\"").Cast<Match>().Select(m => m.Groups[1].Value));
             log = Run.More("click ButtoReplace", "wait 2", "tree Center");
             Assert.Equal(new[] { "橡木茶几", "大理石茶几" }, Regex.Matches(log, "tname .* text=\"(.*)\"").Cast<Match>().Select(m => m.Groups[1].Value));
-            // Closing the page selects the sofa again; a pick from the strip adds that product half a metre from it.
+            // Closing the page selects the sofa again; a pick from the strip (the design's normal tiles, not the AR ones) adds that product half a metre from it.
             Run.More("click RelatedGoods(Clone)/Button_Close");
             Assert.Equal("sofa.obj", Selected.GetChild(1).name);
-            Assert.Contains("      sofa (0.29, 0, 1.907) mesh=", Run.More("click button_Introduction", "wait 2", "click Item_AR(Clone)", "wait 3", "tree"));
+            Assert.Contains("      sofa (0.29, 0, 1.907) mesh=", Run.More("click button_Introduction", "wait 2", "click Item_Normal(Clone)", "wait 3", "tree"));
             Assert.Contains("panal_ProductIntroduce (inactive)", Run.More("tap 540 882", "click button_Cancel", "tree panal_ProductIntroduce"));
             Assert.Null(Selected);
 

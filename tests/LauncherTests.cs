@@ -66,7 +66,7 @@ namespace Tests
             string log = Run.Host("WeldadexMain", Run.Launch("edit"), "click Button_LZ_Test", "wait 1",
                 "click Button_ScrollViewRuler_Show", "tree ScrollViewRuler(Clone)", "click Button_ScrollViewRuler_Change", "tree ScrollViewRuler(Clone)",
                 "click Button_ProductPanel", "wait 2", "click ProductPanel(Clone)/Button_Close", "tree ProductPanel(Clone)", "click Button_ProductPanel", "wait 2", "tree UIRoot/Center",
-                "click Button_RelatedGoods", "wait 2", "click RelatedGoods(Clone)/Item_AR(Clone)", "click Button_ProductDetailInfo", "wait 1",
+                "click Button_RelatedGoods", "wait 2", "click RelatedGoods(Clone)/Item_Normal(Clone)", "click Button_ProductDetailInfo", "wait 1",
                 "click Button_MessageNoTitle", "click MessageNoTitle(Clone)/Button_GoOn", "click Button_MessageNoTitle", "click MessageNoTitle(Clone)/Button_Cancle",
                 "click Button_MessageInput", "type MessageInput(Clone)/InputField my room", "click MessageInput(Clone)/Button_GoOn",
                 "click Button_MessageInput", "click MessageInput(Clone)/Button_Cancle", "click Button_Close", "click Button_Close", "tree UIButtons");
