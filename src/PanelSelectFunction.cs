@@ -71,9 +71,8 @@ public class PanelSelectFunction : MonoBehaviour
         this.Button_Close.onClick.AddListener(this.OnClose);
         this.Button_Close_1.onClick.AddListener(this.OnClose);
 
-        // Start forces the furniture tab, which also sets Module to "C4", even if OnEnable opened
-        // ornaments.
-        OnMToggleClick(this.Toggle_Furniture, true);
+        // Start runs the handler again for the tab OnEnable opened, so Module stays as shown.
+        OnMToggleClick(ProductCategoryManager.Instance.Module == "C4" ? this.Toggle_Furniture : this.Toggle_Ornaments, true);
     }
 
     private void OnClose()

@@ -50,6 +50,9 @@ public partial class ProductPanel : MonoBehaviour
     private ProductItem ProductItemSelect;
     private Action OnDataInitFinish;
     private bool finishOnePage = true;
+    // The filters and page of the page request not yet answered.
+    private string pageAsked;
+    private string PageFilters { get { return string.Join(",", ProductPanelData.Instance.Module, ProductPanelData.Instance.Brand, ProductPanelData.Instance.Function, ProductPanelData.Instance.Search, ProductPanelData.Instance.LifeStyle, ProductPanelData.Instance.Page); } }
     public MToggle Btn_Productlibrary;
     public Button Btn_Customized;
     public Button Btn_Collection;
@@ -395,12 +398,14 @@ public partial class ProductPanel : MonoBehaviour
 
     /// <summary>
     /// Any change to the data starts over: scroll to the top, destroy the current items, then load
-    /// a page.
+    /// a page, even while a page for other filters is still loading or being added.
     /// </summary>
     private void OnMtoggleChange(CategoryType categoryType, string value)
     {
         ToTop();
         OnClearData();
+        if (pageAsked != PageFilters)
+            finishOnePage = true;
         InitOnePageiItem();
     }
 
@@ -427,10 +432,15 @@ public partial class ProductPanel : MonoBehaviour
         }
         LoadPanel.SetActive(true);
         // Only one page request may be in flight: finishOnePage is cleared here and set back in
-        // every branch of the callback, so a later scroll-end or filter change that arrives early
-        // is ignored by the guard above.
+        // every branch of the callback, so a later scroll-end that arrives early is ignored by the
+        // guard above. A change to other filters passes the guard; the answer to the earlier
+        // request is then dropped and its items stop being added.
+        string asked = pageAsked = PageFilters;
         DataManager.Instance.CreateInterface().getproductlist(null, (obj) =>
         {
+            if (asked != pageAsked)
+                return;
+            pageAsked = null;
             var pagetotal = ((Hashtable)obj).GetHashtableValue("pagetotal");
             var page = ((Hashtable)obj).GetHashtableValue("page");
             var limit = ((Hashtable)obj).GetHashtableValue("limit");
@@ -470,7 +480,7 @@ public partial class ProductPanel : MonoBehaviour
                     {
                         EmptyObject.SetActive(false);
                         islast = false;
-                        StartCoroutine(InitChildItem(((Hashtable)obj).GetHashtableArray("list"), () =>
+                        StartCoroutine(initChildItem = InitChildItem(((Hashtable)obj).GetHashtableArray("list"), () =>
                         {
                             // The page index is zero-based here: with Page 1, Limit 20 and count
                             // 45, (1+1)*20 = 40 < 45, so more remain and the loading indicator

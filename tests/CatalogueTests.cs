@@ -69,6 +69,14 @@ namespace Tests
             // Thumbnails and logos come once from the server, then from the cache.
             Assert.Single(Regex.Matches(log, "GET .*filename/logo_BR01.png/").Cast<Match>());
             Assert.Single(Regex.Matches(log, "GET .*filename/pic_5bd7d55a8a580aba478b45c3.png/").Cast<Match>());
+
+            // A function picked while the first page still loads lists that function alone, not the page asked for before.
+            log = Run.Host(null, Run.Launch("edit"), Open.Take(3).Concat(new[] { "click BtnFunction", "click 餐桌", "wait 2", "tree ScrollRect_Product" }).ToArray());
+            Assert.Equal(lists[3], Lists(log).Single());
+            // The function overlay first opened on a wall picture's replace stays on ornaments: a lamp pick lists the brand's lamps.
+            log = Run.Host(null, Run.Launch("edit"), "frames 300", "click button_CloseCanChangeView", "tap 540 1053", "click button_Replace", "wait 3",
+                "click BtnFunction", "click 吊灯", "wait 2", "tree ScrollRect_Product");
+            Assert.Equal(new[] { "北欧吊灯" }, Lists(log).Single());
         }
 
         [Fact]
