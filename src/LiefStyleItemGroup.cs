@@ -62,9 +62,9 @@ public class LiefStyleItemGroup : BaseScroolViewItem {
     }
 
     public override void InitHight() {
-        // Minus one then plus one gives ceiling rows for the items alone, e.g. 7 items in 3
-        // columns gives 3 rows.
-        int StarNum = (g_lifeStyle.items.Count - 1) / gridLayoutGroup.constraintCount + 1;
+        // Ceiling rows for the items plus the template's "all" entry, e.g. 6 items in 3 columns
+        // gives 3 rows.
+        int StarNum = g_lifeStyle.items.Count / gridLayoutGroup.constraintCount + 1;
 
         height = 90 + StarNum * gridLayoutGroup.cellSize.y + gridLayoutGroup.spacing.y * (StarNum - 1) + 70;
 
