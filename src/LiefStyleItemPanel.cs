@@ -49,8 +49,9 @@ public class LiefStyleItemPanel : BaseScroolViewItem
         SelectPosition = 0;
 
         // Init may be called again for a different brand, so clones from the previous build are
-        // destroyed first.
+        // destroyed first, and their heights with them.
         RemoveAllObject();
+        _temp_height1 = _temp_height2 = 0;
 
         if (_brandLifeStyle != null)
         {

@@ -100,9 +100,9 @@ public class PanelSerach : MonoBehaviour
     {
         if (!string.IsNullOrEmpty(arg0))
         {
-            // At capacity the oldest entry, the first in the string, is dropped from tips, the
-            // string and the buttons.
-            if (tips.Count >= limit)
+            // At capacity a new term drops the oldest entry, the first in the string, from tips,
+            // the string and the buttons.
+            if (tips.Count >= limit && !list.ContainsKey(arg0))
             {
                 tips.RemoveAt(0);
                 string str = strtip.Substring(0, strtip.IndexOf(','));

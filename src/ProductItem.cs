@@ -53,6 +53,7 @@ public partial class ProductItemData
         return new ProductItemData()
         {
             brand_id = brand_id,
+            brand_log = brand_log,
             classify = classify,
             Dorder = Dorder,
             Horder = Horder,
@@ -72,6 +73,7 @@ public partial class ProductItemData
             _productsType = _productsType,
             High = High,
             isontables = isontables,
+            Sizetype = Sizetype,
         };
     }
     public bool IsNull
@@ -280,6 +282,10 @@ public class ProductItem : MonoBehaviour
         {
             productItemData.isontables = true;
         }
+        else
+        {
+            productItemData.isontables = false;
+        }
 
         feiMaiPin.SetActive(productItemData.brand_id == feiMaiPinTag);
         tname.text = productItemData.name;
@@ -296,6 +302,9 @@ public class ProductItem : MonoBehaviour
             productItemData.productsType = anchor == string.Empty ? 0 : Convert.ToInt32(anchor);
         }
 
+        // A tile used again starts without the previous product's size.
+        productItemData.Size = Vector3.zero;
+        productItemData.Sizetype = default(SizeType);
         if (((Hashtable)data).ContainsKey("info") && ((Hashtable)data)["info"] != null)
         {
             if (((Hashtable)data).GetHashtable("info").ContainsKey("model_data") && (((Hashtable)data).GetHashtable("info")["model_data"] != null))

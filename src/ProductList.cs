@@ -82,7 +82,9 @@ public class ProductList: MonoBehaviour
         foreach (var item in dit)
         {
             ProductListItem producLtistItem = Instantiate(this.producLtistItem);
-            producLtistItem.InitData(item.Key.Split(',')[1], item.Value.conut, item.Key.Split(',')[0], item.Value.targets, this.gameObject);
+            // Name and image come from the first product itself, as either may hold a comma.
+            var first = item.Value.targets[0].GetComponent<ProductsInfo>().productItemData;
+            producLtistItem.InitData(first.name, item.Value.conut, first.imageSrc, item.Value.targets, this.gameObject);
             list.Add(producLtistItem);
             producLtistItem.gameObject.SetActive(true);
             // Clones go under the template's parent with worldPositionStays false, so they keep

@@ -566,6 +566,7 @@ public partial class ProductPanel : MonoBehaviour
         }
         else
         {
+            temp_clickProductIterm = false;
             needRefsh = false;
         }
         // The picked item, or null when closed without a pick, is passed to listeners, and the

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 public class RelatedGoods : MonoBehaviour
 {
     private List<GameObject> items = new List<GameObject>();
+    private int requests;
     public Button ButtoReplace;
 
     public GameObject Item_Normal;
@@ -75,8 +76,12 @@ public class RelatedGoods : MonoBehaviour
         }
         Loading.SetActive(true);
         Empty.SetActive(false);
+        int asked = ++requests;
         DataManager.Instance.CreateInterface().getRelatedGoodsRec(sku_id,is_first,third_classify, null, (data) =>
         {
+            // Only the answer to the latest request fills the strip.
+            if (asked != requests)
+                return;
             if (data != null && ((Hashtable)data).Count != 0)
             {
                 // Casting straight to int requires pagetotal to arrive boxed as an int.
