@@ -6,6 +6,7 @@ using UnityEngine.UI;
 public class RelatedGoods : MonoBehaviour
 {
     private List<GameObject> items = new List<GameObject>();
+    private int requests;
     public Button ButtoReplace;
 
     public GameObject Item_Normal;
@@ -75,8 +76,12 @@ public class RelatedGoods : MonoBehaviour
         }
         Loading.SetActive(true);
         Empty.SetActive(false);
+        int asked = ++requests;
         DataManager.Instance.CreateInterface().getRelatedGoodsRec(sku_id,is_first,third_classify, null, (data) =>
         {
+            // Only the answer to the latest request fills the strip.
+            if (asked != requests)
+                return;
             if (data != null && ((Hashtable)data).Count != 0)
             {
                 // Casting straight to int requires pagetotal to arrive boxed as an int.
@@ -85,9 +90,8 @@ public class RelatedGoods : MonoBehaviour
                 Empty.SetActive(list.Count == 0);
                 foreach (var item in list)
                 {
-                    // As written, the AR type instantiates Item_Normal and every other type
-                    // Item_AR.
-                    GameObject productItemObject = GameObject.Instantiate((ProductsController.Instance.productItemType == ProductItemType.AR ) ?Item_Normal:Item_AR);
+                    // The AR type instantiates Item_AR and every other type Item_Normal.
+                    GameObject productItemObject = GameObject.Instantiate((ProductsController.Instance.productItemType == ProductItemType.AR ) ?Item_AR:Item_Normal);
                     if (ProductsController.Instance.productItemType == ProductItemType.DownTip)
                     {
                         productItemObject.GetComponent<ProductItem>().isDownModel = true;
