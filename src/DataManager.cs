@@ -281,7 +281,7 @@ public class DataManager : MonoBehaviour
         if (m_InterfaceData != null)
         {
             slide_page_id = m_InterfaceData.ContainsKey("slide_page_id") == true ? m_InterfaceData["slide_page_id"] == null ? string.Empty : m_InterfaceData["slide_page_id"].ToString() : string.Empty; ;
-            type = m_InterfaceData.ContainsKey("type") == true ? m_InterfaceData["type"].ToString() : "add";
+            type = m_InterfaceData.ContainsKey("type") == true ? m_InterfaceData["type"] == null ? "add" : m_InterfaceData["type"].ToString() : "add";
             user_id = m_InterfaceData["uid"].ToString();
 
             // Add and clone create new records, so any slide_page_id from the host is dropped;
@@ -352,7 +352,7 @@ public class DataManager : MonoBehaviour
             // Selfie mode always starts as type "4", one of the real-photo types handled by
             // ConfigPointers and GetBackgroundPath.
             SceneDataController.Instance.cameraset_type = "4";//如果没有获取第三个机位(script_1.js)传的值则默认为四，没找到script直接在unity录制相片（triple类型和实景类型）
-            string texturebytes = m_InterfaceData["TextureBytes"].ToString();
+            string texturebytes = m_InterfaceData["TextureBytes"]?.ToString();
 
             if (texturebytes != null)
             {
@@ -372,8 +372,8 @@ public class DataManager : MonoBehaviour
             {
                 Signal sg = new Signal
                 {
-                    id = m_InterfaceData["slide_page_id"].ToString(),
-                    type = m_InterfaceData["type"].ToString(),
+                    id = m_InterfaceData["slide_page_id"] == null ? string.Empty : m_InterfaceData["slide_page_id"].ToString(),
+                    type = this.type,
                     uid = m_InterfaceData["uid"].ToString(),
                     searchChild = string.Empty,
                     searchStyle = string.Empty,
@@ -725,11 +725,11 @@ public class DataManager : MonoBehaviour
 
         // A clone saves under the server name plus the month and day (MMdd); an update keeps the
         // server name; "add" leaves saveName unchanged.
-        if (m_InterfaceData["type"].ToString() == "clone")
+        if (type == "clone")
         {
             ResourceManager.Instance.saveName = val.GetHashtable("camerset")["name"].ToString() + System.DateTime.Now.ToString("MMdd");
         }
-        else if (m_InterfaceData["type"].ToString() == "update")
+        else if (type == "update")
         {
             ResourceManager.Instance.saveName = val.GetHashtable("camerset")["name"].ToString();
         }
@@ -1082,14 +1082,16 @@ public class DataManager : MonoBehaviour
         if (getRequest.error != null)
         {
             print(getRequest.error);
+            WarningMessage.Show(getLanguageValue("failedupload"), UIRoot.Instance.transform);
+            uploadfail = true;
         }
         else
         {
             Paca.Lib.PacaLog.Log("upload image finish", 1, getRequest.text);
             Msg objmsg = JsonSerializer.Decode<Msg>(getRequest.text);
 
-            // uploadfail is set only for a server error code; a network error is just printed and
-            // leaves uploadfail false with no callback.
+            // A server error code, like a network error, shows the warning and sets uploadfail
+            // with no callback.
             if (objmsg.err != 200)
             {
                 WarningMessage.Show(getLanguageValue("failedupload"), UIRoot.Instance.transform);
@@ -1142,6 +1144,8 @@ public class DataManager : MonoBehaviour
         if (getRequest.error != null)
         {
             print(getRequest.error);
+            WarningMessage.Show(getLanguageValue("failedupload"), UIRoot.Instance.transform);
+            uploadfail = true;
         }
         else
         {
@@ -1295,10 +1299,11 @@ public class DataManager : MonoBehaviour
                 (onj) =>
                 {
                     Hashtable obj_files = ((Hashtable)onj).GetHashtable("obj_files");
-                    // If obj_files is missing, the method returns without setting Finish back to
-                    // true, so the loop waits forever and OnCameraSettingDataFinish never fires.
+                    // A reply without obj_files (or a failed request, whose reply is empty) leaves
+                    // the product without files, and the loop goes on to the next one.
                     if (obj_files == null)
                     {
+                        Finish = true;
                         return;
                     }
                     foreach (var i in obj_files.Keys)
@@ -1327,13 +1332,18 @@ public class DataManager : MonoBehaviour
                     Finish = true;
                 }, item.id);
             }
-            if (item.type == "spu")
+            else if (item.type == "spu")
             {
                 CreateInterface().getarobj((obj) =>
                 {
                 },
                 (obj) => {
                     Hashtable platforms = ((Hashtable)obj).GetHashtable("platforms");
+                    if (platforms == null)
+                    {
+                        Finish = true;
+                        return;
+                    }
                     foreach (var i in platforms.Keys)
                     {
                         if (platforms[i].GetType() == typeof(Hashtable))
@@ -1364,6 +1374,11 @@ public class DataManager : MonoBehaviour
                     }
                     Finish = true;
                 }, item.id, item.order);
+            }
+            else
+            {
+                // No request is made for any other type, so the product keeps no files.
+                Finish = true;
             }
 
             // This waits for the callback of the current item before moving on, so the last item

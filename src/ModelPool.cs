@@ -8,8 +8,8 @@ public class ModelPool : MonoBehaviour
 {
 
     /// <summary>
-    /// Set while CheckTask runs so a second one is never started. Only RemoveDaata clears it, when
-    /// the queue empties; StopAll leaves it set.
+    /// Set while CheckTask runs so a second one is never started. RemoveDaata clears it when the
+    /// queue empties, and StopAll clears it.
     /// </summary>
     public bool Exe;
 
@@ -81,8 +81,8 @@ public class ModelPool : MonoBehaviour
         });
         // Boxes for every product exist before any loading starts.
         CreateBlueBox(productItemDatas);
-        // The sorted list replaces the queue rather than joining it.
-        ProductItemDatas = productItemDatas;
+        // The sorted list joins the queue, after the entries already loading or waiting.
+        ProductItemDatas.AddRange(productItemDatas);
         if (!Exe)
         {
             Exe = true;
@@ -119,10 +119,15 @@ public class ModelPool : MonoBehaviour
                 yield return null;
             }
         }
-        // Every entry has started; this waits for the last ones to finish.
-        while (activeIndex > 0)
+        // Every entry has started; this waits for the last ones to finish. An entry added meanwhile
+        // is started by a new CheckTask.
+        while (activeIndex > 0 && activeIndex >= ProductItemDatas.Count)
         {
             yield return null;
+        }
+        if (activeIndex < ProductItemDatas.Count)
+        {
+            StartCoroutine(CheckTask());
         }
         yield return null;
     }
@@ -132,7 +137,8 @@ public class ModelPool : MonoBehaviour
         // Throws if no box exists for this uid.
         GameObject cube = TheBlueBox[productItemData.uid].gameObject;
         //加载失败标记，根据加载情况进行颜色设置
-        bool badmodle = false;
+        // A product without files has nothing to load, so it counts as failed.
+        bool badmodle = productItemData.OBJFILES.Count == 0;
         foreach (var item in productItemData.OBJFILES)
         {
             cout++;
@@ -294,9 +300,12 @@ public class ModelPool : MonoBehaviour
     }
     public void StopAll()
     {
-        // Loading stops, but Exe, activeIndex and the queue stay as they are, so AddDaata will not
-        // start CheckTask again.
+        // Loading stops: the entries that were loading leave the queue, and the next AddDaata starts
+        // CheckTask again for the waiting ones.
         StopAllCoroutines();
+        ProductItemDatas.RemoveRange(0, activeIndex);
+        activeIndex = 0;
+        Exe = false;
     }
 
     private void Awake()

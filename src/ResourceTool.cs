@@ -82,8 +82,9 @@ public class ResourceTool : MonoBehaviour
               }, (obj) =>
               {
                   Hashtable OBJ_FILES = ((Hashtable)obj).GetHashtable("obj_files");
-                  // With no obj_files, Finish is never called and this object stays alive.
-                  if (OBJ_FILES == null) { return; }
+                  // With no obj_files (or a failed request, whose reply is empty) the product has no
+                  // files, and Finish is called at once.
+                  if (OBJ_FILES == null) { Finish?.Invoke(); Destroy(gameObject); return; }
 
                   foreach (object o in OBJ_FILES.Keys)
                   {
@@ -131,7 +132,7 @@ public class ResourceTool : MonoBehaviour
             {
                 DataManager.Instance.ItemFinish = true;
                 Hashtable platforms = ((Hashtable)obj).GetHashtable("platforms");
-
+                if (platforms == null) { Finish?.Invoke(); Destroy(gameObject); return; }
 
                 foreach (object o in platforms.Keys)
                 {
@@ -257,9 +258,9 @@ public class ResourceTool : MonoBehaviour
         }
         else if (resourceType == ResourceType.Image)
         {
-            // Full images use the same key format, so they share the cache with resized images
-            // that have equal parameters.
-            string image_key = filename + "_" + ImageZipwidth + "_" + ImageZipheight + "_" + ImageZipSize;
+            // A full image does not depend on the size parameters, so it is cached under the file
+            // name alone, apart from the resized images.
+            string image_key = filename;
 
             if (!ResourceManager.Instance.MTextures.ContainsKey(image_key))
             {
@@ -327,6 +328,7 @@ public class ResourceTool : MonoBehaviour
             action_return(filename, Key_filename, objfile);
 
         }
+        www.Dispose();
     }
     //下载缓存中的文件，www返回结果
     public IEnumerator IDownLocalObj(string m_path, string filename, string Key_filename, ResourceType resourceType, OnResourceLoaded action_return)
@@ -355,7 +357,7 @@ public class ResourceTool : MonoBehaviour
     /// <returns>文件的类型:JPG,PNG,GIF,BMP</returns>
     public string IsImage(byte[] fileData)
     {
-        // At least ten bytes are needed because the JPG test reads index 9.
+        // Anything shorter than ten bytes is not taken for an image.
         if (fileData == null || fileData.Length < 10)
         {
             return null;
@@ -372,8 +374,8 @@ public class ResourceTool : MonoBehaviour
             return "PNG";
         }
 
-        // This only matches JPG files that carry the JFIF marker at bytes 6 to 9.
-        if (fileData[6] == 0x4A && fileData[7] == 0x46 && fileData[8] == 0x49 && fileData[9] == 0x46)
+        // Every JPG starts with the FF D8 marker, whether a JFIF or an Exif header follows.
+        if (fileData[0] == 0xFF && fileData[1] == 0xD8)
         {
             return "JPG";
         }
