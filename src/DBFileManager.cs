@@ -180,12 +180,11 @@ public class DBFileManager
         }
 
         reader.Close();
+        db.CloseSqlConnection();
         if (!isCreate)
         {
             AddSetValue(key, string.Empty);
         }
-
-        db.CloseSqlConnection();
         
         return value;
     }

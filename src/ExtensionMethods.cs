@@ -76,8 +76,8 @@ public static class ExtensionMethods
         foreach (object key in hashtable.Keys)
         {
             // Only ArrayList values get a new list; nested Hashtables and list elements are still
-            // shared with the source, so this copy is one level deep. A null value throws here.
-            if (hashtable[key].GetType()==typeof(ArrayList))
+            // shared with the source, so this copy is one level deep. A null value is copied as null.
+            if (hashtable[key] != null && hashtable[key].GetType()==typeof(ArrayList))
             {
                 ArrayList newArray = new ArrayList((ArrayList)hashtable[key]);
                 newHashtable.Add(key,newArray);
@@ -210,8 +210,8 @@ public static class ExtensionMethods
         var str = value;
         if (value.Length > textLengthCanUsed)
         {
-            // If no character fits, the length becomes -1 and Substring throws.
-            str = value.Substring(0, textLengthCanUsed - 1);
+            // If no character fits, only the ellipsis is shown.
+            str = value.Substring(0, Mathf.Max(textLengthCanUsed - 1, 0));
             str += "…";
         }
         text.text = str;

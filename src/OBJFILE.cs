@@ -176,17 +176,15 @@ public partial class OBJFILE
     /// </summary>
     void GetValidData()
     {
-        // Builds the render data. The multi-picture branch wins over apply_picture, and with
-        // neither, default_pic and default_shader are used.
+        // Builds the render data. The multi-picture branch, when it has a diffuse entry, wins over
+        // apply_picture, and with neither, default_pic and default_shader are used.
         ValidData.objfile = objfile;
         ValidData.position = this.position;
         ValidData.rotation = this.rotation;
         ValidData.color = Color.white;
         ValidData.color.a = 1;
-        if (multiApplyPicture != null)
+        if (multiApplyPicture != null && multiApplyPicture.baseMarerial_diffuse != null)
         {
-            // This branch assumes a diffuse entry exists; without it baseMarerial_diffuse is null
-            // here.
             ValidData.offset = multiApplyPicture.baseMarerial_diffuse.center;
             // Tiling is 50 divided by the size, so a size of 25 gives tiling 2 and a size of 100
             // gives 0.5. A size of 0 divides by zero.

@@ -184,6 +184,7 @@ public class ProductsInfo : MonoBehaviour
         while (!www.isDone)
             yield return null;
         sprite_Product = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+        www.Dispose();
         image_Product.sprite = sprite_Product;
     }
     /// <summary>
@@ -196,6 +197,7 @@ public class ProductsInfo : MonoBehaviour
         while (!www.isDone)
             yield return null;
         sprite_Logo = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+        www.Dispose();
         image_Logo.sprite = sprite_Logo;
     }
     /// <summary>

@@ -132,7 +132,7 @@ public class ResourceManager : MonoBehaviour
 
     /// <summary>
     /// Returns the literal "err" when neither the memory cache nor disk has the file, so callers
-    /// must check for that string.
+    /// must check for that string. A file on disk is decompressed, as IEGetLocalFileWWW does.
     /// </summary>
     public string GetFile(string filename)
     {
@@ -142,7 +142,7 @@ public class ResourceManager : MonoBehaviour
         }
         else if (CheckFile(filename))
         {
-            string ret = File.ReadAllText(localPath + filename);
+            string ret = LZString.DecompressFromBase64(File.ReadAllText(localPath + filename));
             return ret;
         }
         else
@@ -195,6 +195,7 @@ public class ResourceManager : MonoBehaviour
                 Debug.Log("ERR:" + www.error);
             //************解压
             string objfile = LZString.DecompressFromBase64(www.text);
+            www.Dispose();
             callback(objfile);
         }
 

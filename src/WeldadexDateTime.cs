@@ -7,10 +7,10 @@ public class WeldadexDateTime
     /// </summary>
     public static int GetTime(DateTime time)
     {
-        // The count starts at 08:00 on 1970-01-01 in the DateTime's own kind. Convert.ToInt32
-        // rounds to the nearest second and throws beyond the int range.
-        DateTime startTime = new DateTime(1970, 1, 1, 8, 0, 0);
-        var result = (time - startTime).TotalSeconds;
+        // Seconds since 1970-01-01 00:00 UTC; a local or unspecified time is taken as this machine's
+        // local time. Convert.ToInt32 rounds to the nearest second and throws beyond the int range.
+        DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        var result = (time.ToUniversalTime() - startTime).TotalSeconds;
         return (Convert.ToInt32(result));
     }
 
@@ -19,11 +19,11 @@ public class WeldadexDateTime
     /// </summary>
     public static DateTime GetTime(int timeStamp)
     {
-        DateTime dtStart = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
+        DateTime dtStart = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         // Appending seven zeros multiplies by 10^7, which turns seconds into 100 ns ticks: 5
         // becomes 50000000 ticks, or 5 s.
         long lTime = long.Parse(timeStamp + "0000000");
         TimeSpan toNow = new TimeSpan(lTime);
-        return dtStart.Add(toNow);
+        return dtStart.Add(toNow).ToLocalTime();
     }
 }
