@@ -93,6 +93,18 @@ namespace Tests
             Assert.Equal(high * 1000, D(per, "top"), 1);
             Assert.Equal(-yaw, D(per.Obj("rotation"), "y"), 2);
             Assert.Equal(90 - pitch, D(cs.Obj("camerset").Obj("camera_setting").Obj("1").Obj("rotation"), "x"), 2);
+
+            // With the server out of reach the photo cannot be sent: the failure shows at once, and again on finishing.
+            Server.Backend backend = global::Host.Program.Backend;
+            int port = backend.Port;
+            bool down = false;
+            try
+            {
+                string log = Run.In(Run.NewRun(), "BoxTest", Run.Launch("photo"), "wait 5", (Action)(() => { backend.Stop(); down = true; }), "click stepFirst_Next", "frames 2", "tree UIRoot",
+                    (Action)(() => { backend.Listen(port); down = false; }), "wait 2", "click stepOneButton_Next", "click Warning_Enter", "tree UIRoot");
+                Assert.Equal(2, Regex.Matches(log, @"WarningMessage\(Clone\) .*\n    Text_Contont .* text=""Upload failed""").Count);
+            }
+            finally { if (down) backend.Listen(port); }
         }
     }
 }

@@ -27,9 +27,10 @@ namespace Tests
         [Fact]
         public void DateTimesAndHashtableReaders()
         {
-            // Ten-digit times: seconds from 1970 read as China time (UTC+8) one way, as this machine's local time the other.
-            Assert.Equal(1515984391, WeldadexDateTime.GetTime(new DateTime(2018, 1, 15, 10, 46, 31)));
+            // Ten-digit times: seconds from 1970 UTC, read back as this machine's local time, so a local time comes back as it went in.
+            Assert.Equal(1515984391, WeldadexDateTime.GetTime(new DateTime(2018, 1, 15, 2, 46, 31, DateTimeKind.Utc)));
             Assert.Equal(new DateTime(2018, 1, 15, 2, 46, 31), WeldadexDateTime.GetTime(1515984391).ToUniversalTime());
+            Assert.Equal(new DateTime(2018, 7, 15, 10, 46, 31), WeldadexDateTime.GetTime(WeldadexDateTime.GetTime(new DateTime(2018, 7, 15, 10, 46, 31))));
             var inner = new Hashtable { { "a", 1 } };
             var list = new ArrayList { 1 };
             var t = new Hashtable { { "n", "12" }, { "d", 3.0 }, { "s", "x" }, { "nul", "null" }, { "e", "" }, { "h", inner }, { "l", list } };
@@ -41,6 +42,10 @@ namespace Tests
             Assert.Same(list, t.GetHashtableArray("l"));
             Assert.Null(t.GetHashtableArray("missing"));
             Assert.Equal("a,b", ((List<string>)null).AddUnique("a").AddUnique("b").AddUnique("a").Tostring());
+            // A copy keeps null values and gets lists of its own.
+            var copy = new Hashtable { { "nul", null }, { "l", list } }.CopyHashtable();
+            Assert.True(copy.ContainsKey("nul") && copy["nul"] == null);
+            Assert.NotSame(list, copy["l"]);
         }
 
         [Fact]

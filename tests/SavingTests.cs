@@ -40,6 +40,13 @@ namespace Tests
             // The lamp hangs from its point and the picture stands out from the wall, as before: their placing types came back.
             Assert.Matches(@"\n\d+ \(-1\.2, 2\.8, -0\.6\)\n  Box \(-1\.2, 2\.45, -0\.6\) .* hidden\n  lamp\.obj", log);
             Assert.Matches(@"\n\d+ \(0, 1\.5, 2\)\n  Box \(0, 1\.5, 1\.985\) .* hidden\n  frame\.obj", log);
+
+            // A draft whose sofa has since left the catalogue still resumes: the other products load and the sofa keeps its box.
+            File.WriteAllText(file, draft.Replace("5bd7d55a8a580aba478b45c4", "5bd7d55a8a580aba478b4599"));
+            log = Run.In(run, null, Run.Launch("edit"), "frames 5\nclick Button_GoOn\nframes 250\ntree");
+            Assert.Matches(@"\n\d+ \(1, 0, 0\.5\) rot=\(0, 90, 0\) scale=\(1\.5, 1, 1\)\n  Box [^\n]*(?<!hidden)\n(?!  sofa\.obj)", log);
+            Assert.Matches(@"\n\d+ \(-1\.2, 0, -0\.6\) rot=\(0, 270, 0\)\n  Box .* hidden\n  table\.obj", log);
+            Assert.Matches(@"\n\d+ \(0, 1\.5, 2\)\n  Box \(0, 1\.5, 1\.985\) .* hidden\n  frame\.obj", log);
         }
 
         [Fact]

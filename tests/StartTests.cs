@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -35,6 +37,20 @@ namespace Tests
             Assert.Contains("text=\"OK\"", log);
             Assert.False(File.Exists(draft) && File.ReadAllText(draft) == json);
             Assert.Equal(4, log.Split('\n').Count(l => l.Contains(".obj (")));
+
+            // Launch data without a type opens the slide page as a new design; a null slide page is one the server does not know;
+            // a photo launch without its photo stays on the loading screen; an AR launch whose product has left the catalogue still opens.
+            log = Run.Host(null, Run.Launch("edit").Replace("\"type\":\"update\",", ""), "frames 250", "tree");
+            Assert.Contains("Main Camera (0, 1.5, -1.8)", log);
+            Assert.Contains("\"scheme_edit_opt\":\"create\"", log);
+            Assert.Equal(4, log.Split('\n').Count(l => l.Contains(".obj (")));
+            log = Run.Host(null, Regex.Replace(Run.Launch("edit"), "\"slide_page_id\":\"[^\"]*\"", "\"slide_page_id\":null"), "frames 30", "tree UIRoot");
+            Assert.Contains("Panel_Warning(Clone) (540, 960, 0)", log);
+            log = Run.Host(null, Regex.Replace(Run.Launch("photo"), ",\"TextureBytes\":\"[^\"]*\"", ""), "frames 30");
+            Assert.Contains("----GetTexturePath is NULL----", log);
+            log = Run.Host(null, Run.Launch("ar").Replace("5bd7d55a8a580aba478b45c3", "5bd7d55a8a580aba478b4599"), "wait 10", "tree");
+            Assert.Contains("--------DataManager LoadScene----------3", log);
+            Assert.Contains("Button_Place (540, 960, 0)", log);
         }
 
         [Fact]
@@ -57,6 +73,19 @@ namespace Tests
             Assert.Matches(@"\d+ \(-1\.2, 0, -0\.6\) rot=\(0, 270, 0\)\n  Box .* hidden\n  table\.obj .*\n.*\n      table .* mesh=120 .*tex_oak\.png", log);
             Assert.Matches(@"\d+ \(0, 1\.5, 2\)\n  Box .* hidden\n  frame\.obj .*\n.*\n      frame .* mesh=24 .*tex_canvas\.png", log);
             Assert.Matches(@"\d+ \(0, 0, 1\.5\)\n  Box .* hidden\n  sofa\.obj .*\n.*\n      sofa .* mesh=96 .*tex_fabric\.png", log);
+
+            // A copy of the sofa placed once every product of the design has started loading (as a related goods pick places one) loads too.
+            Action place = () =>
+            {
+                for (int i = 0; i < 600 && !(ModelPool.Instance != null && ModelPool.Instance.activeIndex > 0 && ModelPool.Instance.activeIndex == ModelPool.Instance.ProductItemDatas.Count); i++)
+                    Host.Program.Frames(1);
+                ProductItemData copy = ModelPool.Instance.ProductItemDatas.Single(d => d.id == "5bd7d55a8a580aba478b45c4").Clone();
+                copy.uid = 7;
+                ModelPool.Instance.CreateBlueBox(copy);
+                ModelPool.Instance.AddDaata(copy);
+            };
+            log = Run.In(Run.NewRun(), null, Run.Launch("edit"), place, "frames 100", "tree");
+            Assert.Matches(@"\n7 \(0, 0, 1\.5\)\n  Box .* hidden\n  sofa\.obj", log);
         }
 
         [Fact]
