@@ -46,13 +46,13 @@ public class stop : MonoBehaviour
 
     public byte[] SaveImage(string path)
     {
-        using (System.IO.FileStream fileStream = new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read))
-        using (System.IO.BinaryReader binaryReader = new System.IO.BinaryReader(fileStream))
-        {
-            Byte[] result = binaryReader.ReadBytes((int)fileStream.Length);
+        System.IO.FileStream fileStream = new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+        System.IO.BinaryReader binaryReader = new System.IO.BinaryReader(fileStream);
 
-            return result;
-        }
+        Byte[] result = binaryReader.ReadBytes((int)fileStream.Length);
+        binaryReader.Close();
+
+        return result;
 
     }
 
