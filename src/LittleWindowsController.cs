@@ -63,8 +63,8 @@ public class LittleWindowsController : MonoBehaviour
         {
             SceneDataController sceneData = SceneDataController.Instance;
 
-            // The saving overlay is destroyed only in the success callback; the failure callback
-            // is empty, so a failed request leaves it on screen.
+            // The saving overlay is destroyed in the success callback, or in the reply callback
+            // when the request failed.
             GameObject go_Isloading = Instantiate(Resources.Load<GameObject>("Prefabs/Common/Saving"), transform);
 
 
@@ -153,7 +153,8 @@ public class LittleWindowsController : MonoBehaviour
             Option["camera"] = "1";
             data["house_option"] = Option;
 
-            DataManager.Instance.CreateInterface().createDesignPhoto(request, (obj) =>
+            Interface saving = DataManager.Instance.CreateInterface();
+            saving.createDesignPhoto(request, (obj) =>
             {
                 IsSaved = true;
 
@@ -188,6 +189,15 @@ public class LittleWindowsController : MonoBehaviour
 
             }, (obj) =>
             {
+                // Called for every reply, before the success callback. A failed save removes the
+                // overlay, says so, and gives the design back for editing.
+                if (saving.ErrorCode != 200)
+                {
+                    Destroy(go_Isloading);
+                    HUDShowErrMsg errmsg = Instantiate(Resources.Load<HUDShowErrMsg>("ErrMsg"), UIRoot.Instance.transform);
+                    errmsg.Init(DataManager.Instance.getLanguageValue("failedupload"), 1f);
+                    Button_GoOn();
+                }
             });
         }
     }

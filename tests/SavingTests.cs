@@ -45,14 +45,25 @@ namespace Tests
         [Fact]
         public void APhotoDesignIsSavedWithItsNameAndRoomTypeThenLeft()
         {
-            string log = Run.Host(null, Run.Launch("photo"), "wait 8\nclick stepFirst_Next\nwait 1\nclick stepOneButton_Next\nclick Warning_Enter\nwait 5",
+            // The backend is down for a second save, and back before leaving.
+            int port = 0;
+            string failed = null;
+            string log = Run.In(Run.NewRun(), null, Run.Launch("photo"), "wait 8\nclick stepFirst_Next\nwait 1\nclick stepOneButton_Next\nclick Warning_Enter\nwait 5",
                 "click button_Quit\ntree MessageNoTitle(Clone)\nclick MessageNoTitle(Clone)/Button_GoOn",
                 "type MessageInput(Clone)/InputField\nclick MessageInput(Clone)/Button_GoOn\ntree UIRoot",
                 "type MessageInput(Clone)/InputField Corner sofa\nchoose MessageInput(Clone)/Dropdown 2\nclick MessageInput(Clone)/Button_GoOn\ntree UIRoot",
+                (Action)(() => { port = Host.Program.Backend.Port; Host.Program.Backend.Stop(); }),
+                (Action)(() => failed = Run.More("click button_Three_SaveAndQuit", "click MessageInput(Clone)/Button_GoOn", "wait 1", "tree UIRoot")),
+                (Action)(() => Host.Program.Backend.Listen(port)),
                 "click button_Quit\ntree MessageNoTitle(Clone)\nclick MessageNoTitle(Clone)/Button_Cancle");
             Assert.Contains("text=\"The design is not saved. Quit anyway?\"", log);
             // An empty name is refused with a notice, and the dialog stays.
             Assert.Matches("ErrMsg\\(Clone\\) .*\n    Text .* text=\"Please enter a name\"", log);
+            // A failed save takes the saving overlay away, says so and gives the design back.
+            Assert.DoesNotContain("Saving(Clone)", failed);
+            Assert.Matches("ErrMsg\\(Clone\\) .*\n    Text .* text=\"Upload failed\"", failed);
+            Assert.DoesNotContain("LittleWindows", failed);
+            Assert.Contains("\n  Panel_Menu (", failed);
             Assert.Contains("Panel_Saved(Clone)", log);
             Assert.InRange(log.IndexOf("text=\"Quit the editor?\""), 0, log.IndexOf("[activity] currentActivity.Finish()"));
 
