@@ -44,14 +44,6 @@ public class LittleWindowsController : MonoBehaviour
     /// </summary>
     public void Button_Save(string projectName, string roomtype)
     {
-        // Any pending autosave file for this user is cleared before saving, even when the name
-        // later turns out to be empty.
-        AutoSaveController.Instance.ResetSaveData();
-        if (ResourceManager.Instance.CheckFile(DataManager.Instance.m_InterfaceData["uid"].ToString()))
-        {
-            ResourceManager.Instance.DeleteFile(DataManager.Instance.m_InterfaceData["uid"].ToString());
-        }
-
         // An empty name only shows a one-second error; nothing is sent and the window stays open.
         if (projectName == string.Empty)
         {
@@ -157,6 +149,13 @@ public class LittleWindowsController : MonoBehaviour
             saving.createDesignPhoto(request, (obj) =>
             {
                 IsSaved = true;
+                // The pending autosave file for this user is cleared once the design is saved, so
+                // an empty name or a failed request keeps it.
+                AutoSaveController.Instance.ResetSaveData();
+                if (ResourceManager.Instance.CheckFile(DataManager.Instance.m_InterfaceData["uid"].ToString()))
+                {
+                    ResourceManager.Instance.DeleteFile(DataManager.Instance.m_InterfaceData["uid"].ToString());
+                }
 
                 //实景项目用的code 复用
                 if (DataManager.Instance.slide_page_id == string.Empty)
