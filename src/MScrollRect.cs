@@ -118,11 +118,10 @@ public class MScrollRect : MonoBehaviour, IBeginDragHandler, IEndDragHandler, ID
     {
         if ( _ismoving)
         {
-            // This is the speed in units per second. It is then reused as the Lerp rate, so the
-            // snap slows as it nears the target.
-            MoveToCenterSpeed =  Mathf.Abs((mContainerTrans.anchoredPosition3D - mLastFrameContainerPos).y) / Time.deltaTime;
+            // This is the speed in units per second; the snap's Lerp rate stays MoveToCenterSpeed.
+            float speed =  Mathf.Abs((mContainerTrans.anchoredPosition3D - mLastFrameContainerPos).y) / Time.deltaTime;
             // When scrolling has nearly stopped, snap to the nearest item.
-            if (!_isCentering && MoveToCenterSpeed < 20.0f)
+            if (!_isCentering && speed < 20.0f)
             {
                 mScrollRect.StopMovement();
                 GetTargetPos();

@@ -57,7 +57,10 @@ namespace Tests
             Open("click stepFirst_Next", "wait 1", "click height_Right", "wait 1", "click ButtonINCH", "wait 0.2");
             ScrollViewRuler ruler = UnityEngine.Object.FindObjectOfType<ScrollViewRuler>();
             Assert.Equal(new[] { 9, 2 }, new[] { ruler.FirstScrollRect.CurrentValue, ruler.SecondScrollRect.CurrentValue });
-            string log = Run.More("drag SecondScrollRect 0 540", "wait 0.5", "click SetScaleToolButton_Next", "tree height_Right");
+            string log = Run.More("drag SecondScrollRect 0 560", "wait 1.5");
+            // The column comes to rest on the chosen item, 128 high.
+            Assert.Equal((ruler.SecondScrollRect.CurrentValue - ruler.SecondScrollRect.MinValue) * 128f, ruler.SecondScrollRect.mContainerTrans.localPosition.y, 1);
+            log += Run.More("click SetScaleToolButton_Next", "tree height_Right");
             Assert.Contains("ValueM:2 ValueCM:99 ValueINFT:9 ValueINCH:10", log);
             Assert.Equal(299, Cm(log, "height_Right"));
             Run.More("click height_Right", "wait 0.5");
