@@ -101,7 +101,9 @@ public class WeldadexMain : MonoBehaviour {
         scrollViewRuler = ScrollViewRuler.Show(UIRoot.Instance.Center, 3, 7);
     }
     void OnButton_ScrollViewRuler_Change() {
-        scrollViewRuler.ChangeValue(2, 8);
+        // Changes the ruler that the Show button opened; before that there is none to change.
+        if (scrollViewRuler != null)
+            scrollViewRuler.ChangeValue(2, 8);
     }
 
     void OnButton_ProductPanel() {

@@ -63,7 +63,7 @@ namespace Tests
         [Fact]
         public void EveryLauncherButtonDoesItsJob()
         {
-            string log = Run.Host("WeldadexMain", Run.Launch("edit"), "click Button_LZ_Test", "wait 1",
+            string log = Run.Host("WeldadexMain", Run.Launch("edit"), "click Button_LZ_Test", "wait 1", "click Button_ScrollViewRuler_Change",
                 "click Button_ScrollViewRuler_Show", "tree ScrollViewRuler(Clone)", "click Button_ScrollViewRuler_Change", "tree ScrollViewRuler(Clone)",
                 "click Button_ProductPanel", "wait 2", "click ProductPanel(Clone)/Button_Close", "tree ProductPanel(Clone)", "click Button_ProductPanel", "wait 2", "tree UIRoot/Center",
                 "click Button_RelatedGoods", "wait 2", "click RelatedGoods(Clone)/Item_AR(Clone)", "click Button_ProductDetailInfo", "wait 1",
@@ -71,6 +71,8 @@ namespace Tests
                 "click Button_MessageInput", "type MessageInput(Clone)/InputField my room", "click MessageInput(Clone)/Button_GoOn",
                 "click Button_MessageInput", "click MessageInput(Clone)/Button_Cancle", "click Button_Close", "click Button_Close", "tree UIButtons");
             string[] lines = log.Split('\n').Select(l => l.Trim()).ToArray();
+            // The ruler's Change button before any ruler is shown does nothing.
+            Assert.DoesNotContain("Exception", log);
             Assert.Contains("v -0.6 0.71 -0.3", lines);
             // The ruler's chosen row sits one row below its columns: 3 m 7 cm, then 2 m 8 cm.
             string[] rulers = log.Split(new[] { "ScrollViewRuler(Clone) (540, 960, 0)" }, StringSplitOptions.None);
