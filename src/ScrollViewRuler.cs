@@ -139,6 +139,8 @@ public class ScrollViewRuler : MonoBehaviour
                     {
                         SecondScrollRect.SetValue(limit_cm_when_m_change[0]);
                         ValueCM = limit_cm_when_m_change[0];
+                        // Feet and inches, and the listener, follow the raised value as after a snap.
+                        OnValueChange(ValueCM, SecondScrollRect, 1);
                     }
 
                     SecondScrollRect.NeedChange = true;
@@ -161,6 +163,8 @@ public class ScrollViewRuler : MonoBehaviour
                     {
                         SecondScrollRect.SetValue(limit_ft_when_m_change[0]);
                         ValueINCH = limit_ft_when_m_change[0];
+                        // Metres and centimetres, and the listener, follow as after a snap.
+                        OnValueChange(ValueINCH, SecondScrollRect, 1);
                     }
 
                     SecondScrollRect.NeedChange = true;
@@ -175,6 +179,7 @@ public class ScrollViewRuler : MonoBehaviour
                     {
                         SecondScrollRect.SetValue(SecondScrollRect.MaxValue);
                         ValueINCH = limit_ft_when_m_change[2];
+                        OnValueChange(ValueINCH, SecondScrollRect, 1);
                     }
 
                     SecondScrollRect.NeedChange = true;

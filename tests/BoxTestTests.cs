@@ -67,6 +67,12 @@ namespace Tests
             Assert.Equal(new[] { 9, 9 }, new[] { ruler.FirstScrollRect.CurrentValue, ruler.SecondScrollRect.CurrentValue });
             Run.More("click ButtonCM", "wait 0.2");
             Assert.Equal(new[] { 2, 99 }, new[] { ruler.FirstScrollRect.CurrentValue, ruler.SecondScrollRect.CurrentValue });
+            // At 0 m the centimetres go up to 30, feet and inches with them; at 0 ft the inches go up to 11, the centimetres with them.
+            Run.More("drag SecondScrollRect 0 -5400", "wait 1.5", "drag FirstScrollRect 0 -135", "wait 1.5");
+            Assert.Equal(new[] { 0, 30, 0, 11 }, new[] { ruler.ValueM, ruler.ValueCM, ruler.ValueINFT, ruler.ValueINCH });
+            log = Run.More("click ButtonINCH", "wait 0.5", "drag FirstScrollRect 0 67.5", "wait 1.5", "drag SecondScrollRect 0 -405", "wait 1.5",
+                "drag FirstScrollRect 0 -67.5", "wait 1.5", "click SetScaleToolButton_Next", "tree height_Right");
+            Assert.Equal(27, Cm(log, "height_Right"));
         }
 
         [Fact]
