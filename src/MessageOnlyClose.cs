@@ -35,8 +35,10 @@ public class MessageOnlyClose : MonoBehaviour
         WarningWindowClicked wwc = Instantiate(Resources.Load<WarningWindowClicked>("Prefabs/ClickToCancle"));
         wwc.transform.SetParent(parent,false);
         wwc.transform.SetSiblingIndex(m.transform.GetSiblingIndex());
-        // The backdrop is not destroyed here; its own handling decides that.
+        // Tapping the backdrop closes the dialog and removes the backdrop; the close button
+        // removes it too.
         wwc.OnBackImageClicked += m.OnClose;
+        m.button_Close.onClick.AddListener(() => Destroy(wwc.gameObject));
         
         return m;
     }
