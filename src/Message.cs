@@ -12,12 +12,11 @@ public class Message : MonoBehaviour
     private System.Action action_cancle, action_ok;
     void Init()
     {
-        // GameObject.Find searches the whole scene, so with two dialogs open the buttons of the
-        // first found instance may be wired instead of this one.
-        Button_Cancle = GameObject.Find("Button_Cancle").GetComponent<Button>();
-        Button_Ok = GameObject.Find("Button_Ok").GetComponent<Button>();
-        Text_Title = GameObject.Find("Text_Title").GetComponent<Text>();
-        Text_Contont = GameObject.Find("Text_Contont").GetComponent<Text>();
+        // Looked up under this dialog, so with two dialogs open each wires its own buttons.
+        Button_Cancle = transform.Find("Button_Cancle").GetComponent<Button>();
+        Button_Ok = transform.Find("Button_Ok").GetComponent<Button>();
+        Text_Title = transform.Find("Text_Title").GetComponent<Text>();
+        Text_Contont = transform.Find("Text_Contont").GetComponent<Text>();
         Button_Cancle.onClick.AddListener(OnCancle);
         Button_Ok.onClick.AddListener(OnOk);
     }
