@@ -187,9 +187,9 @@ public class MToggle : MonoBehaviour
 
         if (value.Length > charactersThatFit)
         {
-            // Three fitting characters are dropped to make room for the ellipsis. If fewer than 3
-            // characters fit, Substring throws.
-            updatedMessage = value.Substring(0, charactersThatFit - 3);
+            // Three fitting characters are dropped to make room for the ellipsis; if fewer than 3
+            // fit, only the ellipsis is left.
+            updatedMessage = value.Substring(0, Mathf.Max(0, charactersThatFit - 3));
             updatedMessage += "…";
         }
         textComponent.text = updatedMessage;
