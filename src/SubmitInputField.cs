@@ -23,11 +23,11 @@ public class SubmitInputField : InputField
 
     void Update()
     {
-        // GetKey is true every frame that Return is held, so the callback can fire many times for
-        // one press.
+        // GetKeyDown is true only in the frame Return is pressed, so one press fires the callback
+        // once.
         if (Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsEditor)
         {
-            if (Input.GetKey(KeyCode.Return) && text != string.Empty)
+            if (Input.GetKeyDown(KeyCode.Return) && text != string.Empty)
             {
                 // OnEditorFinish must be assigned before this runs. It is invoked without a null
                 // check.
