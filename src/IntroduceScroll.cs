@@ -43,12 +43,12 @@ public partial class IntroduceScroll : MonoBehaviour, IDragHandler,IPointerDownH
 
     public void OnPointerUp(PointerEventData eventData)
     {
-        // A release that moved less than 100 units puts both back at their starting places; a
+        // A release that moved less than 100 units puts both back where the press began; a
         // longer drag slides the panel away.
         if ((uiPosition - transform.parent.localPosition).magnitude < 100)
         {
-            transform.parent.localPosition = oldposition;
-            followtrans.localPosition = fololdposition;
+            transform.parent.localPosition = uiPosition;
+            followtrans.localPosition = foluiPosition;
             return;
         }
         else
