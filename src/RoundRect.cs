@@ -18,8 +18,10 @@ public class RoundRect : MonoBehaviour
     [ContextMenu("TCBTESST")]
     public void SetRadius()
     {
-        // Each call makes a new material, so color and aspect match the values at call time.
-        _material = new Material(Shader.Find("Common/RoundMask"));
+        // The first call makes the material and later calls reuse it; color and aspect are set to
+        // the values at call time.
+        if (_material == null)
+            _material = new Material(Shader.Find("Common/RoundMask"));
         _image = GetComponent<Image>();
 
         _image.material = _material;
