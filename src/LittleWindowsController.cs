@@ -28,9 +28,9 @@ public class LittleWindowsController : MonoBehaviour
 
     private void OnDisable()
     {
-        // Removes a leftover click-to-cancel backdrop so the next Show call does not leave two
-        // backdrops under the panels.
-        if(GetComponentInChildren<WarningWindowClicked>(true)) Destroy(GetComponentInChildren<WarningWindowClicked>(true).gameObject);
+        // Removes the leftover click-to-cancel backdrops (the saved exit prompt adds two) so the
+        // next Show call does not leave a stale one under the panels.
+        foreach (WarningWindowClicked backdrop in GetComponentsInChildren<WarningWindowClicked>(true)) Destroy(backdrop.gameObject);
        
         button_Wait.onClick.RemoveListener(Button_Wait);
         button_Sure.onClick.RemoveListener(Button_Sure);

@@ -68,14 +68,19 @@ public class MenuButtonsController : MonoBehaviour
         // 3.1已保存
         if (littleWindowsController.IsSaved)
         {
+            // This backdrop ends up above the second one added below, so a tap outside the dialog
+            // reaches it; it takes the dialog away too, or the dialog would come back with the
+            // window.
+            MessageNoTitle message = null;
             this.littleWindowsController.LoadBackImageToCancle(() =>      //返回取消
             {
                 UIRoot.Instance.XuanfuAnNiuShow = true;
                 gameObject.SetActive(true);
                 littleWindowsController.gameObject.SetActive(false);
+                Destroy(message.gameObject);
             });
 
-            var message = MessageNoTitle.Show("tip_exitEditor", "quit",
+            message = MessageNoTitle.Show("tip_exitEditor", "quit",
                                               "continueDesign", littleWindowsController.transform,
                                               () =>                                                //退出
                                               {

@@ -47,7 +47,7 @@ namespace Tests
         {
             // The backend is down for a second save, and back before leaving.
             int port = 0;
-            string failed = null;
+            string failed = null, cleared = null;
             string log = Run.In(Run.NewRun(), null, Run.Launch("photo"), "wait 8\nclick stepFirst_Next\nwait 1\nclick stepOneButton_Next\nclick Warning_Enter\nwait 5",
                 "click button_Quit\ntree MessageNoTitle(Clone)\nclick MessageNoTitle(Clone)/Button_GoOn",
                 "type MessageInput(Clone)/InputField\nclick MessageInput(Clone)/Button_GoOn\ntree UIRoot",
@@ -55,6 +55,8 @@ namespace Tests
                 (Action)(() => { port = Host.Program.Backend.Port; Host.Program.Backend.Stop(); }),
                 (Action)(() => failed = Run.More("click button_Three_SaveAndQuit", "click MessageInput(Clone)/Button_GoOn", "wait 1", "tree UIRoot")),
                 (Action)(() => Host.Program.Backend.Listen(port)),
+                (Action)(() => cleared = Run.More("click button_Quit", "click MessageNoTitle(Clone)/Button_GoOn", "click button_Quit", "click LittleWindows/ClickToCancle(Clone)#2",
+                    "click button_Three_EmptyEvery", "tree LittleWindows", "click button_Wait")),
                 "click button_Quit\ntree MessageNoTitle(Clone)\nclick MessageNoTitle(Clone)/Button_Cancle");
             Assert.Contains("text=\"The design is not saved. Quit anyway?\"", log);
             // An empty name is refused with a notice, and the dialog stays.
@@ -65,6 +67,9 @@ namespace Tests
             Assert.DoesNotContain("LittleWindows", failed);
             Assert.Contains("\n  Panel_Menu (", failed);
             Assert.Contains("Panel_Saved(Clone)", log);
+            // The saved exit prompt, left once with continue and once with a tap beside it, leaves nothing behind: clear all then has one backdrop.
+            Assert.Contains("LittleWindows (540, 960, 0)\n  ClickToCancle(Clone) (540, 960, 0)\n    warning_text (540, 960, 0)\n  panal_ClearAll (540, 960, 0)\n", cleared);
+            Assert.DoesNotContain("Quit the editor?", cleared);
             Assert.InRange(log.IndexOf("text=\"Quit the editor?\""), 0, log.IndexOf("[activity] currentActivity.Finish()"));
 
             Server.Backend backend = Host.Program.Backend;
