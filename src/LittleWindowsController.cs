@@ -28,9 +28,9 @@ public class LittleWindowsController : MonoBehaviour
 
     private void OnDisable()
     {
-        // Removes a leftover click-to-cancel backdrop so the next Show call does not leave two
-        // backdrops under the panels.
-        if(GetComponentInChildren<WarningWindowClicked>(true)) Destroy(GetComponentInChildren<WarningWindowClicked>(true).gameObject);
+        // Removes the leftover click-to-cancel backdrops (the saved exit prompt adds two) so the
+        // next Show call does not leave a stale one under the panels.
+        foreach (WarningWindowClicked backdrop in GetComponentsInChildren<WarningWindowClicked>(true)) Destroy(backdrop.gameObject);
        
         button_Wait.onClick.RemoveListener(Button_Wait);
         button_Sure.onClick.RemoveListener(Button_Sure);
@@ -44,14 +44,6 @@ public class LittleWindowsController : MonoBehaviour
     /// </summary>
     public void Button_Save(string projectName, string roomtype)
     {
-        // Any pending autosave file for this user is cleared before saving, even when the name
-        // later turns out to be empty.
-        AutoSaveController.Instance.ResetSaveData();
-        if (ResourceManager.Instance.CheckFile(DataManager.Instance.m_InterfaceData["uid"].ToString()))
-        {
-            ResourceManager.Instance.DeleteFile(DataManager.Instance.m_InterfaceData["uid"].ToString());
-        }
-
         // An empty name only shows a one-second error; nothing is sent and the window stays open.
         if (projectName == string.Empty)
         {
@@ -63,8 +55,8 @@ public class LittleWindowsController : MonoBehaviour
         {
             SceneDataController sceneData = SceneDataController.Instance;
 
-            // The saving overlay is destroyed only in the success callback; the failure callback
-            // is empty, so a failed request leaves it on screen.
+            // The saving overlay is destroyed in the success callback, or in the reply callback
+            // when the request failed.
             GameObject go_Isloading = Instantiate(Resources.Load<GameObject>("Prefabs/Common/Saving"), transform);
 
 
@@ -153,9 +145,17 @@ public class LittleWindowsController : MonoBehaviour
             Option["camera"] = "1";
             data["house_option"] = Option;
 
-            DataManager.Instance.CreateInterface().createDesignPhoto(request, (obj) =>
+            Interface saving = DataManager.Instance.CreateInterface();
+            saving.createDesignPhoto(request, (obj) =>
             {
                 IsSaved = true;
+                // The pending autosave file for this user is cleared once the design is saved, so
+                // an empty name or a failed request keeps it.
+                AutoSaveController.Instance.ResetSaveData();
+                if (ResourceManager.Instance.CheckFile(DataManager.Instance.m_InterfaceData["uid"].ToString()))
+                {
+                    ResourceManager.Instance.DeleteFile(DataManager.Instance.m_InterfaceData["uid"].ToString());
+                }
 
                 //实景项目用的code 复用
                 if (DataManager.Instance.slide_page_id == string.Empty)
@@ -188,6 +188,15 @@ public class LittleWindowsController : MonoBehaviour
 
             }, (obj) =>
             {
+                // Called for every reply, before the success callback. A failed save removes the
+                // overlay, says so, and gives the design back for editing.
+                if (saving.ErrorCode != 200)
+                {
+                    Destroy(go_Isloading);
+                    HUDShowErrMsg errmsg = Instantiate(Resources.Load<HUDShowErrMsg>("ErrMsg"), UIRoot.Instance.transform);
+                    errmsg.Init(DataManager.Instance.getLanguageValue("failedupload"), 1f);
+                    Button_GoOn();
+                }
             });
         }
     }

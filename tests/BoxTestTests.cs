@@ -57,13 +57,22 @@ namespace Tests
             Open("click stepFirst_Next", "wait 1", "click height_Right", "wait 1", "click ButtonINCH", "wait 0.2");
             ScrollViewRuler ruler = UnityEngine.Object.FindObjectOfType<ScrollViewRuler>();
             Assert.Equal(new[] { 9, 2 }, new[] { ruler.FirstScrollRect.CurrentValue, ruler.SecondScrollRect.CurrentValue });
-            string log = Run.More("drag SecondScrollRect 0 540", "wait 0.5", "click SetScaleToolButton_Next", "tree height_Right");
+            string log = Run.More("drag SecondScrollRect 0 560", "wait 1.5");
+            // The column comes to rest on the chosen item, 128 high.
+            Assert.Equal((ruler.SecondScrollRect.CurrentValue - ruler.SecondScrollRect.MinValue) * 128f, ruler.SecondScrollRect.mContainerTrans.localPosition.y, 1);
+            log += Run.More("click SetScaleToolButton_Next", "tree height_Right");
             Assert.Contains("ValueM:2 ValueCM:99 ValueINFT:9 ValueINCH:10", log);
             Assert.Equal(299, Cm(log, "height_Right"));
             Run.More("click height_Right", "wait 0.5");
             Assert.Equal(new[] { 9, 9 }, new[] { ruler.FirstScrollRect.CurrentValue, ruler.SecondScrollRect.CurrentValue });
             Run.More("click ButtonCM", "wait 0.2");
             Assert.Equal(new[] { 2, 99 }, new[] { ruler.FirstScrollRect.CurrentValue, ruler.SecondScrollRect.CurrentValue });
+            // At 0 m the centimetres go up to 30, feet and inches with them; at 0 ft the inches go up to 11, the centimetres with them.
+            Run.More("drag SecondScrollRect 0 -5400", "wait 1.5", "drag FirstScrollRect 0 -135", "wait 1.5");
+            Assert.Equal(new[] { 0, 30, 0, 11 }, new[] { ruler.ValueM, ruler.ValueCM, ruler.ValueINFT, ruler.ValueINCH });
+            log = Run.More("click ButtonINCH", "wait 0.5", "drag FirstScrollRect 0 67.5", "wait 1.5", "drag SecondScrollRect 0 -405", "wait 1.5",
+                "drag FirstScrollRect 0 -67.5", "wait 1.5", "click SetScaleToolButton_Next", "tree height_Right");
+            Assert.Equal(27, Cm(log, "height_Right"));
         }
 
         [Fact]
