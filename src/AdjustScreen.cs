@@ -119,7 +119,7 @@ public class AdjustScreen : MonoBehaviour
         if (videoproportion >= screenproportion)
         {
             //拉伸高度
-            Camera.main.rect = new Rect(0.05f, (1.1f - screenproportion / videoproportion) / 2f, 0.9f, (screenproportion / videoproportion - 0.1f));
+            Camera.main.rect = new Rect(0.05f, (1 - 0.9f * screenproportion / videoproportion) / 2f, 0.9f, 0.9f * (screenproportion / videoproportion));
         }
         // Exactly one of these two branches runs, because the conditions are opposites.
         if (videoproportion < screenproportion)

@@ -28,7 +28,7 @@ namespace Tests
         public void FittedBoxAndRulerHeightBecomeTheNewCameraSettingAndTheDesignOpensOnIt()
         {
             string log = Open("click stepFirst_Next", "wait 1",
-                "swipe 540 470 540 450", "swipe 100 960 60 960", "drag Drag_Left 30 0",
+                "swipe 540 470 540 450", "swipe 100 960 60 960", "drag Drag_Left 40 0",
                 "drag Handle_Right -30 0", "drag Handle_Center 0 20", "tree Panel_Size",
                 "click height_Left", "wait 1", "drag FirstScrollRect 0 -67.5", "wait 0.5", "drag SecondScrollRect 0 3847.5", "wait 0.5",
                 "click SetScaleToolButton_Next", "tree Panel_Size", "click stepOneButton_Next", "wait 2");
@@ -78,6 +78,8 @@ namespace Tests
             floor = floor.Select(v => box.g1.transform.TransformPoint(v)).ToArray();
             float high = box.high, yaw = root.eulerAngles.y, pitch = Camera.main.transform.eulerAngles.x;
             Assert.NotEqual(0f, yaw);
+            // The view has the turned photo's shape (480 x 640) within its margins.
+            Assert.Equal(480 / 640f, Camera.main.aspect, 3);
 
             Assert.Contains("panal_Warning", Run.More("click stepOneButton_Next", "tree UIRoot"));
             Run.More("click Warning_Enter", "wait 2");
