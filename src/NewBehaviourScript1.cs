@@ -85,12 +85,12 @@ public class NewBehaviourScript1 : MonoBehaviour
                 yy = (Mathf.Sqrt(fi) - k) / (2 * j);
                 Debug.Log(-1 * zz * c + "  " + -1 * yy * c);
 
-                if (b == -1f * zz * c)
+                if (Mathf.Abs(b + zz * c) < 0.001f)
                 {
 
                     return new Vector3(m, n, zz);
                 }
-                else if (b == -1f * yy * c)
+                else if (Mathf.Abs(b + yy * c) < 0.001f)
                 {
 
                     return new Vector3(m, n, yy);
@@ -125,7 +125,7 @@ public class NewBehaviourScript1 : MonoBehaviour
         yy = (Mathf.Sqrt(fi2) + k) / (-2 * j);
         float xx2 = (a + c * yy) / (-1 * b);
         Vector3 result2 = new Vector3(1, xx2, yy);
-        return Vector3.zero;
+        return result;
 
 
     }

@@ -19,11 +19,15 @@ namespace Tests
             Assert.Contains("stop (0, 0, 0)\n  A (0, 0, 0)\n  Item (0, 0, 0)\n  B (0, 0, 0)", log.Replace("\r", ""));
             Assert.Contains("text (0, 0, 0) text=\"product panel test\"", log);
             Assert.Contains("900   1500", log);
-            Assert.Equal(4, log.Split('\n').Count(l => l.StartsWith("go(Clone)")));
+            // The four marks stand apart: the clicked point, and two metres along the ground normal and the two ground lines.
+            Assert.Equal(4, log.Split('\n').Where(l => l.StartsWith("go(Clone)")).Distinct().Count());
             Assert.Contains("ProductPanel(Clone)", log);
             Assert.Contains("\"cmd\":\"bcamerasettingmax\"", log);
             Assert.Contains("(0.0, 0.0, 0.0)", log);
             Assert.Equal(new Vector3(1, 0.5f, 2), RotController.Instance.transform.position);
+
+            // Clicks whose first plane lies nearly flat take the first way of solving for the normal, here (0, 1, -3) to within the taps' pixels.
+            Assert.Contains("\n(0.0, 0.6, -1.9)", Run.Host("WeldadexMain", Run.Launch("edit"), "tap 800 300", "tap 903 258", "tap 313 158", "tap 660 774", "key L"));
 
             log = Run.Host("WeldadexMain", Run.Launch("edit"), "click Button_BoxTest", "tree");
             Assert.Contains("\nDonotDes (0, 0, 0)", log);
