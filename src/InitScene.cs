@@ -339,19 +339,20 @@ public class InitScene : MonoBehaviour {
     #region 墙底地板生成
 
     /// <summary>
-    /// Builds the visible placement grid; UV repeats scale with edge length divided by scale, times
-    /// two, and expect exactly four vertices in order.
+    /// Builds the visible placement grid; UV repeats scale with distance divided by scale, times
+    /// two, along the first edge and across it toward the last vertex, one UV per vertex in order
+    /// (a rectangle's UVs are its edge lengths).
     /// </summary>
     public void CreatMeshNew(GameObject m_gameObject, Vector3[] newVertices)
     {
         m_gameObject.AddComponent<MeshCollider>();
         m_gameObject.AddComponent<MeshFilter>();
         float scale = SceneDataController.Instance.scale;
-        var newUV = new Vector2[]{
-            new Vector2(0, 0),
-            new Vector2((newVertices[1]-newVertices[0]).magnitude/scale*2, 0),
-            new Vector2((newVertices[1]-newVertices[0]).magnitude/scale*2, (newVertices[2]-newVertices[1]).magnitude/scale*2),
-            new Vector2(0,(newVertices[3]-newVertices[0]).magnitude/scale*2)};
+        Vector3 u = (newVertices[1] - newVertices[0]).normalized;
+        Vector3 v = Vector3.ProjectOnPlane(newVertices[newVertices.Length - 1] - newVertices[0], u).normalized;
+        var newUV = new Vector2[newVertices.Length];
+        for (int i = 0; i < newVertices.Length; i++)
+            newUV[i] = new Vector2(Vector3.Dot(newVertices[i] - newVertices[0], u), Vector3.Dot(newVertices[i] - newVertices[0], v)) / scale * 2;
 
         int[] newTriangles;
         var triList = new List<int>();

@@ -57,6 +57,21 @@ namespace Tests
             Assert.Matches(@"\d+ \(-1\.2, 0, -0\.6\) rot=\(0, 270, 0\)\n  Box .* hidden\n  table\.obj .*\n.*\n      table .* mesh=120 .*tex_oak\.png", log);
             Assert.Matches(@"\d+ \(0, 1\.5, 2\)\n  Box .* hidden\n  frame\.obj .*\n.*\n      frame .* mesh=24 .*tex_canvas\.png", log);
             Assert.Matches(@"\d+ \(0, 0, 1\.5\)\n  Box .* hidden\n  sofa\.obj .*\n.*\n      sofa .* mesh=96 .*tex_fabric\.png", log);
+
+            // A room of three corners, and an L-shaped one of six (from its inner corner): each opens, its floor with one UV a corner.
+            foreach (int[] outline in new[] { new[] { -2500, 2000, -2500, -2000, 2500, -2000 }, new[] { 0, 0, 0, 2000, -2500, 2000, -2500, -2000, 2500, -2000, 2500, 0 } })
+            {
+                var room = (Server.JObj)Server.Json.Clone(Host.Program.Backend.CameraSettings["5b4470e0ca982e087c8b4570"]);
+                var point = new Server.JObj();
+                for (int i = 0; i < outline.Length / 2; i++) point[(i + 1).ToString()] = new Server.JObj { { "x", outline[2 * i].ToString() }, { "y", outline[2 * i + 1].ToString() } };
+                room.Obj("perspective")["point"] = point;
+                string id = "5b4470e0ca982e087c8b45" + (70 + outline.Length);
+                Host.Program.Backend.CameraSettings[id] = room;
+                log = Run.Host(null, Run.Launch("add").Replace("5b4470e0ca982e087c8b4570", id), "frames 250", "tree");
+                Assert.DoesNotContain("Exception", log);
+                Assert.Contains("\nUp (0, 0, 0) mesh=" + outline.Length / 2, log);
+                Assert.Equal(outline.Length / 2, ProductsController.Instance.wangge.transform.Find("_Down").GetComponent<MeshFilter>().sharedMesh.uv.Length);
+            }
         }
 
         [Fact]
