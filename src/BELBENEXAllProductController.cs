@@ -69,10 +69,19 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 			//获取当前产品额外信息
 			ResourceTool.Create("getinfo_" + productItemData.id).GetProductInfo(productItemData, () => {
 				//获取完产品的额外信息后 添加到modelPool
-				ModelPool.Instance.AddDaata(productItemData);
+				StartCoroutine(AddWhenPlaced(productItemData));
 			});
 
 		}
+	}
+	/// <summary>
+	/// ModelPool loads into the product's box, which a wall product gets only once
+	/// MoveAndCreatProduct has found a wall, possibly after its extra info came.
+	/// </summary>
+	IEnumerator AddWhenPlaced(ProductItemData data) {
+		if (!ModelPool.Instance.TheBlueBox.ContainsKey(data.uid))
+			yield return new WaitUntil(() => ModelPool.Instance.TheBlueBox.ContainsKey(data.uid));
+		ModelPool.Instance.AddDaata(data);
 	}
 	/// <summary>
 	/// Steps the screen point upward by 50 pixels per frame until the ray hits the layer or passes
@@ -92,6 +101,7 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 				deltaY += 50;
 				yield return null;
 			}
+			screenpointer = screen;
 		}
 
 		CreateProduct(layer);

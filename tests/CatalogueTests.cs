@@ -103,6 +103,15 @@ namespace Tests
             // A table-top product (a vase in a new design) stands on the floor where the ray meets it, and nothing throws.
             log = Run.Host(null, Run.Launch("add"), Open.Concat(new[] { "click BtnFunction", "click Toggle_Ornaments", "click 摆件", "wait 1", "click 陶瓷花瓶", "wait 2", "tree" }).ToArray());
             Assert.Matches(@"^(?![\s\S]*Exception)[\s\S]*\n\d+ \(0, 0, 0\.56\)\n  Box .* hidden\n  vase\.obj \(0, 0, 0\.56\)", log);
+
+            // Looking 45 degrees down, the view's centre meets no wall: a wall picture goes where the first ray above it meets the far wall,
+            // and its model loads there.
+            var steep = (Server.JObj)Server.Json.Clone(Host.Program.Backend.CameraSettings["5b4470e0ca982e087c8b4570"]);
+            steep.Obj("camerset").Obj("camera_setting").Obj("1").Obj("rotation")["x"] = "45";
+            Host.Program.Backend.CameraSettings["5b4470e0ca982e087c8b4590"] = steep;
+            log = Run.Host(null, Run.Launch("add").Replace("5b4470e0ca982e087c8b4570", "5b4470e0ca982e087c8b4590"),
+                Open.Concat(new[] { "click BtnFunction", "click Toggle_Ornaments", "click 挂画", "wait 1", "click 抽象装饰画", "wait 2", "tree" }).ToArray());
+            Assert.Matches(@"^(?![\s\S]*Exception)[\s\S]*\n\d+ \(0, 0\.\d+, 2\)\n  Box .* hidden\n  frame\.obj \(0, 0\.\d+, 2\)", log);
         }
     }
 }
