@@ -888,7 +888,11 @@ public class ProductsController : MonoBehaviour
     {
     }
     #region mouse for editiior
-    void FixedUpdate()
+    // The release frame's last TouchUp clears isotherplaying, before or after Update reads the
+    // release, so the release is judged by the gestures as the frame before left them.
+    private bool wasotherplaying;
+    void LateUpdate() { wasotherplaying = isotherplaying; }
+    void Update()
     {
         // Any press clears ismove. Only a swipe starting on a selected product sets it again,
         // which keeps a drag's release from changing the selection.
@@ -898,7 +902,7 @@ public class ProductsController : MonoBehaviour
         }
         // Selection happens only on a release that is not over UI, not during height-slider or
         // two-finger use, not after a drag, and not after another gesture.
-        if (Input.GetMouseButtonUp(0) && !ZheDang.Instance.CheckGuiRaycastObjects() && execute && !ismove && !isotherplaying)
+        if (Input.GetMouseButtonUp(0) && !ZheDang.Instance.CheckGuiRaycastObjects() && execute && !ismove && !wasotherplaying)
         {
             Vector2 worldPosition = SceneDataController.Instance.ScreenVectorChange((Vector2)Input.mousePosition);
             Ray ray = Camera.main.ScreenPointToRay(worldPosition);
