@@ -316,7 +316,8 @@ public class MeshController : MonoBehaviour
         //创建Mesh
         Mesh mesh = new Mesh();
         // A new Mesh is allocated on every call, which is every frame while a wall moves, and the
-        // previous one is not destroyed.
+        // previous one is destroyed.
+        Destroy(m_gameObject.GetComponent<MeshFilter>().mesh);
         m_gameObject.GetComponent<MeshFilter>().mesh = mesh;
         // 赋值
         mesh.vertices = newVertices;
@@ -341,9 +342,9 @@ public class MeshController : MonoBehaviour
     {
         if (Input.touchCount > 0)
         {
-            // Fast swipes skip the whole frame, including the face pick and the wall move. The
-            // limit is a quarter screen width per second.
-            if (Input.GetTouch(0).deltaPosition.magnitude > Screen.width * Time.deltaTime / 4.0f)
+            // Fast swipes skip the whole frame, including the face pick and the wall move, but
+            // not the release. The limit is a quarter screen width per second.
+            if (Input.GetTouch(0).phase != TouchPhase.Ended && Input.GetTouch(0).deltaPosition.magnitude > Screen.width * Time.deltaTime / 4.0f)
             {
                 return;
             }

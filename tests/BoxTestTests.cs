@@ -72,6 +72,10 @@ namespace Tests
             Open("toggle Toggle_High on", "click stepFirst_Next", "wait 1",
                 "swipe 540 1450 540 1470", "drag Handle_Left 20 0", "drag Handle_Center 0 -20");
             MeshController box = MeshController.Instance;
+            // A face dragged again rebuilds the faces, each new mesh taking the place of the one before, which goes.
+            Mesh before = box.g1.GetComponent<MeshFilter>().sharedMesh;
+            Run.More("swipe 540 960 540 950");
+            Assert.True(before == null && box.g1.GetComponent<MeshFilter>().sharedMesh != null);
             Transform root = box.g1.transform.root;
             var floor = new Vector3[4];
             box.g1.GetComponent<LineRenderer>().GetPositions(floor);
