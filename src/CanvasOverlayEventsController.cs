@@ -406,9 +406,9 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
         RectTransform parent1 = stepFirst_Return.transform.parent.GetComponent<RectTransform>();
         RectTransform parent2 = stepOneButton_Return.transform.parent.GetComponent<RectTransform>();
         RectTransform parent3 = SetScaleToolButton_Return.transform.parent.GetComponent<RectTransform>();
-        // The C# remainder keeps the sign, so 90 and 450 give 1, while -270 gives -3 and takes the
-        // portrait branch.
-        if ((int)DataManager.Instance.rotate_Image / 90 % 4 == 1)
+        // An odd number of quarter turns (90 or 270, and -90 or -270 with the sign the C# remainder
+        // keeps) lays the photo on its side.
+        if ((int)DataManager.Instance.rotate_Image / 90 % 2 != 0)
         {
             // 是横的
             width = 280;

@@ -49,6 +49,10 @@ namespace Tests
             Assert.Equal("480", set.Str("width"));
             Assert.Equal("640", set.Str("height"));
             Assert.True(backend.Uploads.ContainsKey(backend.Photos[set.Str("user_photo")].Str("filename")));
+
+            // The photo on its side (turned 90 degrees, then twice left to 270) has its turn buttons turned with it.
+            log = Open("click turnLeft", "click turnLeft", "tree Rotate_Left");
+            Assert.Contains("\nRotate_Left (605.391, 986.895, 0) rot=(0, 0, 90)", log);
         }
 
         [Fact]
