@@ -54,8 +54,9 @@ public class ConfigButton : MonoBehaviour {
     }
 
     /// <summary>
-    /// Polls each frame until the download finishes. Dictionary.Add throws if the same URL finished
-    /// loading twice before being cached.
+    /// Polls each frame until the download finishes. A failed download only hides the loading
+    /// view, so the background stays and the next click loads again; a URL that finished loading
+    /// twice is cached once.
     /// </summary>
     IEnumerator LoadTexture(string path2) {
         Debug.Log(path2);
@@ -64,8 +65,14 @@ public class ConfigButton : MonoBehaviour {
             yield return null;
         }
         Debug.Log("load");
+        if (!string.IsNullOrEmpty(www.error)) {
+            www.Dispose();
+            littleWindowsController.GetComponent<LittleWindowsController>().LoadingShow(false, 0);
+            yield break;
+        }
         S = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
-        SceneDataController.Instance.dic_Background.Add(path2, S);
+        SceneDataController.Instance.dic_Background[path2] = S;
+        www.Dispose();
 
     }
 }

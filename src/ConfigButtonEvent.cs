@@ -253,6 +253,7 @@ public class ConfigButtonEvent : MonoBehaviour
        
         go.transform.GetChild(0).GetComponent<Image>().sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
         go.GetComponentInChildren<Image>(true).material = null;
+        www.Dispose();
     }
 
     //界面出现的动画

@@ -56,6 +56,17 @@ namespace Tests
             // The menu's quit asks first, then the app is told to finish.
             Assert.Contains("Text_Contont (540, 960, 0) text=\"The design is not saved. Quit anyway?\"", log);
             Assert.Contains("[activity] currentActivity.Finish()", log);
+
+            // A photo the server lacks (wall 2 in this room): the photo shown stays, the loading view goes, and the next pick asks again.
+            var room = (Server.JObj)Server.Json.Clone(Host.Program.Backend.CameraSettings["5b4470e0ca982e087c8b4570"]);
+            room.Obj("camerset").Obj("cache").Obj("hard_background").Obj("camera-1_curtain-1_floor-1_wall-2")["filesrc"] = "bg_missing.png";
+            Host.Program.Backend.CameraSettings["5b4470e0ca982e087c8b4591"] = room;
+            string wall = "click panal_Wall/Scroll/Viewport/Content/Button(Clone)/Toggle#";
+            log = Run.Host(null, Run.Launch("add").Replace("5b4470e0ca982e087c8b4570", "5b4470e0ca982e087c8b4591"), Open.Concat(new[] { "click button_Four_SceneAdjust", "frames 20",
+                "click button_Wall", "frames 5", wall + 1, "frames 10", "tree LittleWindows", wall + 2, "frames 10", wall + 1, "frames 10", "tree Canvas_Background" }).ToArray());
+            Assert.Contains("LittleWindows (inactive)", log);
+            Assert.Contains("Image_Background (540, 960, 0) image=\"/page/lemon/NEWreadFile/read/blockid/2/filename/bg_c1_w1_f1_r1.png/height/1920/width/1080\"", log);
+            Assert.Equal(2, log.Split('\n').Count(l => l.StartsWith("GET ") && l.Contains("filename/bg_missing.png/")));
         }
 
         [Fact]
