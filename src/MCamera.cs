@@ -51,9 +51,10 @@ public class MCamera : MonoBehaviour
         Debug.Log("BELBENEX");
         System.IO.File.WriteAllBytes(picpath, png.EncodeToJPG());  //写入JPG图片文件
         // The saved render texture is restored and the camera target cleared so the camera draws
-        // to the screen again.
+        // to the screen again; the capture's render texture is then released.
         RenderTexture.active = tex2;  //重新设置RT，恢复截屏前的画面
         Camera.main.targetTexture = null;
+        Destroy(rt);
         Bridging.CallIosMethod("SavePhoto", picpath);
         return png;
     }
@@ -87,6 +88,11 @@ public class MCamera : MonoBehaviour
         png.ReadPixels(new Rect(0, 0, png.width, png.height), 0, 0);  //拷贝像素信息到png上
 
         png.Apply();
+        // The background camera and the active render texture are set back, and the capture's
+        // render texture released.
+        OnlayBackground.targetTexture = null;
+        RenderTexture.active = tex2;
+        Destroy(rt);
         OnlayBackground.gameObject.SetActive(false);
         Debug.Log(OnlayBackground);
         TackPictureBytes = png.EncodeToJPG();

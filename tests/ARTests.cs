@@ -35,6 +35,8 @@ namespace Tests
             Assert.Equal("-315", products[0].Obj("rotation").Str("z"));
             byte[] snapshot = Host.Program.Backend.Uploads[Host.Program.Backend.CameraSettings[design.Str("camersetting_id")].Obj("arlayout").Str("filesrc")];
             Assert.Equal(new byte[] { 0xFF, 0xD8 }, snapshot.Take(2));
+            // The background camera drew the snapshot into a render texture that is released after it.
+            Assert.True(UnityEngine.Object.FindObjectOfType<MCamera>().OnlayBackground.targetTexture == null);
         }
 
         [Fact]
