@@ -90,6 +90,8 @@ public partial class ClickToCancel : MonoBehaviour {
             RevocationCantroller.Instance.revocationButton.gameObject.SetActive(menu_show);
             RevocationCantroller.Instance.recoverButton.gameObject.SetActive(menu_show);
         }
-        showbuttons.gameObject.SetActive(!menu_show);
+        if (showbuttons) {
+            showbuttons.gameObject.SetActive(!menu_show);
+        }
     }
 }

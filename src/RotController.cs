@@ -72,8 +72,8 @@ public partial class RotController : RotAndHighController<RotController>
     }
     void Update()
     {
-        // Input is ignored while the pointer is over UI; pointerDown is then cleared, so a drag
-        // that goes over UI is dropped with no undo entry.
+        // Input is ignored while the pointer is over UI; a drag is then let go as on release
+        // (input given back, arrow reset), but dropped with no undo entry.
         if (target != null && !ZheDang.Instance.CheckGuiRaycastObjects())
         {
             if (Input.GetMouseButtonDown(0))
@@ -105,6 +105,7 @@ public partial class RotController : RotAndHighController<RotController>
         }
         else
         {
+            if (pointerDown) PonterUp();
             pointerDown = false;
         }
     }
