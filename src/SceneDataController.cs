@@ -128,12 +128,12 @@ public class SceneDataController : MonoBehaviour
         float virtual_x;
         float virtual_y;
 
-        // Unlike ScreenVectorChange, this does not undo the zoom or center offset. Its input is
-        // only normalized and clamped into the rendered area.
+        // The reverse of ScreenVectorChange: the zoom about center_Larger is applied, then the
+        // point is normalized and clamped into the rendered area.
         if (Camera.main.targetTexture != null)
         {
-            virtual_x = virtual_ScreenPointer.x / Camera.main.targetTexture.width;
-            virtual_y = virtual_ScreenPointer.y / Camera.main.targetTexture.height;
+            virtual_x = ((virtual_ScreenPointer.x - center_Larger.x) * background_size_times + Camera.main.targetTexture.width / 2f) / Camera.main.targetTexture.width;
+            virtual_y = ((virtual_ScreenPointer.y - center_Larger.y) * background_size_times + Camera.main.targetTexture.height / 2f) / Camera.main.targetTexture.height;
         }
         else
         {
