@@ -214,11 +214,14 @@ public class CanvasController : MonoBehaviour {
     private void CheckBound(float scale_x) {
         // When shrinking exposes an edge, the rect is moved so that edge meets the screen edge,
         // and the pivot is pinned there. If the pivot is already pinned to the opposite side, the
-        // scale resets to 1 instead.
+        // zoom resets to 1 instead, the whole photo centred.
         if (rect_transform.pivot.x != 0) {
             if (SceneDataController.Instance.center_Larger.x * SceneDataController.Instance.background_size_times <= Camera_main_targetTexture_width / 2) {
                 if (rect_transform.pivot.x == 1) {
                     rect_transform.localScale = new Vector3(1, 1, 1);
+                    SceneDataController.Instance.background_size_times = 1;
+                    SceneDataController.Instance.center_Larger = new Vector2(Camera_main_targetTexture_width / 2, Camera_main_targetTexture_height / 2);
+                    SceneDataController.Instance.SetPivot(rect_transform, rect_transform.pivot);
                 } else {
                     MoveMethod(new Vector2((SceneDataController.Instance.center_Larger.x) * SceneDataController.Instance.background_size_times - Camera_main_targetTexture_width / 2, 0));
                     SceneDataController.Instance.SetPivot(rect_transform, new Vector2(0, rect_transform.pivot.y));
@@ -231,6 +234,9 @@ public class CanvasController : MonoBehaviour {
                 float pivotY = rect_transform.pivot.y;
                 if (rect_transform.pivot.y == 1) {
                     rect_transform.localScale = new Vector3(1, 1, 1);
+                    SceneDataController.Instance.background_size_times = 1;
+                    SceneDataController.Instance.center_Larger = new Vector2(Camera_main_targetTexture_width / 2, Camera_main_targetTexture_height / 2);
+                    SceneDataController.Instance.SetPivot(rect_transform, rect_transform.pivot);
                 } else {
                     MoveMethod(new Vector2(0, (SceneDataController.Instance.center_Larger.y) * SceneDataController.Instance.background_size_times - Camera_main_targetTexture_height / 2));
                     SceneDataController.Instance.SetPivot(rect_transform, new Vector2(rect_transform.pivot.x, 0));
@@ -242,6 +248,9 @@ public class CanvasController : MonoBehaviour {
             (Camera_main_targetTexture_width - SceneDataController.Instance.center_Larger.x) * SceneDataController.Instance.background_size_times <= Camera_main_targetTexture_width / 2) {
             if (rect_transform.pivot.x == 0) {
                 rect_transform.localScale = new Vector3(1, 1, 1);
+                SceneDataController.Instance.background_size_times = 1;
+                SceneDataController.Instance.center_Larger = new Vector2(Camera_main_targetTexture_width / 2, Camera_main_targetTexture_height / 2);
+                SceneDataController.Instance.SetPivot(rect_transform, rect_transform.pivot);
             } else {
                 MoveMethod(new Vector2(Camera_main_targetTexture_width / 2 - (Camera_main_targetTexture_width - SceneDataController.Instance.center_Larger.x) * SceneDataController.Instance.background_size_times, 0));
                 SceneDataController.Instance.SetPivot(rect_transform, new Vector2(1, rect_transform.pivot.y));
@@ -251,6 +260,9 @@ public class CanvasController : MonoBehaviour {
             (Camera_main_targetTexture_height - SceneDataController.Instance.center_Larger.y) * SceneDataController.Instance.background_size_times <= Camera_main_targetTexture_height / 2) {
             if (rect_transform.pivot.y == 0) {
                 rect_transform.localScale = new Vector3(1, 1, 1);
+                SceneDataController.Instance.background_size_times = 1;
+                SceneDataController.Instance.center_Larger = new Vector2(Camera_main_targetTexture_width / 2, Camera_main_targetTexture_height / 2);
+                SceneDataController.Instance.SetPivot(rect_transform, rect_transform.pivot);
             } else {
                 MoveMethod(new Vector2(0, Camera_main_targetTexture_height / 2 - (Camera_main_targetTexture_height - SceneDataController.Instance.center_Larger.y) * SceneDataController.Instance.background_size_times));
                 SceneDataController.Instance.SetPivot(rect_transform, new Vector2(rect_transform.pivot.x, 1));
