@@ -52,7 +52,7 @@ public class ProductsController : MonoBehaviour
             InitController(currentProduct);
 
             //选中了坏的模型，从别的物体到坏的模型销毁坏的模型
-            if (beforeProduct && beforeProduct.GetComponent<ProductsInfo>().badModel)            //坏的模型销毁
+            if (beforeProduct && beforeProduct != currentProduct && beforeProduct.GetComponent<ProductsInfo>().badModel)            //坏的模型销毁
             {
                 Destroy(beforeProduct.gameObject);
             }
@@ -391,6 +391,9 @@ public class ProductsController : MonoBehaviour
         if(obj)
         { 
             Debug.Log("sss");
+            // A selection refreshed with itself comes here again: the handlers are taken off
+            // first, so each is on once.
+            ProductsController_callback_currentProduct(null);
             EasyTouch.On_Swipe2Fingers += this.EasyTouch_On_Swipe2Fingers1;
             EasyTouch.On_TouchStart2Fingers += EasyTouch_On_TouchStart2Fingers;
             EasyTouch.On_TouchUp2Fingers += EasyTouch_On_TouchUp2Fingers;
@@ -886,6 +889,12 @@ public class ProductsController : MonoBehaviour
 
     private void OnDestroy()
     {
+        // The gesture events are static, so this controller's handlers leave them with it.
+        ProductsController_callback_currentProduct(null);
+        EasyTouch.On_SwipeStart -= EasyTouch_On_SwipeStart1;
+        EasyTouch.On_Pinch -= EasyTouch_On_Pinch1;
+        EasyTouch.On_SwipeStart2Fingers -= EasyTouch_On_SwipeStart2Fingers1;
+        EasyTouch.On_TouchUp -= EasyTouch_On_TouchUp1;
     }
     #region mouse for editiior
     // The release frame's last TouchUp clears isotherplaying, before or after Update reads the

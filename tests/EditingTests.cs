@@ -56,6 +56,10 @@ namespace Tests
                 "click button_Replace", "wait 3", "click ProductItem", "wait 3", "click MessageOnlyClose(Clone)/Button_Close", "wait 1", "swipe 840 800 690 800", "wait 1", "tree");
             Assert.Contains("      vase (0.55, 0.75, 0) mesh=", log);
             Assert.Contains("slider=75", log);
+
+            // The catalogue that replace opens, closed without a pick, leaves the sofa selected, and a drag moves it as before.
+            Open("edit", "tap 540 882", "click button_Replace", "wait 3", "click ProductPanel(Clone)/Button_Close", "wait 1");
+            Assert.Contains("      sofa (0.6, 0, 1.5) mesh=", Run.More("swipe 540 882 740 882", "tree"));
         }
 
         [Fact]
