@@ -357,9 +357,8 @@ public partial class WeldadexAR : MonoBehaviour
         }
 
         Session.GetTrackables<DetectedPlane>(m_NewPlanes, TrackableQueryFilter.New);
-        // Only a frame with exactly one new plane is used. Frames with two or more new planes are
-        // skipped.
-        if (m_NewPlanes.Count == 1)
+        // The first frame with a new plane is used; of several new planes the first is taken.
+        if (m_NewPlanes.Count >= 1)
         {
             //关闭特征点
             session.SessionConfig.PlaneFindingMode = DetectedPlaneFindingMode.Disabled;
@@ -374,6 +373,7 @@ public partial class WeldadexAR : MonoBehaviour
     void OnDestroy()
     {
         UnsubscribeEvents();
+        ModelTouch.ModelTouchEvent -= OnModelTouchEvent;
     }
 
     public void ARExit()
