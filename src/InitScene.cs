@@ -190,21 +190,25 @@ public class InitScene : MonoBehaviour {
     /// <summary>
     /// The last and next photos are cleared first so a stale neighbour from the previous view is
     /// never shown; they load only after the main photo arrives, and only when there is more than
-    /// one camera.
+    /// one camera. A load that comes in after the view changed again is dropped.
     /// </summary>
     public void LoadingBackgroundAndMore()
     {
         next_background = null;
         last_background = null;
-        StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(DataManager.Instance.backgroundPath, 2048, (s) =>
+        string path = DataManager.Instance.backgroundPath;
+        StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(path, 2048, (s) =>
         {
+            if (path != DataManager.Instance.backgroundPath) return;
             SceneDataController.Instance.background = s;
             if (DataManager.Instance.camera_Count > 1)
             {
                 StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(DataManager.Instance.GetTheLastbackgroundPath(), 2048, (ss) =>
                 {
+                    if (path != DataManager.Instance.backgroundPath) return;
                     StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(DataManager.Instance.GetTheNextbackgroundPath(), 2048, (sss) =>
                     {
+                        if (path != DataManager.Instance.backgroundPath) return;
                         next_background = sss;
                     }));
                     last_background = ss;
