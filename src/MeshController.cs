@@ -425,8 +425,10 @@ public class MeshController : MonoBehaviour
                 {
                     if (Input.GetTouch(0).phase == TouchPhase.Ended)
                     {
-                        // Releasing the touch ends face selection and restores the panels, their
-                        // raycasts and transparent highlights.
+                        // Releasing the touch ends face selection, after a last rebuild that shows
+                        // the final move, and restores the panels, their raycasts and transparent
+                        // highlights.
+                        MoveWalls(wallSpace);
                         wallSpace = WallSpace.None;
                         #region 第一次点击取消时，取消颜色渐变,将ui显示出来
                         CanvasOverlayEventsController controller = UIRoot.Instance.GetComponent<CanvasOverlayEventsController>();
