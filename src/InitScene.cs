@@ -190,21 +190,25 @@ public class InitScene : MonoBehaviour {
     /// <summary>
     /// The last and next photos are cleared first so a stale neighbour from the previous view is
     /// never shown; they load only after the main photo arrives, and only when there is more than
-    /// one camera.
+    /// one camera. A load that comes in after the view changed again is dropped.
     /// </summary>
     public void LoadingBackgroundAndMore()
     {
         next_background = null;
         last_background = null;
-        StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(DataManager.Instance.backgroundPath, 2048, (s) =>
+        string path = DataManager.Instance.backgroundPath;
+        StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(path, 2048, (s) =>
         {
+            if (path != DataManager.Instance.backgroundPath) return;
             SceneDataController.Instance.background = s;
             if (DataManager.Instance.camera_Count > 1)
             {
                 StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(DataManager.Instance.GetTheLastbackgroundPath(), 2048, (ss) =>
                 {
+                    if (path != DataManager.Instance.backgroundPath) return;
                     StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(DataManager.Instance.GetTheNextbackgroundPath(), 2048, (sss) =>
                     {
+                        if (path != DataManager.Instance.backgroundPath) return;
                         next_background = sss;
                     }));
                     last_background = ss;
@@ -339,19 +343,20 @@ public class InitScene : MonoBehaviour {
     #region 墙底地板生成
 
     /// <summary>
-    /// Builds the visible placement grid; UV repeats scale with edge length divided by scale, times
-    /// two, and expect exactly four vertices in order.
+    /// Builds the visible placement grid; UV repeats scale with distance divided by scale, times
+    /// two, along the first edge and across it toward the last vertex, one UV per vertex in order
+    /// (a rectangle's UVs are its edge lengths).
     /// </summary>
     public void CreatMeshNew(GameObject m_gameObject, Vector3[] newVertices)
     {
         m_gameObject.AddComponent<MeshCollider>();
         m_gameObject.AddComponent<MeshFilter>();
         float scale = SceneDataController.Instance.scale;
-        var newUV = new Vector2[]{
-            new Vector2(0, 0),
-            new Vector2((newVertices[1]-newVertices[0]).magnitude/scale*2, 0),
-            new Vector2((newVertices[1]-newVertices[0]).magnitude/scale*2, (newVertices[2]-newVertices[1]).magnitude/scale*2),
-            new Vector2(0,(newVertices[3]-newVertices[0]).magnitude/scale*2)};
+        Vector3 u = (newVertices[1] - newVertices[0]).normalized;
+        Vector3 v = Vector3.ProjectOnPlane(newVertices[newVertices.Length - 1] - newVertices[0], u).normalized;
+        var newUV = new Vector2[newVertices.Length];
+        for (int i = 0; i < newVertices.Length; i++)
+            newUV[i] = new Vector2(Vector3.Dot(newVertices[i] - newVertices[0], u), Vector3.Dot(newVertices[i] - newVertices[0], v)) / scale * 2;
 
         int[] newTriangles;
         var triList = new List<int>();

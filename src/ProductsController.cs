@@ -52,7 +52,7 @@ public class ProductsController : MonoBehaviour
             InitController(currentProduct);
 
             //选中了坏的模型，从别的物体到坏的模型销毁坏的模型
-            if (beforeProduct && beforeProduct.GetComponent<ProductsInfo>().badModel)            //坏的模型销毁
+            if (beforeProduct && beforeProduct != currentProduct && beforeProduct.GetComponent<ProductsInfo>().badModel)            //坏的模型销毁
             {
                 Destroy(beforeProduct.gameObject);
             }
@@ -391,6 +391,9 @@ public class ProductsController : MonoBehaviour
         if(obj)
         { 
             Debug.Log("sss");
+            // A selection refreshed with itself comes here again: the handlers are taken off
+            // first, so each is on once.
+            ProductsController_callback_currentProduct(null);
             EasyTouch.On_Swipe2Fingers += this.EasyTouch_On_Swipe2Fingers1;
             EasyTouch.On_TouchStart2Fingers += EasyTouch_On_TouchStart2Fingers;
             EasyTouch.On_TouchUp2Fingers += EasyTouch_On_TouchUp2Fingers;
@@ -886,9 +889,19 @@ public class ProductsController : MonoBehaviour
 
     private void OnDestroy()
     {
+        // The gesture events are static, so this controller's handlers leave them with it.
+        ProductsController_callback_currentProduct(null);
+        EasyTouch.On_SwipeStart -= EasyTouch_On_SwipeStart1;
+        EasyTouch.On_Pinch -= EasyTouch_On_Pinch1;
+        EasyTouch.On_SwipeStart2Fingers -= EasyTouch_On_SwipeStart2Fingers1;
+        EasyTouch.On_TouchUp -= EasyTouch_On_TouchUp1;
     }
     #region mouse for editiior
-    void FixedUpdate()
+    // The release frame's last TouchUp clears isotherplaying, before or after Update reads the
+    // release, so the release is judged by the gestures as the frame before left them.
+    private bool wasotherplaying;
+    void LateUpdate() { wasotherplaying = isotherplaying; }
+    void Update()
     {
         // Any press clears ismove. Only a swipe starting on a selected product sets it again,
         // which keeps a drag's release from changing the selection.
@@ -898,7 +911,7 @@ public class ProductsController : MonoBehaviour
         }
         // Selection happens only on a release that is not over UI, not during height-slider or
         // two-finger use, not after a drag, and not after another gesture.
-        if (Input.GetMouseButtonUp(0) && !ZheDang.Instance.CheckGuiRaycastObjects() && execute && !ismove && !isotherplaying)
+        if (Input.GetMouseButtonUp(0) && !ZheDang.Instance.CheckGuiRaycastObjects() && execute && !ismove && !wasotherplaying)
         {
             Vector2 worldPosition = SceneDataController.Instance.ScreenVectorChange((Vector2)Input.mousePosition);
             Ray ray = Camera.main.ScreenPointToRay(worldPosition);

@@ -28,7 +28,7 @@ namespace Tests
         public void FittedBoxAndRulerHeightBecomeTheNewCameraSettingAndTheDesignOpensOnIt()
         {
             string log = Open("click stepFirst_Next", "wait 1",
-                "swipe 540 470 540 450", "swipe 100 960 60 960", "drag Drag_Left 30 0",
+                "swipe 540 470 540 450", "swipe 100 960 60 960", "drag Drag_Left 40 0",
                 "drag Handle_Right -30 0", "drag Handle_Center 0 20", "tree Panel_Size",
                 "click height_Left", "wait 1", "drag FirstScrollRect 0 -67.5", "wait 0.5", "drag SecondScrollRect 0 3847.5", "wait 0.5",
                 "click SetScaleToolButton_Next", "tree Panel_Size", "click stepOneButton_Next", "wait 2");
@@ -49,6 +49,10 @@ namespace Tests
             Assert.Equal("480", set.Str("width"));
             Assert.Equal("640", set.Str("height"));
             Assert.True(backend.Uploads.ContainsKey(backend.Photos[set.Str("user_photo")].Str("filename")));
+
+            // The photo on its side (turned 90 degrees, then twice left to 270) has its turn buttons turned with it.
+            log = Open("click turnLeft", "click turnLeft", "tree Rotate_Left");
+            Assert.Contains("\nRotate_Left (605.391, 986.895, 0) rot=(0, 0, 90)", log);
         }
 
         [Fact]
@@ -81,12 +85,18 @@ namespace Tests
             Open("toggle Toggle_High on", "click stepFirst_Next", "wait 1",
                 "swipe 540 1450 540 1470", "drag Handle_Left 20 0", "drag Handle_Center 0 -20");
             MeshController box = MeshController.Instance;
+            // A face dragged again rebuilds the faces, each new mesh taking the place of the one before, which goes.
+            Mesh before = box.g1.GetComponent<MeshFilter>().sharedMesh;
+            Run.More("swipe 540 960 540 950");
+            Assert.True(before == null && box.g1.GetComponent<MeshFilter>().sharedMesh != null);
             Transform root = box.g1.transform.root;
             var floor = new Vector3[4];
             box.g1.GetComponent<LineRenderer>().GetPositions(floor);
             floor = floor.Select(v => box.g1.transform.TransformPoint(v)).ToArray();
             float high = box.high, yaw = root.eulerAngles.y, pitch = Camera.main.transform.eulerAngles.x;
             Assert.NotEqual(0f, yaw);
+            // The view has the turned photo's shape (480 x 640) within its margins.
+            Assert.Equal(480 / 640f, Camera.main.aspect, 3);
 
             Assert.Contains("panal_Warning", Run.More("click stepOneButton_Next", "tree UIRoot"));
             Run.More("click Warning_Enter", "wait 2");
