@@ -219,9 +219,7 @@ public class CanvasController : MonoBehaviour {
             if (SceneDataController.Instance.center_Larger.x * SceneDataController.Instance.background_size_times <= Camera_main_targetTexture_width / 2) {
                 if (rect_transform.pivot.x == 1) {
                     rect_transform.localScale = new Vector3(1, 1, 1);
-                    SceneDataController.Instance.background_size_times = 1;
-                    SceneDataController.Instance.center_Larger = new Vector2(Camera_main_targetTexture_width / 2, Camera_main_targetTexture_height / 2);
-                    SceneDataController.Instance.SetPivot(rect_transform, rect_transform.pivot);
+                    ResetZoom();
                 } else {
                     MoveMethod(new Vector2((SceneDataController.Instance.center_Larger.x) * SceneDataController.Instance.background_size_times - Camera_main_targetTexture_width / 2, 0));
                     SceneDataController.Instance.SetPivot(rect_transform, new Vector2(0, rect_transform.pivot.y));
@@ -234,9 +232,7 @@ public class CanvasController : MonoBehaviour {
                 float pivotY = rect_transform.pivot.y;
                 if (rect_transform.pivot.y == 1) {
                     rect_transform.localScale = new Vector3(1, 1, 1);
-                    SceneDataController.Instance.background_size_times = 1;
-                    SceneDataController.Instance.center_Larger = new Vector2(Camera_main_targetTexture_width / 2, Camera_main_targetTexture_height / 2);
-                    SceneDataController.Instance.SetPivot(rect_transform, rect_transform.pivot);
+                    ResetZoom();
                 } else {
                     MoveMethod(new Vector2(0, (SceneDataController.Instance.center_Larger.y) * SceneDataController.Instance.background_size_times - Camera_main_targetTexture_height / 2));
                     SceneDataController.Instance.SetPivot(rect_transform, new Vector2(rect_transform.pivot.x, 0));
@@ -248,9 +244,7 @@ public class CanvasController : MonoBehaviour {
             (Camera_main_targetTexture_width - SceneDataController.Instance.center_Larger.x) * SceneDataController.Instance.background_size_times <= Camera_main_targetTexture_width / 2) {
             if (rect_transform.pivot.x == 0) {
                 rect_transform.localScale = new Vector3(1, 1, 1);
-                SceneDataController.Instance.background_size_times = 1;
-                SceneDataController.Instance.center_Larger = new Vector2(Camera_main_targetTexture_width / 2, Camera_main_targetTexture_height / 2);
-                SceneDataController.Instance.SetPivot(rect_transform, rect_transform.pivot);
+                ResetZoom();
             } else {
                 MoveMethod(new Vector2(Camera_main_targetTexture_width / 2 - (Camera_main_targetTexture_width - SceneDataController.Instance.center_Larger.x) * SceneDataController.Instance.background_size_times, 0));
                 SceneDataController.Instance.SetPivot(rect_transform, new Vector2(1, rect_transform.pivot.y));
@@ -260,9 +254,7 @@ public class CanvasController : MonoBehaviour {
             (Camera_main_targetTexture_height - SceneDataController.Instance.center_Larger.y) * SceneDataController.Instance.background_size_times <= Camera_main_targetTexture_height / 2) {
             if (rect_transform.pivot.y == 0) {
                 rect_transform.localScale = new Vector3(1, 1, 1);
-                SceneDataController.Instance.background_size_times = 1;
-                SceneDataController.Instance.center_Larger = new Vector2(Camera_main_targetTexture_width / 2, Camera_main_targetTexture_height / 2);
-                SceneDataController.Instance.SetPivot(rect_transform, rect_transform.pivot);
+                ResetZoom();
             } else {
                 MoveMethod(new Vector2(0, Camera_main_targetTexture_height / 2 - (Camera_main_targetTexture_height - SceneDataController.Instance.center_Larger.y) * SceneDataController.Instance.background_size_times));
                 SceneDataController.Instance.SetPivot(rect_transform, new Vector2(rect_transform.pivot.x, 1));
@@ -277,6 +269,13 @@ public class CanvasController : MonoBehaviour {
         rect_transform.anchoredPosition += v;
         SceneDataController.Instance.center_Larger -= v / SceneDataController.Instance.background_size_times;
         SetMinimapPosition();
+    }
+
+    // Back at scale 1: the zoom and centre follow, the whole photo centred about the pinned pivot.
+    private void ResetZoom() {
+        SceneDataController.Instance.background_size_times = 1;
+        SceneDataController.Instance.center_Larger = new Vector2(Camera_main_targetTexture_width / 2, Camera_main_targetTexture_height / 2);
+        SceneDataController.Instance.SetPivot(rect_transform, rect_transform.pivot);
     }
 
     bool twoTouch_Begen = true;
