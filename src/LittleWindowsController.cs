@@ -109,13 +109,13 @@ public class LittleWindowsController : MonoBehaviour
                 // The fixed brightness is sent alongside the per-product value in brightness_n.
                 product_item["brightness"] = 0.41f;
                 product_item["brightness_n"] = data_new.Brightness;
-                Hashtable brightness_t = new Hashtable();
-                brightness_t["long"] = data_new.Length;
-                brightness_t["width"] = data_new.Width;
-                brightness_t["height"] = data_new.Heigth;
-                brightness_t["scale"] = data_new.Scale;
+                Hashtable scaleValue = new Hashtable();
+                scaleValue["long"] = data_new.Length;
+                scaleValue["width"] = data_new.Width;
+                scaleValue["height"] = data_new.Heigth;
+                scaleValue["scale"] = data_new.Scale;
 
-                product_item["scale_value"] = brightness_t;
+                product_item["scale_value"] = scaleValue;
 
                 // Only "spu" items carry bomorder, sent as an empty string when the item has no
                 // order.
