@@ -50,12 +50,12 @@ public class ScrollViewRuler : MonoBehaviour
         FirstScrollRect.SetValue(ValueM);
         SecondScrollRect.SetValue(ValueCM);
 
-        // The variable inch holds centimetres. For 1 m 80 cm this gives 180 / 2.54 ≈ 70.87, so 5
+        // For 1 m 80 cm this gives 180 / 2.54 ≈ 70.87, so 5
         // ft 10 in, with both parts truncated.
-        float inch = ValueM * 100 + ValueCM;
-        float inch_cm = inch / 2.54f;
-        ValueINFT = (int)(inch_cm / 12);
-        ValueINCH = (int)(inch_cm - (ValueINFT * 12));
+        float centimetres = ValueM * 100 + ValueCM;
+        float inches = centimetres / 2.54f;
+        ValueINFT = (int)(inches / 12);
+        ValueINCH = (int)(inches - (ValueINFT * 12));
 
         ButtonCM.onClick.AddListener(ChangeValueCM);
         ButtonINCH.onClick.AddListener(ChangeValueINCH);
@@ -73,10 +73,10 @@ public class ScrollViewRuler : MonoBehaviour
         ValueM = _ValueM;
         ValueCM = _ValueCM;
 
-        float inch = ValueM * 100 + ValueCM;
-        float inch_cm = inch / 2.54f;
-        ValueINFT = (int)(inch_cm / 12);
-        ValueINCH = (int)(inch_cm - (ValueINFT * 12));
+        float centimetres = ValueM * 100 + ValueCM;
+        float inches = centimetres / 2.54f;
+        ValueINFT = (int)(inches / 12);
+        ValueINCH = (int)(inches - (ValueINFT * 12));
         // The columns show the unit pair that is chosen.
         FirstScrollRect.SetValue(type == 0 ? ValueM : ValueINFT);
         SecondScrollRect.SetValue(type == 0 ? ValueCM : ValueINCH);
@@ -199,25 +199,25 @@ public class ScrollViewRuler : MonoBehaviour
     {
         if (needSwitch > 0)
         {
-            float inch = 0;
-            float inch_cm = 0;
+            float centimetres = 0;
+            float inches = 0;
 
             if (mScroll.scrollRectType == ScrollRectType.Main_M)
             {
                 ValueM = value;
-                inch = ValueM * 100 + ValueCM;
-                inch_cm = inch / 2.54f;
-                ValueINFT = (int) (inch_cm / 12);
-                ValueINCH = (int) (inch_cm - (ValueINFT * 12));
+                centimetres = ValueM * 100 + ValueCM;
+                inches = centimetres / 2.54f;
+                ValueINFT = (int) (inches / 12);
+                ValueINCH = (int) (inches - (ValueINFT * 12));
             }
 
             if (mScroll.scrollRectType == ScrollRectType.Assistant_CM)
             {
                 ValueCM = value;
-                inch = ValueM * 100 + ValueCM;
-                inch_cm = inch / 2.54f;
-                ValueINFT = (int) (inch_cm / 12);
-                ValueINCH = (int) (inch_cm - (ValueINFT * 12));
+                centimetres = ValueM * 100 + ValueCM;
+                inches = centimetres / 2.54f;
+                ValueINFT = (int) (inches / 12);
+                ValueINCH = (int) (inches - (ValueINFT * 12));
             }
             
             if (mScroll.scrollRectType == ScrollRectType.Main_INFT)
@@ -225,26 +225,26 @@ public class ScrollViewRuler : MonoBehaviour
                 ValueINFT = value;
                 // The reverse conversion also truncates, so 5 ft 10 in gives 177.8 cm, which
                 // becomes 1 m 77 cm.
-                inch_cm = ValueINFT * 12 + ValueINCH;
-                inch = inch_cm * 2.54f;
-                ValueM = (int) (inch / 100);
-                ValueCM = (int) (inch - (ValueM * 100));
+                inches = ValueINFT * 12 + ValueINCH;
+                centimetres = inches * 2.54f;
+                ValueM = (int) (centimetres / 100);
+                ValueCM = (int) (centimetres - (ValueM * 100));
             }
 
             if (mScroll.scrollRectType == ScrollRectType.Assistant_INCH)
             {
                 ValueINCH = value;
-                inch_cm = ValueINFT * 12 + ValueINCH;
-                inch = inch_cm * 2.54f;
-                ValueM = (int) (inch / 100);
-                ValueCM = (int) (inch - (ValueM * 100));
+                inches = ValueINFT * 12 + ValueINCH;
+                centimetres = inches * 2.54f;
+                ValueM = (int) (centimetres / 100);
+                ValueCM = (int) (centimetres - (ValueM * 100));
             }
 
             Debug.Log("ValueM:" + ValueM + " ValueCM:" + ValueCM + " ValueINFT:" + ValueINFT + " ValueINCH:" + ValueINCH);
-            // Every branch leaves inch as the total in centimetres, so listeners always receive
+            // Every branch leaves centimetres as the total, so listeners always receive
             // centimetres.
             if (OnRulerValueChange != null)
-                OnRulerValueChange(inch);
+                OnRulerValueChange(centimetres);
         }
 
         // This runs for needSwitch 0 too, so limits are rechecked after every RInit.
