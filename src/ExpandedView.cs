@@ -10,12 +10,12 @@ public class ExpandedView : MonoBehaviour
     /// <summary>
     /// true means open, at y 0; false means closed, at y 1456.
     /// </summary>
-    bool b = true;
+    bool open = true;
     void Start()
     {
         GetComponent<Toggle>().onValueChanged.AddListener((arg0) =>
         {
-            b = arg0;
+            open = arg0;
             image_guan.enabled = arg0;
             image_kai.enabled = !arg0;
         });
@@ -24,7 +24,7 @@ public class ExpandedView : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (b == true)
+        if (open == true)
         {
             if (rect.localPosition.y != 0)
             {
@@ -37,7 +37,7 @@ public class ExpandedView : MonoBehaviour
                 }
             }
         }
-        if (b == false)
+        if (open == false)
         {
             if (rect.localPosition.y != 1456)
             {
