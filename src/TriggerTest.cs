@@ -2,7 +2,7 @@ using UnityEngine;
 
 public partial class TriggerTest : MonoBehaviour
 {
-    private Vector3 vvvv;
+    private Vector3 lastHitPoint;
 
     public LayerMask layer;
     public float speed = 0.5f;
@@ -26,13 +26,13 @@ public partial class TriggerTest : MonoBehaviour
         if (Physics.Raycast(ray, out hit, 100f, layer))
         {
 
-            vvvv = hit.point;
+            lastHitPoint = hit.point;
         }
         else
         {
             // With no hit, moves back to the last point hit, keeping the object over a surface on
             // the layer mask.
-            transform.position = vvvv;
+            transform.position = lastHitPoint;
         }
 
 
