@@ -6,8 +6,8 @@ public class OnpointerdownTest :  MonoBehaviour
 {
     public Text t1;
     public Text t2;
-    private int i1= 0;
-    private int i2 = 0;
+    private int endedCount= 0;
+    private int beganCount = 0;
     // Start is called before the first frame update
     void Start()
     {
@@ -22,7 +22,7 @@ public class OnpointerdownTest :  MonoBehaviour
             
             if(Input.GetTouch(0).phase == TouchPhase.Ended)
             {
-                t1.text = (++i1).ToString();
+                t1.text = (++endedCount).ToString();
             }
         }
 
@@ -32,7 +32,7 @@ public class OnpointerdownTest :  MonoBehaviour
 
             if (Input.GetTouch(0).phase == TouchPhase.Began)
             {
-                t2.text = (++i2).ToString();
+                t2.text = (++beganCount).ToString();
             }
         }
     }
