@@ -8,25 +8,25 @@ using UnityEngine.UI;
 /// </summary>
 public class ImageDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
-    MeshController t;
+    MeshController meshController;
 
     
     /// <summary>
     /// The setter ignores the assigned value and always re-reads MeshController.Instance.
     /// </summary>
-    public MeshController T
+    public MeshController Controller
     {
         get
         {
-            if (t==null)
+            if (meshController==null)
             {
-                t = MeshController.Instance;
+                meshController = MeshController.Instance;
             }
-            return t;
+            return meshController;
         }
         set
         {
-            t = MeshController.Instance;
+            meshController = MeshController.Instance;
         }
     }
 
@@ -89,7 +89,7 @@ public class ImageDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         // keeps working off the marker.
         if (pointerDown)
         {
-            T.MoveWalls(sign_WallSpace);
+            Controller.MoveWalls(sign_WallSpace);
         }
         // Visibility is rechecked only while a touch or the left button is held, because only then
         // can the box or camera change.
@@ -108,7 +108,7 @@ public class ImageDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             case WallSpace.Down:
                 // The bottom and right walls are both tested against v2 taken through g1's
                 // transform, so one corner stands for each of them.
-                Vector3 world_down = CalculateWorldPosition(T.g1.transform, T.v2);
+                Vector3 world_down = CalculateWorldPosition(Controller.g1.transform, Controller.v2);
 
                 float down_ViewY = Camera.main.WorldToViewportPoint(world_down).y;
                 // Viewport y below 0 means the point lies under the bottom of the screen. The
@@ -125,7 +125,7 @@ public class ImageDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 }
                 break;
             case WallSpace.Right:
-                Vector3 world_Right = CalculateWorldPosition(T.g1.transform, T.v2);
+                Vector3 world_Right = CalculateWorldPosition(Controller.g1.transform, Controller.v2);
 
                 float right_ViewX = Camera.main.WorldToViewportPoint(world_Right).x;
                 if (right_ViewX > 1)
@@ -143,7 +143,7 @@ public class ImageDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 break;
             case WallSpace.Left:
                 // The left and top walls use the raised corner vv3.
-                Vector3 world_Left = CalculateWorldPosition(T.g1.transform, T.vv3);
+                Vector3 world_Left = CalculateWorldPosition(Controller.g1.transform, Controller.vv3);
 
                 float left_ViewX = Camera.main.WorldToViewportPoint(world_Left).x;
                 if (left_ViewX < 0)
@@ -158,7 +158,7 @@ public class ImageDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 }
                 break;
             case WallSpace.Up:
-                Vector3 world_Up = CalculateWorldPosition(T.g1.transform, T.vv3);
+                Vector3 world_Up = CalculateWorldPosition(Controller.g1.transform, Controller.vv3);
 
                 float up_ViewY = Camera.main.WorldToViewportPoint(world_Up).y;
                 if (up_ViewY > 1)
@@ -188,11 +188,11 @@ public class ImageDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     /// This builds the same matrix as localToWorldMatrix from world position, rotation and
     /// localScale. The results differ when g1 has a scaled parent.
     /// </summary>
-    Vector3 CalculateWorldPosition(Transform trans, Vector3 v1)
+    Vector3 CalculateWorldPosition(Transform trans, Vector3 localPoint)
     {
         Matrix4x4 matrix = new Matrix4x4();
         matrix.SetTRS(trans.position, trans.rotation, trans.localScale);
-        Vector4 v4 = new Vector4(v1.x, v1.y, v1.z, 1);
+        Vector4 v4 = new Vector4(localPoint.x, localPoint.y, localPoint.z, 1);
         Vector4 worldV4 = matrix * v4;
         Vector3 realWorldPosition = new Vector3(worldV4.x, worldV4.y, worldV4.z);
         return realWorldPosition;
@@ -205,9 +205,9 @@ public class ImageDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
     public void OnPointerDown(PointerEventData eventData)
     {
-        // Clearing T.b stops MeshController.LateUpdate from picking faces by raycast or running
+        // Clearing Controller.b stops MeshController.LateUpdate from picking faces by raycast or running
         // its own MoveWalls while this handle drags.
-        T.b = false;
+        Controller.b = false;
         pointerDown = true;
     }
 
@@ -217,7 +217,7 @@ public class ImageDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
     public void OnPointerUp(PointerEventData eventData)
     {
-        T.b = true;
+        Controller.b = true;
         pointerDown = false;
     }
 
