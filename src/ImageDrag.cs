@@ -194,8 +194,7 @@ public class ImageDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         matrix.SetTRS(trans.position, trans.rotation, trans.localScale);
         Vector4 v4 = new Vector4(localPoint.x, localPoint.y, localPoint.z, 1);
         Vector4 worldV4 = matrix * v4;
-        Vector3 realWorldPosition = new Vector3(worldV4.x, worldV4.y, worldV4.z);
-        return realWorldPosition;
+        return new Vector3(worldV4.x, worldV4.y, worldV4.z);
     }
 
 
