@@ -16,7 +16,7 @@ public partial class UIFollow : MonoBehaviour, IPointerDownHandler, IPointerUpHa
     /// Cached from MeshController.Instance in Start, so any pointer event before Start would find
     /// it unassigned.
     /// </summary>
-    MeshController t;
+    MeshController meshController;
 
     public WhichSide side;
     public GameObject panel_slider;
@@ -42,11 +42,11 @@ public partial class UIFollow : MonoBehaviour, IPointerDownHandler, IPointerUpHa
         pointerDown = true;
         // Set to false while dragging and back to true on release; its effect lies inside
         // MeshController.
-        t.b = false;
+        meshController.b = false;
 
         Transform tran = this.transform.parent;
-        // This loop variable shadows the field t, so t.b above and below still refers to the
-        // MeshController.
+        // t runs over this handle's siblings under the same parent; all but this handle are
+        // hidden while it is pressed.
         foreach (Transform t in tran)
         {
             // Siblings are matched by name, so a sibling sharing this object's name would stay
@@ -78,7 +78,7 @@ public partial class UIFollow : MonoBehaviour, IPointerDownHandler, IPointerUpHa
             this.transform.GetChild(0).GetChild(0).GetComponent<Image>().color = new Color(1, 1, 1);
         }
         pointerDown = false;
-        t.b = true;
+        meshController.b = true;
         Transform tran = this.transform.parent;
         foreach (Transform t in tran)
         {
@@ -96,7 +96,7 @@ public partial class UIFollow : MonoBehaviour, IPointerDownHandler, IPointerUpHa
     // Start is called before the first frame update
     void Start()
     {
-        t = MeshController.Instance;
+        meshController = MeshController.Instance;
     }
 
     // Update is called once per frame
@@ -129,19 +129,19 @@ public partial class UIFollow : MonoBehaviour, IPointerDownHandler, IPointerUpHa
         switch (side)
         {
             case WhichSide.Right:
-                t.g1.transform.root.RotateAround(centerPoint, Vector3.up, x * speed * -1);
+                meshController.g1.transform.root.RotateAround(centerPoint, Vector3.up, x * speed * -1);
                 // If the turn pushes the camera out of range it is undone at once with the
                 // opposite angle, so the model never stays in an out-of-range pose.
                 if (MeshController.Instance.CheckCamareOutOfRange())
                 {
-                    t.g1.transform.root.RotateAround(centerPoint, Vector3.up, x * speed);
+                    meshController.g1.transform.root.RotateAround(centerPoint, Vector3.up, x * speed);
                 }
                 break;
             case WhichSide.Left:
-                t.g1.transform.root.RotateAround(centerPoint, Vector3.up, x * speed * -1);
+                meshController.g1.transform.root.RotateAround(centerPoint, Vector3.up, x * speed * -1);
                 if (MeshController.Instance.CheckCamareOutOfRange())
                 {
-                    t.g1.transform.root.RotateAround(centerPoint, Vector3.up, x * speed);
+                    meshController.g1.transform.root.RotateAround(centerPoint, Vector3.up, x * speed);
                 }
                 break;
             case WhichSide.Center:
@@ -239,7 +239,7 @@ public partial class UIFollow : MonoBehaviour, IPointerDownHandler, IPointerUpHa
         switch (side)
         {
             case WhichSide.Right:
-                centerPoint = CalculateCenter(t.g1.transform, t.v2, t.vv2);
+                centerPoint = CalculateCenter(meshController.g1.transform, meshController.v2, meshController.vv2);
 
                 Vector3 screenPos = Camera.main.WorldToScreenPoint(centerPoint);
                 // On the first frame after enable, a point off screen is pulled onto the nearest
@@ -281,7 +281,7 @@ public partial class UIFollow : MonoBehaviour, IPointerDownHandler, IPointerUpHa
                 }
                 break;
             case WhichSide.Left:
-                centerPoint = CalculateCenter(t.g1.transform, t.v3, t.vv3);
+                centerPoint = CalculateCenter(meshController.g1.transform, meshController.v3, meshController.vv3);
 
                 screenPos = Camera.main.WorldToScreenPoint(centerPoint);
 
@@ -321,8 +321,8 @@ public partial class UIFollow : MonoBehaviour, IPointerDownHandler, IPointerUpHa
             case WhichSide.Center:
                 // The Center pivot is the midpoint of v3 and vv3, and center_Axis runs from v3 to
                 // v2.
-                centerPoint = (t.g1.transform.TransformPoint(t.v3) + t.g1.transform.TransformPoint(t.vv3)) / 2;
-                center_Axis = t.g1.transform.TransformPoint(t.v2) - t.g1.transform.TransformPoint(t.v3);
+                centerPoint = (meshController.g1.transform.TransformPoint(meshController.v3) + meshController.g1.transform.TransformPoint(meshController.vv3)) / 2;
+                center_Axis = meshController.g1.transform.TransformPoint(meshController.v2) - meshController.g1.transform.TransformPoint(meshController.v3);
                 break;
             default:
                 break;
