@@ -363,9 +363,7 @@ public partial class UIFollow : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
         Vector4 v4_1 = new Vector4(v1.x, v1.y, v1.z, 1);
 
-        Vector3 v3_1 = new Vector3((m * v4_1).x, (m * v4_1).y,  (m * v4_1).z);
-
-        return v3_1;
+        return new Vector3((m * v4_1).x, (m * v4_1).y,  (m * v4_1).z);
     }
 
 }
