@@ -46,10 +46,10 @@ public class MSGrid : MonoBehaviour
 
         foreach (var item in transform.GetComponentsInChildren<ContentImmediate>())
         {
-            var trans2 = item.GetComponent<RectTransform>();
+            var itemTrans = item.GetComponent<RectTransform>();
             // GetComponentsInChildren also returns a component on this object itself, which must
             // not be placed.
-            if (trans2.gameObject != gameObject)
+            if (itemTrans.gameObject != gameObject)
             {
 
                 var size = item.GetPreferredSize();
@@ -67,7 +67,7 @@ public class MSGrid : MonoBehaviour
                     y = y - (spacingy + size.y);
                 }
 
-                trans2.localPosition = new Vector3(x, y);
+                itemTrans.localPosition = new Vector3(x, y);
                 x = nextX;
             }
 
