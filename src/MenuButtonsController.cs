@@ -26,7 +26,7 @@ public class MenuButtonsController : MonoBehaviour
 
     public ProductsController c;
 
-    private IEnumerator IEnum1;
+    private IEnumerator textShow;
 
     static System.Action yy;
     static System.Action yz;
@@ -148,10 +148,10 @@ public class MenuButtonsController : MonoBehaviour
     {
         // Only one fade runs at a time. A new warning cancels the old one and restarts at full
         // opacity, so two loops never fight over the colour.
-        if (IEnum1 != null)
-            StopCoroutine(IEnum1);
-        IEnum1 = TextShow(context);
-        StartCoroutine(IEnum1);
+        if (textShow != null)
+            StopCoroutine(textShow);
+        textShow = TextShow(context);
+        StartCoroutine(textShow);
     }
 
     IEnumerator TextShow(string context)
@@ -216,9 +216,9 @@ public class MenuButtonsController : MonoBehaviour
     /// <summary>
     /// true shows the four-button layout with scene adjust; false shows the three-button one.
     /// </summary>
-    public void InitMenuPanal(bool b)
+    public void InitMenuPanal(bool canAdjustBackground)
     {
-        this.panal_FourButtons.SetActive(b);
-        this.panal_ThreeButtons.SetActive(!b);
+        this.panal_FourButtons.SetActive(canAdjustBackground);
+        this.panal_ThreeButtons.SetActive(!canAdjustBackground);
     }
 }
