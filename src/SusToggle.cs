@@ -19,7 +19,7 @@ public partial class SusToggle : MonoBehaviour
     public LittleWindowsController littleWindowsController;
     public Image xifu_Close;
     public Image xifu_Open;
-    IEnumerator ie_numer;
+    IEnumerator openOrCloseButtons;
     IEnumerator xifuWarning;
     public Color close_warning_image;
     public Color close_warning_text;
@@ -191,12 +191,12 @@ public partial class SusToggle : MonoBehaviour
 
         // Stops any running slide first so two coroutines never pull the panel toward opposite
         // targets.
-        if (ie_numer != null)
+        if (openOrCloseButtons != null)
         {
-            StopCoroutine(ie_numer);
+            StopCoroutine(openOrCloseButtons);
         }
-        ie_numer = OpenOrCloseButtons(arg0);
-        StartCoroutine(ie_numer);
+        openOrCloseButtons = OpenOrCloseButtons(arg0);
+        StartCoroutine(openOrCloseButtons);
     }
 
     /// <summary>
