@@ -22,7 +22,7 @@ public class slidertest : MonoBehaviour
 
     private void ShowHightFollowFunction(Transform trans)
     {
-        NewMethod(trans);
+        FollowCameraWithLine(trans);
     }
 
     private void rotTrans(Transform trans)
@@ -36,7 +36,7 @@ public class slidertest : MonoBehaviour
         trans.position = transform.position;
     }
 
-    private static void NewMethod(Transform trans)
+    private static void FollowCameraWithLine(Transform trans)
     {
         Transform cameraTrans = Camera.main.transform;
         trans.position = new Vector3(Camera.main.transform.position.x, 0, Camera.main.transform.position.z);
