@@ -27,8 +27,7 @@ public class slidertest : MonoBehaviour
 
     private void rotTrans(Transform trans)
     {
-        Vector3 v = transform.forward;
-        trans.forward = v;
+        trans.forward = transform.forward;
         trans.position = new Vector3(transform.position.x, 0, transform.position.z);
     }
     private void RotFollowFunction(Transform trans)
