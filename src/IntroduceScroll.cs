@@ -92,13 +92,13 @@ public partial class IntroduceScroll : MonoBehaviour, IDragHandler,IPointerDownH
         if (isplaying)
             return;
         isplaying = true;
-        StartCoroutine(Move1());
+        StartCoroutine(MoveBack());
     }
 
     /// <summary>
     /// Eases the panel back to zero and the follower to half a screen below.
     /// </summary>
-    IEnumerator Move1()
+    IEnumerator MoveBack()
     {
         Vector3 targetPos = new Vector3(transform.parent.localPosition.x, 0,0);
         Vector3 followPos = new Vector3(followtrans.localPosition.x, Screen.height/scale * -0.5f, 0);
