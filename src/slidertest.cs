@@ -22,13 +22,12 @@ public class slidertest : MonoBehaviour
 
     private void ShowHightFollowFunction(Transform trans)
     {
-        NewMethod(trans);
+        FollowCameraWithLine(trans);
     }
 
     private void rotTrans(Transform trans)
     {
-        Vector3 v = transform.forward;
-        trans.forward = v;
+        trans.forward = transform.forward;
         trans.position = new Vector3(transform.position.x, 0, transform.position.z);
     }
     private void RotFollowFunction(Transform trans)
@@ -36,7 +35,7 @@ public class slidertest : MonoBehaviour
         trans.position = transform.position;
     }
 
-    private static void NewMethod(Transform trans)
+    private static void FollowCameraWithLine(Transform trans)
     {
         Transform cameraTrans = Camera.main.transform;
         trans.position = new Vector3(Camera.main.transform.position.x, 0, Camera.main.transform.position.z);
