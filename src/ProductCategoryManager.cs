@@ -427,12 +427,12 @@ public class productCategory {
     }
     if (table.GetHashtable("product_custom") != null) {
       foreach (DictionaryEntry item in table.GetHashtable("product_custom")) {
-        custom brand = new custom().Parse(item.Key.ToString(), (Hashtable)item.Value);
-        product_custom.Add(item.Key.ToString(), brand);
-        int order = (brand.order == 0 ? custom.offsetorder++ : brand.order);
+        custom customType = new custom().Parse(item.Key.ToString(), (Hashtable)item.Value);
+        product_custom.Add(item.Key.ToString(), customType);
+        int order = (customType.order == 0 ? custom.offsetorder++ : customType.order);
         // Custom types are not scaled and not bumped, so two entries with the same nonzero order
         // make Add throw.
-        product_customorder_keys.Add(order, brand.key);
+        product_customorder_keys.Add(order, customType.key);
         product_customorders.Add(order);
       }
     }
@@ -451,13 +451,13 @@ public class productCategory {
     return brands;
   }
   public List<function> GetSortOrderFunctionList() {
-    List<function> brands = new List<function>();
+    List<function> functions = new List<function>();
     functionListorders.Sort();
     foreach (int order in functionListorders) {
       string key = this.functionListorder_keys[order];
-      brands.Add(functionList[key]);
+      functions.Add(functionList[key]);
     }
-    return brands;
+    return functions;
   }
   /// <summary>
   /// 获取自定义分类
@@ -603,14 +603,14 @@ public class lifeStyle {
   }
 
   public List<lifeStyleItem> GetSortOrderItem() {
-    List<lifeStyleItem> brands = new List<lifeStyleItem>();
+    List<lifeStyleItem> sortedItems = new List<lifeStyleItem>();
     this.orders.Sort();
     for (int i = 0; i < this.orders.Count; i++) {
       int order = this.orders[i];
       string key = this.order_keys[order];
-      brands.Add(this.items[key]);
+      sortedItems.Add(this.items[key]);
     }
-    return brands;
+    return sortedItems;
   }
 }
 
@@ -756,12 +756,12 @@ public class function {
   }
 
   public void GetSortOrderItem() {
-    List<functionItem> brands = new List<functionItem>();
+    List<functionItem> sortedItems = new List<functionItem>();
     this.orders.Sort();
     for (int i = 0; i < this.orders.Count; i++) {
       int order = this.orders[i];
       string key = this.order_keys[order];
-      brands.Add(this.items[key]);
+      sortedItems.Add(this.items[key]);
     }
 
     // Rebuilds items in sorted order so enumerating the dictionary yields ascending order. Each
