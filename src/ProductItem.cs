@@ -132,7 +132,7 @@ public partial class ProductItemData
                 TempLoadFile.Add(one.ValidData.objfile, false);
             }
         }
-        MStartCoroutine dfinish = new MStartCoroutine(IDown(TempLoadFile, OneResourceFinish, () =>
+        new MStartCoroutine(IDown(TempLoadFile, OneResourceFinish, () =>
          {
              if(OnFinish!=null)
              OnFinish();
@@ -266,8 +266,7 @@ public class ProductItem : MonoBehaviour
         data = obj;
         image.texture = null;
         zhanwei.SetActive(true);
-        var a = PacaUtils.ConvertDateTimeInt(DateTime.Now);
-        productItemData.uid = a;
+        productItemData.uid = PacaUtils.ConvertDateTimeInt(DateTime.Now);
         productItemData.type = ((Hashtable)data)["type"].ToString();
         productItemData.third_classify = ((Hashtable)data)["third_classify"] == null ? string.Empty : ((Hashtable)data)["third_classify"].ToString();
         productItemData.classify = ((Hashtable)data)["classify"] == null ? string.Empty : ((Hashtable)data)["classify"].ToString();
@@ -372,8 +371,7 @@ public class ProductItem : MonoBehaviour
         this.data = obj;
         this.image.gameObject.SetActive(false);
         zhanwei.SetActive(true);
-        var a = PacaUtils.ConvertDateTimeInt(DateTime.Now);
-        productItemData.uid = a;
+        productItemData.uid = PacaUtils.ConvertDateTimeInt(DateTime.Now);
         productItemData.type = ((Hashtable)this.data)["type"].ToString();
 
         // Unlike InitData, this path does not guard third_classify, classify or info against null,
