@@ -466,8 +466,8 @@ public class ProductItem : MonoBehaviour
                     // The logo keeps its current height and takes its width from the texture's
                     // aspect ratio. For example, a 200x100 texture in a box 40 high becomes 80
                     // wide.
-                    float width = (float)new_tex.width / new_tex.height;
-                    logo.GetComponent<RectTransform>().sizeDelta = new Vector2(width * logo.GetComponent<RectTransform>().sizeDelta.y, logo.GetComponent<RectTransform>().sizeDelta.y);
+                    float aspect = (float)new_tex.width / new_tex.height;
+                    logo.GetComponent<RectTransform>().sizeDelta = new Vector2(aspect * logo.GetComponent<RectTransform>().sizeDelta.y, logo.GetComponent<RectTransform>().sizeDelta.y);
                 }
             }, (int)_size.x, (int)_size.y);
         }
