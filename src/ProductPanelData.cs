@@ -97,8 +97,7 @@ public class ProductPanelData
 
             foreach (brand item in ProductCategoryManager.Instance.GetSortBrands())
             {
-                string identify = item.identify;
-                allBrands.Add(identify);
+                allBrands.Add(item.identify);
             }
             return allBrands;
         }
@@ -411,9 +410,8 @@ public class ProductPanelData
         foreach (var item in arrayList)
         {
             ProductItemData itemdata = new ProductItemData();
-            long time = Paca.Utils.PacaUtils.ConvertDateTimeInt(DateTime.Now);
             // The uid is the current time, so items built in the same call may share a uid.
-            itemdata.uid = time;
+            itemdata.uid = Paca.Utils.PacaUtils.ConvertDateTimeInt(DateTime.Now);
 
             itemdata.id = ((Hashtable)item).GetHashtable("sku_id")["$id"].ToString();
             itemdata.type = "sku";
