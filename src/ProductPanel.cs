@@ -212,9 +212,9 @@ public partial class ProductPanel : MonoBehaviour
     private void Init()
     {
         Btn_Productlibrary.onClick = MToggleClick;
-        Btn_Customized.onClick.AddListener(() => { MToggleClick1("developing"); });
-        Btn_Collection.onClick.AddListener(() => { MToggleClick1("developing"); });
-        Btn_UseHistory.onClick.AddListener(() => { MToggleClick1("developing"); });
+        Btn_Customized.onClick.AddListener(() => { ShowMessage("developing"); });
+        Btn_Collection.onClick.AddListener(() => { ShowMessage("developing"); });
+        Btn_UseHistory.onClick.AddListener(() => { ShowMessage("developing"); });
 
         Button_Close.onClick.AddListener(Close);
         Button_Search.onClick.AddListener(Search);
@@ -391,7 +391,7 @@ public partial class ProductPanel : MonoBehaviour
         return true;
     }
 
-    private void MToggleClick1(string name)
+    private void ShowMessage(string name)
     {
         DelayedMessage.ShowMessage(UIRoot.Instance.transform, name, 1f);
     }
