@@ -36,20 +36,20 @@ public class PanelSelectFunctionChild : MonoBehaviour
         list.Clear();
         foreach (var item in functionList)
         {
-            var FunctionGroup = GameObject.Instantiate<FunctionGroup>(this.FunctionGroup);
-            FunctionGroup.transform.SetParent(this.FunctionGroup.transform.parent, false);
-            FunctionGroup.transform.position = this.FunctionGroup.transform.position;
-            FunctionGroup.gameObject.SetActive(true);
-            FunctionGroup.Init(item);
+            var group = GameObject.Instantiate<FunctionGroup>(this.FunctionGroup);
+            group.transform.SetParent(this.FunctionGroup.transform.parent, false);
+            group.transform.position = this.FunctionGroup.transform.position;
+            group.gameObject.SetActive(true);
+            group.Init(item);
 
             // Uses reference equality, so the final separator line is hidden on the first item
             // equal to the last.
             if(item == functionList[functionList.Count-1])
             {
-                FunctionGroup.transform.Find("Line").gameObject.SetActive(false);
+                group.transform.Find("Line").gameObject.SetActive(false);
             }
 
-            list.Add(FunctionGroup);
+            list.Add(group);
         }
         // Restacks the scroll content now that the group heights are known.
         this.MScrollView.ChangeContont();
