@@ -81,9 +81,9 @@ public class FunctionGroup : BaseScroolViewItem {
 
     public override void InitHight() {
         // Counts rows for the items plus the "all" entry, e.g. 6 items in 3 columns gives 3 rows.
-        int StarNum = g_function.items.Count / gridLayoutGroup.constraintCount + 1;
+        int rowNum = g_function.items.Count / gridLayoutGroup.constraintCount + 1;
 
-        height = 100 + StarNum * gridLayoutGroup.cellSize.y + gridLayoutGroup.spacing.y*(StarNum-1) + 50;
+        height = 100 + rowNum * gridLayoutGroup.cellSize.y + gridLayoutGroup.spacing.y*(rowNum-1) + 50;
         // The divider sits at the grid's bottom, and 50 more is added below it for the group
         // height.
         line.transform.localPosition = new Vector3(0,height * -1);

@@ -64,9 +64,9 @@ public class LiefStyleItemGroup : BaseScroolViewItem {
     public override void InitHight() {
         // Ceiling rows for the items plus the template's "all" entry, e.g. 6 items in 3 columns
         // gives 3 rows.
-        int StarNum = g_lifeStyle.items.Count / gridLayoutGroup.constraintCount + 1;
+        int rowNum = g_lifeStyle.items.Count / gridLayoutGroup.constraintCount + 1;
 
-        height = 90 + StarNum * gridLayoutGroup.cellSize.y + gridLayoutGroup.spacing.y * (StarNum - 1) + 70;
+        height = 90 + rowNum * gridLayoutGroup.cellSize.y + gridLayoutGroup.spacing.y * (rowNum - 1) + 70;
 
     }
 
