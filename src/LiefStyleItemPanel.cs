@@ -59,8 +59,8 @@ public class LiefStyleItemPanel : BaseScroolViewItem
 
             _temp_height1 = 0;
             float width = AllButton.GetComponent<RectTransform>().sizeDelta.x;
-            Vector3 _temp = AllButton.GetComponent<RectTransform>().localPosition;
-            Vector3 cur = _temp;
+            Vector3 rowStart = AllButton.GetComponent<RectTransform>().localPosition;
+            Vector3 cur = rowStart;
 
             bool issel = false;
 
@@ -73,8 +73,8 @@ public class LiefStyleItemPanel : BaseScroolViewItem
                 // 160 units. For example, three rows give _temp_height1 = 320.
                 if (cur.x + width > AllButton.transform.parent.GetComponent<RectTransform>().rect.size.x)
                 {
-                    _temp -= new Vector3(0, 160, 0);
-                    cur = _temp;
+                    rowStart -= new Vector3(0, 160, 0);
+                    cur = rowStart;
                     _temp_height1 += 160;
                 }
                 // The "all" button is used as the template, so every cloned item shares its size
