@@ -23,10 +23,10 @@ public class Filteritems : MonoBehaviour
 
         // The layout is rebuilt one frame later, after the label text set above has taken its
         // size.
-        StartCoroutine(fun());
+        StartCoroutine(RebuildLayoutNextFrame());
     }
 
-    IEnumerator fun()
+    IEnumerator RebuildLayoutNextFrame()
     {
         yield return null;
         GetComponent<HorizontalLayoutGroup>().SetLayoutHorizontal();
