@@ -474,7 +474,7 @@ public class ProductPanelData
 
             if (hashtable.GetHashtable(key).ContainsKey("items"))
             {
-                InitCategory((Hashtable)hashtable.GetHashtable(key).GetHashtable("items"), identify);
+                InitCategory(hashtable.GetHashtable(key).GetHashtable("items"), identify);
             }
 
         }
