@@ -561,8 +561,8 @@ public class ProductsController : MonoBehaviour
         if (hasTwist && CurrentProduct)
         {
             //有选中物体
-            RotateBehaviour moveProductBehaviour = new RotateBehaviour();
-            moveProductBehaviour.Init(CurrentProduct, this.oldrot, CurrentProduct.rotation, (obj, oldrot, newrot) =>
+            RotateBehaviour rotateBehaviour = new RotateBehaviour();
+            rotateBehaviour.Init(CurrentProduct, this.oldrot, CurrentProduct.rotation, (obj, oldrot, newrot) =>
             {
                 //撤销的时候：还原物体到该动作执行前的旋转
                 obj.rotation = oldrot;
@@ -576,8 +576,8 @@ public class ProductsController : MonoBehaviour
         if (has2swipe && CurrentProduct)
         {
             //有选中物体
-            HighChangedBehaviour moveProductBehaviour = new HighChangedBehaviour();
-            moveProductBehaviour.Init(CurrentProduct, oldhigh, CurrentProduct.GetComponent<ProductsInfo>().productItemData.High, (obj, _oldhigh, _newhigh) =>
+            HighChangedBehaviour highChangedBehaviour = new HighChangedBehaviour();
+            highChangedBehaviour.Init(CurrentProduct, oldhigh, CurrentProduct.GetComponent<ProductsInfo>().productItemData.High, (obj, _oldhigh, _newhigh) =>
             {
                 //撤销的时候：还原到该动作执行前的高度
                 if (obj == currentProduct) highControllerSlider.SetSliderValue(_oldhigh); else SetHigh(obj, _oldhigh);
