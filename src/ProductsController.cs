@@ -913,8 +913,8 @@ public class ProductsController : MonoBehaviour
         // two-finger use, not after a drag, and not after another gesture.
         if (Input.GetMouseButtonUp(0) && !ZheDang.Instance.CheckGuiRaycastObjects() && execute && !ismove && !wasotherplaying)
         {
-            Vector2 worldPosition = SceneDataController.Instance.ScreenVectorChange((Vector2)Input.mousePosition);
-            Ray ray = Camera.main.ScreenPointToRay(worldPosition);
+            Vector2 screenPosition = SceneDataController.Instance.ScreenVectorChange((Vector2)Input.mousePosition);
+            Ray ray = Camera.main.ScreenPointToRay(screenPosition);
             RaycastHit[] hits;
             RaycastHit hit;
             hits = Physics.RaycastAll(ray, 50, objectLayer);
