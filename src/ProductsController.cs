@@ -626,14 +626,14 @@ public class ProductsController : MonoBehaviour
             // Vertical finger movement builds up in val. Each time it reaches ±1 (half a pixel of
             // delta), the slider moves one step and val resets to 0.
             val += gesture.deltaPosition.y*2;
-            int ant = highControllerSlider._Value;
+            int high = highControllerSlider._Value;
             if (val >= 1f)
-            { ant += 1; val = 0; }
+            { high += 1; val = 0; }
             else if (val <= -1f)
             {
-                ant -= 1; val = 0;
+                high -= 1; val = 0;
             }
-            highControllerSlider.SetSliderValue(ant);
+            highControllerSlider.SetSliderValue(high);
             currentProduct.GetComponent<ProductsInfo>().productItemData.High = highControllerSlider._value;
         }
     }
@@ -865,8 +865,8 @@ public class ProductsController : MonoBehaviour
                 return;
             var r = GetCirclePoint(0.5f);
             // Stored as x, z, y times 1000, offset by a random point 0.5 from the first product.
-            Vector3 ant = new Vector3((ModelPool.Instance.theFirstProduct.position.x + r.x) * 1000, (ModelPool.Instance.theFirstProduct.position.z + r.y) * 1000, ModelPool.Instance.theFirstProduct.position.y * 1000);
-            selectItem.productItemData.model_Position = ant;
+            Vector3 position = new Vector3((ModelPool.Instance.theFirstProduct.position.x + r.x) * 1000, (ModelPool.Instance.theFirstProduct.position.z + r.y) * 1000, ModelPool.Instance.theFirstProduct.position.y * 1000);
+            selectItem.productItemData.model_Position = position;
 
             ProductItemData newproductItemData = (selectItem.productItemData).Clone();
             ModelPool.Instance.CreateBlueBox(newproductItemData);
@@ -1035,9 +1035,9 @@ public class ProductsController : MonoBehaviour
                         x = wall_Lines[line_index].b;                                           //相反。。。。
                         z = CurrentProduct.position.z;
                     }
-                    var ant = new Vector3(x, CurrentProduct.position.y, z);
+                    var wallPoint = new Vector3(x, CurrentProduct.position.y, z);
 
-                    CurrentProduct.position = ant + product_BackToCenterSize * wall_Lines[line_index].Normal;  //物体碰撞到墙面后将射线作为锚点，添加高度作为物体在该位置的三维坐标
+                    CurrentProduct.position = wallPoint + product_BackToCenterSize * wall_Lines[line_index].Normal;  //物体碰撞到墙面后将射线作为锚点，添加高度作为物体在该位置的三维坐标
                     Debug.Log("product_BackToCenterSize:" + product_BackToCenterSize);
                     #region 还原被点击洞洞物体的情况
 
@@ -1199,14 +1199,14 @@ public class ProductsController : MonoBehaviour
     //复制
     public void Button_Copy()
     {
-        GameObject ant_Copy = Instantiate(CurrentProduct.gameObject);
-        int type = ant_Copy.GetComponent<ProductsInfo>().productItemData.productsType;
+        GameObject copy = Instantiate(CurrentProduct.gameObject);
+        int type = copy.GetComponent<ProductsInfo>().productItemData.productsType;
         // The copy gets a new uid from the current time and is named after it.
-        ant_Copy.GetComponent<ProductsInfo>().productItemData.uid = PacaUtils.ConvertDateTimeInt(DateTime.Now);
-        ant_Copy.name = ant_Copy.GetComponent<ProductsInfo>().productItemData.uid.ToString();
+        copy.GetComponent<ProductsInfo>().productItemData.uid = PacaUtils.ConvertDateTimeInt(DateTime.Now);
+        copy.name = copy.GetComponent<ProductsInfo>().productItemData.uid.ToString();
         CurrentProduct = null;
-        CurrentProduct = ant_Copy.transform;
-        products.Add(ant_Copy.transform);
+        CurrentProduct = copy.transform;
+        products.Add(copy.transform);
         CopyBehaviour copybehaviour = new CopyBehaviour();
         copybehaviour.Init(CurrentProduct, (obj) =>
         {
@@ -1226,16 +1226,16 @@ public class ProductsController : MonoBehaviour
     public void Button_CopyAR()
     {
 
-        GameObject ant_Copy = Instantiate(CurrentProduct.gameObject);
-        ant_Copy.GetComponent<ProductsInfo>().productItemData.uid = PacaUtils.ConvertDateTimeInt(DateTime.Now);
-        ant_Copy.name = ant_Copy.GetComponent<ProductsInfo>().productItemData.uid.ToString();
+        GameObject copy = Instantiate(CurrentProduct.gameObject);
+        copy.GetComponent<ProductsInfo>().productItemData.uid = PacaUtils.ConvertDateTimeInt(DateTime.Now);
+        copy.name = copy.GetComponent<ProductsInfo>().productItemData.uid.ToString();
         var r = GetCirclePoint(0.5f);
         // The copy is placed on a circle of radius 0.5 around the original, at the same height.
-        Vector3 ant = CurrentProduct.transform.position + new Vector3(r.x, 0, r.y);
+        Vector3 position = CurrentProduct.transform.position + new Vector3(r.x, 0, r.y);
         CurrentProduct = null;
-        ant_Copy.transform.position = ant;
-        CurrentProduct = ant_Copy.transform;
-        products.Add(ant_Copy.transform);
+        copy.transform.position = position;
+        CurrentProduct = copy.transform;
+        products.Add(copy.transform);
         CopyBehaviour copybehaviour = new CopyBehaviour();
         copybehaviour.Init(CurrentProduct, (obj) =>
         {
