@@ -1255,8 +1255,7 @@ public class ProductsController : MonoBehaviour
         float roy = (float)GetRandomValue(0, Mathf.PI * 2); //生成弧度
         float x = m_Radius * Mathf.Cos(roy);
         float z = m_Radius * Mathf.Sin(roy);
-        Vector2 ant = new Vector2(x, z);
-        return ant;
+        return new Vector2(x, z);
     }
 
     /// <summary>
@@ -1267,8 +1266,7 @@ public class ProductsController : MonoBehaviour
     /// <returns></returns>
     public double GetRandomValue(double min, double max)
     {
-        var v = random.NextDouble() * (max - min) + min; //[0,1)区间的随机数乘以（最大值-最小值）再加上最小值
-        return v;
+        return random.NextDouble() * (max - min) + min; //[0,1)区间的随机数乘以（最大值-最小值）再加上最小值
     }
     private IEnumerator MoveAndCreatProduct(Transform trans, Vector3 screenpointer, LayerMask layer)
     {
