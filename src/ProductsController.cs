@@ -1252,9 +1252,9 @@ public class ProductsController : MonoBehaviour
     //生成半径m_Radius的圆上的随机点
     public Vector2 GetCirclePoint(float m_Radius)
     {
-        float roy = (float)GetRandomValue(0, Mathf.PI * 2); //生成弧度
-        float x = m_Radius * Mathf.Cos(roy);
-        float z = m_Radius * Mathf.Sin(roy);
+        float radian = (float)GetRandomValue(0, Mathf.PI * 2); //生成弧度
+        float x = m_Radius * Mathf.Cos(radian);
+        float z = m_Radius * Mathf.Sin(radian);
         return new Vector2(x, z);
     }
 
