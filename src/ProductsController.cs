@@ -1334,9 +1334,9 @@ public class ProductsController : MonoBehaviour
     //替换
     public void Button_Replace()
     {
-        string bleTmp = ProductCategoryManager.Instance.BelongTowhich(CurrentProduct.GetComponent<ProductsInfo>().productItemData.third_classify);
-        ProductCategoryManager.Instance.Module = bleTmp;
-        ProductPanelData.Instance.Module = bleTmp;
+        string module = ProductCategoryManager.Instance.BelongTowhich(CurrentProduct.GetComponent<ProductsInfo>().productItemData.third_classify);
+        ProductCategoryManager.Instance.Module = module;
+        ProductPanelData.Instance.Module = module;
         string cate = CurrentProduct.GetComponent<ProductsInfo>().productItemData.Category;
         string zone = CurrentProduct.GetComponent<ProductsInfo>().productItemData.classify;
         string search = string.Empty;
@@ -1377,7 +1377,7 @@ public class ProductsController : MonoBehaviour
             PanelManager.Instance.productPanel.GetComponent<RectTransform>().SetAsLastSibling();                        //以当前位置和大小初始化
             PanelManager.Instance.productPanel.GetComponent<RectTransform>().offsetMax = Vector3.zero;
             PanelManager.Instance.productPanel.GetComponent<RectTransform>().offsetMin = Vector3.zero;
-            ProductPanelData.Instance.SomeValueChange(true, bleTmp, true, brand, true, function, true, search, false, string.Empty);
+            ProductPanelData.Instance.SomeValueChange(true, module, true, brand, true, function, true, search, false, string.Empty);
         }
 
     }
@@ -1423,10 +1423,10 @@ public class ProductsController : MonoBehaviour
         {
             panal_ProductIntroduce.transform.GetChild(1).GetChild(3).Find("Panel").gameObject.SetActive(true);
             relatedGoods = RecommendOnButtonClick();
-            IntroduceScroll goodses = panal_ProductIntroduce.GetComponentInChildren<IntroduceScroll>();
-            goodses.followtrans = relatedGoods.transform;
-            relatedGoods.scrollUp.onClick.AddListener(goodses.PlayAnim1); //绑定rg的方法
-            goodses.enabled = true;
+            IntroduceScroll introduceScroll = panal_ProductIntroduce.GetComponentInChildren<IntroduceScroll>();
+            introduceScroll.followtrans = relatedGoods.transform;
+            relatedGoods.scrollUp.onClick.AddListener(introduceScroll.PlayAnim1); //绑定rg的方法
+            introduceScroll.enabled = true;
         }
         else
         {
