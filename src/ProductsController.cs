@@ -127,7 +127,7 @@ public class ProductsController : MonoBehaviour
                     Button_Showbuttons.gameObject.SetActive(false);
                     EventSystem.current.GetComponent<ClickToCancel>().menu_show = true;
                 }
-                oop = CurrentProduct.position;
+                lastInRangePosition = CurrentProduct.position;
             }
             else                              //选中物体后如果放置在不能放置的地方，个性化面板就隐藏
             {
@@ -1044,7 +1044,7 @@ public class ProductsController : MonoBehaviour
                     int checkIndex;
                     // After snapping, the footprint may still cross another wall, for example in a
                     // corner. The whole step is then undone, and firstComein makes the next
-                    // adsorbed step start from oop.
+                    // adsorbed step start from lastInRangePosition.
                     if (OutOfRange(out checkIndex))
                     {
                         Debug.Log("huifu");
@@ -1060,15 +1060,15 @@ public class ProductsController : MonoBehaviour
                     #endregion
 
                 }
-                oop = CurrentProduct.position;
+                lastInRangePosition = CurrentProduct.position;
             }
             else
             {
-                // oop is the last position that was in range. Restoring it once keeps the first
+                // Restoring lastInRangePosition once keeps the first
                 // sliding step from starting at a reverted or overlapping spot.
                 if (firstComein)
                 {
-                    CurrentProduct.position = oop;
+                    CurrentProduct.position = lastInRangePosition;
                     firstComein = false;
                 }
                 // A dot below 0.1 means the move runs along the snapped wall or into it. The move
@@ -1558,7 +1558,7 @@ public class ProductsController : MonoBehaviour
     private int chooseCount;
     private int chooseLenth;
     private Vector3 downPosition;
-    private Vector3 oop;
+    private Vector3 lastInRangePosition;
     private Vector3 old_Position;
     private Quaternion old_Rotatin;
     private Vector3 v = new Vector3(1f, 0f, -2f);
