@@ -1119,13 +1119,13 @@ public class ProductsController : MonoBehaviour
         {
             for (int j = 0; j < wall_Lines.Count; j++)
             {
-                Vector3 pp = CurrentProduct.TransformPoint(product_points[i]);       //测试用点
-                Vector3 antPoint_pp = pp - wall_Lines[j].anyPointer;                      //计算测试点位置向量
+                Vector3 corner = CurrentProduct.TransformPoint(product_points[i]);       //测试用点
+                Vector3 wallToCorner = corner - wall_Lines[j].anyPointer;                      //计算测试点位置向量
                 Vector3 normal = wall_Lines[j].Normal;                               //计算测试墙垂线
                 // A corner is past a wall when it lies on the negative side of that wall's
                 // infinite line. The first corner/wall pair found wins: corners outer, walls
                 // inner. line_index then names that wall.
-                if (Vector3.Dot(normal, antPoint_pp) < 0)                               //判定哪个墙壁发生碰撞
+                if (Vector3.Dot(normal, wallToCorner) < 0)                               //判定哪个墙壁发生碰撞
                 {
                     line_index = j;                                                   //返回碰撞的被墙壁位置
                     return true;
@@ -1145,17 +1145,17 @@ public class ProductsController : MonoBehaviour
     {
         for (int i = 0; i < product_points.Count; i++)
         {
-            Vector3 pp = CurrentProduct.TransformPoint(product_points[i]);           //三维空间下当前位置
+            Vector3 corner = CurrentProduct.TransformPoint(product_points[i]);           //三维空间下当前位置
             float high = SceneDataController.Instance.high;
             float pointer_y = SceneDataController.Instance.pointers[0].y;
             // Height limits are the floor at pointers[0].y and the ceiling high above it. Any
             // single corner outside either limit counts.
-            if (pp.y > high + pointer_y)
+            if (corner.y > high + pointer_y)
             {
                 upOrdown = 1;
                 return true;
             }
-            if (pp.y < pointer_y)
+            if (corner.y < pointer_y)
             {
                 upOrdown = 0;
                 return true;
