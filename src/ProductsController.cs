@@ -949,14 +949,14 @@ public class ProductsController : MonoBehaviour
                         CurrentProduct = null;
                         CurrentProduct = newProduct.transform;
                         SelectBehaviour selectBehaviour = new SelectBehaviour();
-                        selectBehaviour.Init(oldProduct, CurrentProduct, (Transform oldProduct2, Transform newProduct2) =>
+                        selectBehaviour.Init(oldProduct, CurrentProduct, (Transform oldSelection, Transform newSelection) =>
                         {
                             CurrentProduct = null;
-                            CurrentProduct = oldProduct2;
-                        }, (Transform oldProduct2, Transform newProduct2) =>
+                            CurrentProduct = oldSelection;
+                        }, (Transform oldSelection, Transform newSelection) =>
                         {
                             CurrentProduct = null;
-                            CurrentProduct = newProduct2;
+                            CurrentProduct = newSelection;
                         });
                     }
                 }
