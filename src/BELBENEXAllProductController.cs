@@ -113,15 +113,15 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 	/// </summary>
 	private void CreateProduct(LayerMask layer) {
 		if (FreeLookController.Instance.isFreeLook) {
-			var identity = Quaternion.identity;
-			Vector3 p = Vector3.zero;
+			var rotation = Quaternion.identity;
+			Vector3 point = Vector3.zero;
 			if (layer == layerMask_Wall) {
-				identity = Quaternion.FromToRotation(Vector3.forward, FreeLookController.Instance.wallnormal);
-				p = FreeLookController.Instance.wallCenter;
+				rotation = Quaternion.FromToRotation(Vector3.forward, FreeLookController.Instance.wallnormal);
+				point = FreeLookController.Instance.wallCenter;
 			}
 			else if (layer == layerMask_Ground) {
-				identity = Quaternion.FromToRotation(Vector3.up, Vector3.up);
-				p = FreeLookController.Instance.center;
+				rotation = Quaternion.FromToRotation(Vector3.up, Vector3.up);
+				point = FreeLookController.Instance.center;
 			}
 			else {
 
@@ -129,16 +129,16 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 
 			// World units become millimetres with Y and Z swapped: world (1, 0.5, 2) is stored as
 			// (1000, 2000, 500).
-			productItemData.model_Position.x = p.x * 1000;
-			productItemData.model_Position.y = p.z * 1000;
-			productItemData.model_Position.z = p.y * 1000;
+			productItemData.model_Position.x = point.x * 1000;
+			productItemData.model_Position.y = point.z * 1000;
+			productItemData.model_Position.z = point.y * 1000;
 			// Ceiling items take the ground point and are raised by their scaled height.
 			if (productItemData.productsType == 2) {
-				productItemData.model_Position.z = p.y * 1000 +
+				productItemData.model_Position.z = point.y * 1000 +
 					productItemData.Size.z * SceneDataController.Instance.scale;
 			}
 			productItemData.sourceIndex = 1;
-			Transform currentTransform = null;
+			Transform replacedProduct = null;
 			if (ProductsController.Instance.CurrentProduct != null) {
 				// Same-type replacement keeps the old product's position, rotation and High, so
 				// the new model takes its place exactly.
@@ -146,31 +146,31 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 					productItemData.model_Position.x = ProductsController.Instance.CurrentProduct.position.x * 1000;
 					productItemData.model_Position.y = ProductsController.Instance.CurrentProduct.position.z * 1000;
 					productItemData.model_Position.z = ProductsController.Instance.CurrentProduct.position.y * 1000;
-					identity = ProductsController.Instance.CurrentProduct.rotation;
+					rotation = ProductsController.Instance.CurrentProduct.rotation;
 					productItemData.High = ProductsController.Instance.CurrentProduct.GetComponent<ProductsInfo>().productItemData.High;
 				}
 				// The old product is hidden and removed from the list, not destroyed, so undo can
 				// restore it.
 				ProductsController.Instance.products.Remove(ProductsController.Instance.CurrentProduct);
-				currentTransform = ProductsController.Instance.CurrentProduct;
+				replacedProduct = ProductsController.Instance.CurrentProduct;
 				ProductsController.Instance.CurrentProduct.gameObject.SetActive(false);
 				ProductsController.Instance.CurrentProduct = null;
 			}
 			else {
 				if (productItemData.productsType == 0) {//当资产为地面物时，采用背对相机旋转的方法让资产前方背对相机
-					Vector3 vector = p - Camera.main.transform.position;
+					Vector3 vector = point - Camera.main.transform.position;
 					Vector3 from = new Vector3(0, 0, 1);
-					Vector3 to = identity * from;
+					Vector3 to = rotation * from;
 					// Turns the forward axis toward the camera-to-point direction flattened on XZ,
 					// so the front faces away from the camera.
-					identity *= Quaternion.FromToRotation(to, new Vector3(vector.x, 0, vector.z));
+					rotation *= Quaternion.FromToRotation(to, new Vector3(vector.x, 0, vector.z));
 				}
 			}
 			// Angles use the same axis swap as position, with Y and Z negated; the wall-fallback
 			// Euler in the raycast branch applies this in reverse.
-			productItemData.model_angle.x = identity.eulerAngles.x;
-			productItemData.model_angle.y = identity.eulerAngles.z * -1;
-			productItemData.model_angle.z = identity.eulerAngles.y * -1;
+			productItemData.model_angle.x = rotation.eulerAngles.x;
+			productItemData.model_angle.y = rotation.eulerAngles.z * -1;
+			productItemData.model_angle.z = rotation.eulerAngles.y * -1;
 
 			// Adds a new handler on every placement while firstTime stays set, so each will run
 			// when the tip closes.
@@ -183,13 +183,13 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 				});
 			}
 
-			var transform = ModelPool.Instance.CreateBlueBox(productItemData);
+			var placedProduct = ModelPool.Instance.CreateBlueBox(productItemData);
 
-			if (currentTransform) {
+			if (replacedProduct) {
 				var replaceBehaviour = new ReplaceBehaviour();
 				// First callback undoes the replacement, second redoes it; both clear the
 				// selection and keep the products list matching the active objects.
-				replaceBehaviour.Init(currentTransform, transform, (oldProduct, newProduct) => {
+				replaceBehaviour.Init(replacedProduct, placedProduct, (oldProduct, newProduct) => {
 					ProductsController.Instance.CurrentProduct = null;
 					oldProduct.gameObject.SetActive(true);
 					newProduct.gameObject.SetActive(false);
@@ -205,7 +205,7 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 			}
 			else {
 				var createNewProductBehaviour = new CreateNewProductBehaviour();
-				createNewProductBehaviour.Init(transform, (obj) => {
+				createNewProductBehaviour.Init(placedProduct, (obj) => {
 					ProductsController.Instance.CurrentProduct = null;
 					obj.gameObject.SetActive(false);
 					ProductsController.Instance.products.Remove(obj);
@@ -221,17 +221,17 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 			Ray ray = Camera.main.ScreenPointToRay(screen);
 			RaycastHit hit;
 			if (Physics.Raycast(ray, out hit, 100, layer)) {
-				Quaternion identity;
+				Quaternion rotation;
 				if (layer == layerMask_Wall) {
 					// Negated normal makes the product's forward face into the wall.
-					identity = Quaternion.FromToRotation(Vector3.forward, hit.normal * -1);
-					Debug.Log(identity.eulerAngles);
+					rotation = Quaternion.FromToRotation(Vector3.forward, hit.normal * -1);
+					Debug.Log(rotation.eulerAngles);
 				}
 				else if (layer == layerMask_Ground) {
-					identity = Quaternion.FromToRotation(Vector3.up, hit.normal);
+					rotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
 				}
 				else {
-					identity = Quaternion.Euler(new Vector3(productItemData.model_angle.x, productItemData.model_angle.z * -1, productItemData.model_angle.y * -1));
+					rotation = Quaternion.Euler(new Vector3(productItemData.model_angle.x, productItemData.model_angle.z * -1, productItemData.model_angle.y * -1));
 				}
 				productItemData.model_Position.x = hit.point.x * 1000;
 				productItemData.model_Position.y = hit.point.z * 1000;
@@ -241,17 +241,17 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 						productItemData.Size.z * SceneDataController.Instance.scale;
 				}
 				productItemData.sourceIndex = 1;
-				Transform currentTransform = null;
+				Transform replacedProduct = null;
 				if (ProductsController.Instance.CurrentProduct != null) {
 					if (ProductsController.Instance.CurrentProduct.GetComponent<ProductsInfo>().productItemData.productsType == productItemData.productsType) {
 						productItemData.model_Position.x = ProductsController.Instance.CurrentProduct.position.x * 1000;
 						productItemData.model_Position.y = ProductsController.Instance.CurrentProduct.position.z * 1000;
 						productItemData.model_Position.z = ProductsController.Instance.CurrentProduct.position.y * 1000;
-						identity = ProductsController.Instance.CurrentProduct.rotation;
+						rotation = ProductsController.Instance.CurrentProduct.rotation;
 						productItemData.High = ProductsController.Instance.CurrentProduct.GetComponent<ProductsInfo>().productItemData.High;
 					}
 					ProductsController.Instance.products.Remove(ProductsController.Instance.CurrentProduct);
-					currentTransform = ProductsController.Instance.CurrentProduct;
+					replacedProduct = ProductsController.Instance.CurrentProduct;
 					ProductsController.Instance.CurrentProduct.gameObject.SetActive(false);
 					ProductsController.Instance.CurrentProduct = null;
 				}
@@ -259,13 +259,13 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 					if (productItemData.productsType == 0) {//当资产为地面物时，采用背对相机旋转的方法让资产前方背对相机
 						Vector3 vector = hit.point - Camera.main.transform.position;
 						Vector3 from = new Vector3(0, 0, 1);
-						Vector3 to = identity * from;
-						identity *= Quaternion.FromToRotation(to, new Vector3(vector.x, 0, vector.z));
+						Vector3 to = rotation * from;
+						rotation *= Quaternion.FromToRotation(to, new Vector3(vector.x, 0, vector.z));
 					}
 				}
-				productItemData.model_angle.x = identity.eulerAngles.x;
-				productItemData.model_angle.y = identity.eulerAngles.z * -1;
-				productItemData.model_angle.z = identity.eulerAngles.y * -1;
+				productItemData.model_angle.x = rotation.eulerAngles.x;
+				productItemData.model_angle.y = rotation.eulerAngles.z * -1;
+				productItemData.model_angle.z = rotation.eulerAngles.y * -1;
 				if (ModelPool.Instance.firstTime) {
 					EventManager.Instance.RegisterEvent(EventKey.OnFirstTipClose, (obj) =>
 					{
@@ -275,11 +275,11 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 					});
 				}
 
-				var transform = ModelPool.Instance.CreateBlueBox(productItemData);
+				var placedProduct = ModelPool.Instance.CreateBlueBox(productItemData);
 
-				if (currentTransform) {
+				if (replacedProduct) {
 					var replaceBehaviour = new ReplaceBehaviour();
-					replaceBehaviour.Init(currentTransform, transform,(oldProduct, newProduct) => {
+					replaceBehaviour.Init(replacedProduct, placedProduct,(oldProduct, newProduct) => {
 						ProductsController.Instance.CurrentProduct = null;
 						oldProduct.gameObject.SetActive(true);
 						newProduct.gameObject.SetActive(false);
@@ -295,7 +295,7 @@ public partial class BELBENEXAllProductController : MonoBehaviour {
 				}
 				else {
 					var createNewProductBehaviour = new CreateNewProductBehaviour();
-					createNewProductBehaviour.Init(transform, (obj) => {
+					createNewProductBehaviour.Init(placedProduct, (obj) => {
 						ProductsController.Instance.CurrentProduct = null;
 						obj.gameObject.SetActive(false);
 						ProductsController.Instance.products.Remove(obj);
