@@ -179,8 +179,8 @@ public class ProductsInfo : MonoBehaviour
     /// </summary>
     IEnumerator GetProductImage(string path)
     {
-        string path01 = DataManager.Instance.GetTheHttp(path, new Vector2(766, 550));
-        WWW www = new WWW(path01);
+        string url = DataManager.Instance.GetTheHttp(path, new Vector2(766, 550));
+        WWW www = new WWW(url);
         while (!www.isDone)
             yield return null;
         sprite_Product = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
@@ -192,8 +192,8 @@ public class ProductsInfo : MonoBehaviour
     /// </summary>
     IEnumerator GetLogoImage(string path)
     {
-        string path01 = DataManager.Instance.GetTheHttp(path, new Vector2(225, 80));
-        WWW www = new WWW(path01);
+        string url = DataManager.Instance.GetTheHttp(path, new Vector2(225, 80));
+        WWW www = new WWW(url);
         while (!www.isDone)
             yield return null;
         sprite_Logo = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
