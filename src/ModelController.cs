@@ -36,7 +36,7 @@ public partial class ModelController : MonoBehaviour
 	/// <summary>
 	/// 物体是否出于被操作中
 	/// </summary>
-	bool b;
+	bool operating;
 	/// <summary>
 	/// 地面高度
 	/// </summary>
@@ -234,7 +234,7 @@ public partial class ModelController : MonoBehaviour
 							// ProductsController's own handling stops while a handle is dragged
 							// and is restored on release.
 							productsController.execute = false;
-							b = true;
+							operating = true;
 							pointerDown = true;
 							// The other handle is hidden during the drag. On release it is shown
 							// again and moved to the target's new pose.
@@ -255,7 +255,7 @@ public partial class ModelController : MonoBehaviour
 					pointerDown = false;
 					//恢复可操作
 					productsController.execute = true;
-					b = false;
+					operating = false;
 					if (controllerType == ControllerType.Rotate)
 					{
 						// The ring spun along with the product during the drag and returns to zero
@@ -276,7 +276,7 @@ public partial class ModelController : MonoBehaviour
 		}
 
 		//操作物体
-		if (b)
+		if (operating)
 		{
 			if (controllerType == ControllerType.Move)
 			{
