@@ -361,7 +361,7 @@ public partial class ModelController : MonoBehaviour
 			{
 				float scale = SceneDataController.Instance.scale;
 				transform.root.position = target.position + new Vector3(0, target.GetComponent<BoxCollider>().size.y * scale, 0);
-				Vector3 dir_ccc = target.position - Camera.main.transform.position;
+				Vector3 cameraToTarget = target.position - Camera.main.transform.position;
 			}
 			else if (target.GetComponent<ProductsInfo>().productItemData.productsType == 1)//竖直
 			{
@@ -395,14 +395,14 @@ public partial class ModelController : MonoBehaviour
 			if (target.GetComponent<ProductsInfo>().productItemData.productsType == 0)//贴图
 			{
 				transform.root.position = target.position;
-				Vector3 dir_ccc = target.position - Camera.main.transform.position;
+				Vector3 cameraToTarget = target.position - Camera.main.transform.position;
 				// The rig faces the camera horizontally, ignoring any height difference.
-				transform.root.forward = new Vector3(dir_ccc.x, 0, dir_ccc.z) * -1;
+				transform.root.forward = new Vector3(cameraToTarget.x, 0, cameraToTarget.z) * -1;
 			}
 			else if (target.GetComponent<ProductsInfo>().productItemData.productsType == 1)//竖直
 			{
 				transform.root.position = target.position;
-				Vector3 dir_ccc = target.position - Camera.main.transform.position;
+				Vector3 cameraToTarget = target.position - Camera.main.transform.position;
 				// For type 1 the rig's up axis follows the product's forward.
 				transform.root.up = target.forward;
 			}
@@ -411,8 +411,8 @@ public partial class ModelController : MonoBehaviour
 				// Size is in thousandths of a unit: Size.z 800 at scale 1 puts the rig 0.8 below
 				// the target.
 				transform.root.position = target.position - new Vector3(0, target.GetComponent<ProductsInfo>().productItemData.Size.z * scale / 1000, 0);
-				Vector3 dir_ccc = target.position - Camera.main.transform.position;
-				transform.root.forward = new Vector3(dir_ccc.x, 0, dir_ccc.z) * -1;
+				Vector3 cameraToTarget = target.position - Camera.main.transform.position;
+				transform.root.forward = new Vector3(cameraToTarget.x, 0, cameraToTarget.z) * -1;
 			}
 		}
 	}
