@@ -14,8 +14,8 @@ public class HighChangedBehaviour : RevocationBehaviour
     /// Heights are stored as ints, matching the integer slider values reported by
     /// SliderChangedBase.
     /// </summary>
-    public int oldPosition;
-    public int newPosition;
+    public int oldHigh;
+    public int newHigh;
 
     Action<Transform, int, int> recover_action;
     public void Addrecover_action(Action<Transform, int, int> _recover_action)
@@ -37,7 +37,7 @@ public class HighChangedBehaviour : RevocationBehaviour
         {
             // Both callbacks receive old and new values in the same order; the callback chooses
             // which one to apply.
-            recover_action(product, oldPosition, newPosition);
+            recover_action(product, oldHigh, newHigh);
         }
     }
 
@@ -46,18 +46,18 @@ public class HighChangedBehaviour : RevocationBehaviour
         base.ExecuteRevocation();
         if (revocation_action != null)
         {
-            revocation_action(product, oldPosition, newPosition);
+            revocation_action(product, oldHigh, newHigh);
         }
     }
 
 
     #region Init
-    public void Init(Transform _Product, int _oldPosition, int _newPosition, Action<Transform, int, int> _revocation_action, Action<Transform, int, int> _recover_action)
+    public void Init(Transform _Product, int _oldHigh, int _newHigh, Action<Transform, int, int> _revocation_action, Action<Transform, int, int> _recover_action)
     {
         description = "调整高度操作";
         product = _Product;
-        oldPosition = _oldPosition;
-        newPosition = _newPosition;
+        oldHigh = _oldHigh;
+        newHigh = _newHigh;
         this.revocation_action = _revocation_action;
         this.recover_action = _recover_action;
 
