@@ -46,10 +46,10 @@ public class CancelSelectBehaviour : RevocationBehaviour
     }
 
     #region Init
-    public void Init(Transform _copyProduct, Action<Transform> _revocation_action, Action<Transform> _recover_action)
+    public void Init(Transform _selectedProduct, Action<Transform> _revocation_action, Action<Transform> _recover_action)
     {
         description = "取消选中操作";
-        selectedProduct = _copyProduct;
+        selectedProduct = _selectedProduct;
         this.revocation_action = _revocation_action;
         this.recover_action = _recover_action;
 
