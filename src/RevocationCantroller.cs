@@ -46,15 +46,15 @@ public class RevocationCantroller : MonoBehaviour
         }
     }
 
-    private void RevocationCantroller_recover_action(int obj)
+    private void RevocationCantroller_recover_action(int count)
     {
         // Buttons are enabled only while their stack is non-empty.
-        recoverButton.interactable = obj > 0;
+        recoverButton.interactable = count > 0;
     }
 
-    private void RevocationCantroller_revocation_action(int obj)
+    private void RevocationCantroller_revocation_action(int count)
     {
-        revocationButton.interactable = obj > 0;
+        revocationButton.interactable = count > 0;
     }
 
     #region 功能API
