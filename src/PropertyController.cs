@@ -277,22 +277,22 @@ public class PropertyController : MonoBehaviour {
     /// <summary>
     /// toggle值发生变化，判断是否属性是否统一缩放
     /// </summary>
-    /// <param name="arg0"></param>
-    void OnToggleValueChange(bool arg0)
+    /// <param name="isOn"></param>
+    void OnToggleValueChange(bool isOn)
     {
         // Uniform scale and per-axis sliders are never shown together.
-        Panel_Scale.SetActive(!arg0);
-        Panel_Length.SetActive(arg0);
-        Panel_Width.SetActive(arg0);
-        Panel_Heigth.SetActive(arg0);
+        Panel_Scale.SetActive(!isOn);
+        Panel_Length.SetActive(isOn);
+        Panel_Width.SetActive(isOn);
+        Panel_Heigth.SetActive(isOn);
 
-        ToggleImage.sprite = arg0 ? Resources.Load<Sprite>("Sprites/2.8/等比缩放-开") : Resources.Load<Sprite>("Sprites/2.8/等比缩放-关");
+        ToggleImage.sprite = isOn ? Resources.Load<Sprite>("Sprites/2.8/等比缩放-开") : Resources.Load<Sprite>("Sprites/2.8/等比缩放-关");
 
         //#666666
         Color color;
         ColorUtility.TryParseHtmlString("#666666", out color);
-        ToggleImage.color = arg0 ? Color.white : color;
-        ToggleText.color = arg0 ? Color.white : color; 
+        ToggleImage.color = isOn ? Color.white : color;
+        ToggleText.color = isOn ? Color.white : color; 
     }
 
     /// <summary>
