@@ -171,15 +171,15 @@ public class HighControllerSlider : MonoBehaviour
     {
         if (down)
         {
-            int s = (int)slider.value;
+            int value = (int)slider.value;
 
-            if (s > slider.maxValue - edgeMargin && slider.maxValue != maxValue)
+            if (value > slider.maxValue - edgeMargin && slider.maxValue != maxValue)
             {
                 slider.maxValue++;
                 slider.minValue++;
                 slider.value++;
             }
-            else if (s < slider.minValue + edgeMargin && slider.minValue != minValue)
+            else if (value < slider.minValue + edgeMargin && slider.minValue != minValue)
             {
                 slider.maxValue--;
                 slider.minValue--;
