@@ -127,7 +127,7 @@ public class ProductsController : MonoBehaviour
                     Button_Showbuttons.gameObject.SetActive(false);
                     EventSystem.current.GetComponent<ClickToCancel>().menu_show = true;
                 }
-                oop = CurrentProduct.position;
+                lastInRangePosition = CurrentProduct.position;
             }
             else                              //选中物体后如果放置在不能放置的地方，个性化面板就隐藏
             {
@@ -561,8 +561,8 @@ public class ProductsController : MonoBehaviour
         if (hasTwist && CurrentProduct)
         {
             //有选中物体
-            RotateBehaviour moveProductBehaviour = new RotateBehaviour();
-            moveProductBehaviour.Init(CurrentProduct, this.oldrot, CurrentProduct.rotation, (obj, oldrot, newrot) =>
+            RotateBehaviour rotateBehaviour = new RotateBehaviour();
+            rotateBehaviour.Init(CurrentProduct, this.oldrot, CurrentProduct.rotation, (obj, oldrot, newrot) =>
             {
                 //撤销的时候：还原物体到该动作执行前的旋转
                 obj.rotation = oldrot;
@@ -576,8 +576,8 @@ public class ProductsController : MonoBehaviour
         if (has2swipe && CurrentProduct)
         {
             //有选中物体
-            HighChangedBehaviour moveProductBehaviour = new HighChangedBehaviour();
-            moveProductBehaviour.Init(CurrentProduct, oldhigh, CurrentProduct.GetComponent<ProductsInfo>().productItemData.High, (obj, _oldhigh, _newhigh) =>
+            HighChangedBehaviour highChangedBehaviour = new HighChangedBehaviour();
+            highChangedBehaviour.Init(CurrentProduct, oldhigh, CurrentProduct.GetComponent<ProductsInfo>().productItemData.High, (obj, _oldhigh, _newhigh) =>
             {
                 //撤销的时候：还原到该动作执行前的高度
                 if (obj == currentProduct) highControllerSlider.SetSliderValue(_oldhigh); else SetHigh(obj, _oldhigh);
@@ -626,14 +626,14 @@ public class ProductsController : MonoBehaviour
             // Vertical finger movement builds up in val. Each time it reaches ±1 (half a pixel of
             // delta), the slider moves one step and val resets to 0.
             val += gesture.deltaPosition.y*2;
-            int ant = highControllerSlider._Value;
+            int high = highControllerSlider._Value;
             if (val >= 1f)
-            { ant += 1; val = 0; }
+            { high += 1; val = 0; }
             else if (val <= -1f)
             {
-                ant -= 1; val = 0;
+                high -= 1; val = 0;
             }
-            highControllerSlider.SetSliderValue(ant);
+            highControllerSlider.SetSliderValue(high);
             currentProduct.GetComponent<ProductsInfo>().productItemData.High = highControllerSlider._value;
         }
     }
@@ -865,8 +865,8 @@ public class ProductsController : MonoBehaviour
                 return;
             var r = GetCirclePoint(0.5f);
             // Stored as x, z, y times 1000, offset by a random point 0.5 from the first product.
-            Vector3 ant = new Vector3((ModelPool.Instance.theFirstProduct.position.x + r.x) * 1000, (ModelPool.Instance.theFirstProduct.position.z + r.y) * 1000, ModelPool.Instance.theFirstProduct.position.y * 1000);
-            selectItem.productItemData.model_Position = ant;
+            Vector3 position = new Vector3((ModelPool.Instance.theFirstProduct.position.x + r.x) * 1000, (ModelPool.Instance.theFirstProduct.position.z + r.y) * 1000, ModelPool.Instance.theFirstProduct.position.y * 1000);
+            selectItem.productItemData.model_Position = position;
 
             ProductItemData newproductItemData = (selectItem.productItemData).Clone();
             ModelPool.Instance.CreateBlueBox(newproductItemData);
@@ -913,8 +913,8 @@ public class ProductsController : MonoBehaviour
         // two-finger use, not after a drag, and not after another gesture.
         if (Input.GetMouseButtonUp(0) && !ZheDang.Instance.CheckGuiRaycastObjects() && execute && !ismove && !wasotherplaying)
         {
-            Vector2 worldPosition = SceneDataController.Instance.ScreenVectorChange((Vector2)Input.mousePosition);
-            Ray ray = Camera.main.ScreenPointToRay(worldPosition);
+            Vector2 screenPosition = SceneDataController.Instance.ScreenVectorChange((Vector2)Input.mousePosition);
+            Ray ray = Camera.main.ScreenPointToRay(screenPosition);
             RaycastHit[] hits;
             RaycastHit hit;
             hits = Physics.RaycastAll(ray, 50, objectLayer);
@@ -949,14 +949,14 @@ public class ProductsController : MonoBehaviour
                         CurrentProduct = null;
                         CurrentProduct = newProduct.transform;
                         SelectBehaviour selectBehaviour = new SelectBehaviour();
-                        selectBehaviour.Init(oldProduct, CurrentProduct, (Transform oldProduct2, Transform newProduct2) =>
+                        selectBehaviour.Init(oldProduct, CurrentProduct, (Transform oldSelection, Transform newSelection) =>
                         {
                             CurrentProduct = null;
-                            CurrentProduct = oldProduct2;
-                        }, (Transform oldProduct2, Transform newProduct2) =>
+                            CurrentProduct = oldSelection;
+                        }, (Transform oldSelection, Transform newSelection) =>
                         {
                             CurrentProduct = null;
-                            CurrentProduct = newProduct2;
+                            CurrentProduct = newSelection;
                         });
                     }
                 }
@@ -1035,16 +1035,16 @@ public class ProductsController : MonoBehaviour
                         x = wall_Lines[line_index].b;                                           //相反。。。。
                         z = CurrentProduct.position.z;
                     }
-                    var ant = new Vector3(x, CurrentProduct.position.y, z);
+                    var wallPoint = new Vector3(x, CurrentProduct.position.y, z);
 
-                    CurrentProduct.position = ant + product_BackToCenterSize * wall_Lines[line_index].Normal;  //物体碰撞到墙面后将射线作为锚点，添加高度作为物体在该位置的三维坐标
+                    CurrentProduct.position = wallPoint + product_BackToCenterSize * wall_Lines[line_index].Normal;  //物体碰撞到墙面后将射线作为锚点，添加高度作为物体在该位置的三维坐标
                     Debug.Log("product_BackToCenterSize:" + product_BackToCenterSize);
                     #region 还原被点击洞洞物体的情况
 
                     int checkIndex;
                     // After snapping, the footprint may still cross another wall, for example in a
                     // corner. The whole step is then undone, and firstComein makes the next
-                    // adsorbed step start from oop.
+                    // adsorbed step start from lastInRangePosition.
                     if (OutOfRange(out checkIndex))
                     {
                         Debug.Log("huifu");
@@ -1060,15 +1060,15 @@ public class ProductsController : MonoBehaviour
                     #endregion
 
                 }
-                oop = CurrentProduct.position;
+                lastInRangePosition = CurrentProduct.position;
             }
             else
             {
-                // oop is the last position that was in range. Restoring it once keeps the first
+                // Restoring lastInRangePosition once keeps the first
                 // sliding step from starting at a reverted or overlapping spot.
                 if (firstComein)
                 {
-                    CurrentProduct.position = oop;
+                    CurrentProduct.position = lastInRangePosition;
                     firstComein = false;
                 }
                 // A dot below 0.1 means the move runs along the snapped wall or into it. The move
@@ -1119,13 +1119,13 @@ public class ProductsController : MonoBehaviour
         {
             for (int j = 0; j < wall_Lines.Count; j++)
             {
-                Vector3 pp = CurrentProduct.TransformPoint(product_points[i]);       //测试用点
-                Vector3 antPoint_pp = pp - wall_Lines[j].anyPointer;                      //计算测试点位置向量
+                Vector3 corner = CurrentProduct.TransformPoint(product_points[i]);       //测试用点
+                Vector3 wallToCorner = corner - wall_Lines[j].anyPointer;                      //计算测试点位置向量
                 Vector3 normal = wall_Lines[j].Normal;                               //计算测试墙垂线
                 // A corner is past a wall when it lies on the negative side of that wall's
                 // infinite line. The first corner/wall pair found wins: corners outer, walls
                 // inner. line_index then names that wall.
-                if (Vector3.Dot(normal, antPoint_pp) < 0)                               //判定哪个墙壁发生碰撞
+                if (Vector3.Dot(normal, wallToCorner) < 0)                               //判定哪个墙壁发生碰撞
                 {
                     line_index = j;                                                   //返回碰撞的被墙壁位置
                     return true;
@@ -1145,17 +1145,17 @@ public class ProductsController : MonoBehaviour
     {
         for (int i = 0; i < product_points.Count; i++)
         {
-            Vector3 pp = CurrentProduct.TransformPoint(product_points[i]);           //三维空间下当前位置
+            Vector3 corner = CurrentProduct.TransformPoint(product_points[i]);           //三维空间下当前位置
             float high = SceneDataController.Instance.high;
             float pointer_y = SceneDataController.Instance.pointers[0].y;
             // Height limits are the floor at pointers[0].y and the ceiling high above it. Any
             // single corner outside either limit counts.
-            if (pp.y > high + pointer_y)
+            if (corner.y > high + pointer_y)
             {
                 upOrdown = 1;
                 return true;
             }
-            if (pp.y < pointer_y)
+            if (corner.y < pointer_y)
             {
                 upOrdown = 0;
                 return true;
@@ -1199,14 +1199,14 @@ public class ProductsController : MonoBehaviour
     //复制
     public void Button_Copy()
     {
-        GameObject ant_Copy = Instantiate(CurrentProduct.gameObject);
-        int type = ant_Copy.GetComponent<ProductsInfo>().productItemData.productsType;
+        GameObject copy = Instantiate(CurrentProduct.gameObject);
+        int type = copy.GetComponent<ProductsInfo>().productItemData.productsType;
         // The copy gets a new uid from the current time and is named after it.
-        ant_Copy.GetComponent<ProductsInfo>().productItemData.uid = PacaUtils.ConvertDateTimeInt(DateTime.Now);
-        ant_Copy.name = ant_Copy.GetComponent<ProductsInfo>().productItemData.uid.ToString();
+        copy.GetComponent<ProductsInfo>().productItemData.uid = PacaUtils.ConvertDateTimeInt(DateTime.Now);
+        copy.name = copy.GetComponent<ProductsInfo>().productItemData.uid.ToString();
         CurrentProduct = null;
-        CurrentProduct = ant_Copy.transform;
-        products.Add(ant_Copy.transform);
+        CurrentProduct = copy.transform;
+        products.Add(copy.transform);
         CopyBehaviour copybehaviour = new CopyBehaviour();
         copybehaviour.Init(CurrentProduct, (obj) =>
         {
@@ -1226,16 +1226,16 @@ public class ProductsController : MonoBehaviour
     public void Button_CopyAR()
     {
 
-        GameObject ant_Copy = Instantiate(CurrentProduct.gameObject);
-        ant_Copy.GetComponent<ProductsInfo>().productItemData.uid = PacaUtils.ConvertDateTimeInt(DateTime.Now);
-        ant_Copy.name = ant_Copy.GetComponent<ProductsInfo>().productItemData.uid.ToString();
+        GameObject copy = Instantiate(CurrentProduct.gameObject);
+        copy.GetComponent<ProductsInfo>().productItemData.uid = PacaUtils.ConvertDateTimeInt(DateTime.Now);
+        copy.name = copy.GetComponent<ProductsInfo>().productItemData.uid.ToString();
         var r = GetCirclePoint(0.5f);
         // The copy is placed on a circle of radius 0.5 around the original, at the same height.
-        Vector3 ant = CurrentProduct.transform.position + new Vector3(r.x, 0, r.y);
+        Vector3 position = CurrentProduct.transform.position + new Vector3(r.x, 0, r.y);
         CurrentProduct = null;
-        ant_Copy.transform.position = ant;
-        CurrentProduct = ant_Copy.transform;
-        products.Add(ant_Copy.transform);
+        copy.transform.position = position;
+        CurrentProduct = copy.transform;
+        products.Add(copy.transform);
         CopyBehaviour copybehaviour = new CopyBehaviour();
         copybehaviour.Init(CurrentProduct, (obj) =>
         {
@@ -1252,11 +1252,10 @@ public class ProductsController : MonoBehaviour
     //生成半径m_Radius的圆上的随机点
     public Vector2 GetCirclePoint(float m_Radius)
     {
-        float roy = (float)GetRandomValue(0, Mathf.PI * 2); //生成弧度
-        float x = m_Radius * Mathf.Cos(roy);
-        float z = m_Radius * Mathf.Sin(roy);
-        Vector2 ant = new Vector2(x, z);
-        return ant;
+        float radian = (float)GetRandomValue(0, Mathf.PI * 2); //生成弧度
+        float x = m_Radius * Mathf.Cos(radian);
+        float z = m_Radius * Mathf.Sin(radian);
+        return new Vector2(x, z);
     }
 
     /// <summary>
@@ -1267,8 +1266,7 @@ public class ProductsController : MonoBehaviour
     /// <returns></returns>
     public double GetRandomValue(double min, double max)
     {
-        var v = random.NextDouble() * (max - min) + min; //[0,1)区间的随机数乘以（最大值-最小值）再加上最小值
-        return v;
+        return random.NextDouble() * (max - min) + min; //[0,1)区间的随机数乘以（最大值-最小值）再加上最小值
     }
     private IEnumerator MoveAndCreatProduct(Transform trans, Vector3 screenpointer, LayerMask layer)
     {
@@ -1336,9 +1334,9 @@ public class ProductsController : MonoBehaviour
     //替换
     public void Button_Replace()
     {
-        string bleTmp = ProductCategoryManager.Instance.BelongTowhich(CurrentProduct.GetComponent<ProductsInfo>().productItemData.third_classify);
-        ProductCategoryManager.Instance.Module = bleTmp;
-        ProductPanelData.Instance.Module = bleTmp;
+        string module = ProductCategoryManager.Instance.BelongTowhich(CurrentProduct.GetComponent<ProductsInfo>().productItemData.third_classify);
+        ProductCategoryManager.Instance.Module = module;
+        ProductPanelData.Instance.Module = module;
         string cate = CurrentProduct.GetComponent<ProductsInfo>().productItemData.Category;
         string zone = CurrentProduct.GetComponent<ProductsInfo>().productItemData.classify;
         string search = string.Empty;
@@ -1379,7 +1377,7 @@ public class ProductsController : MonoBehaviour
             PanelManager.Instance.productPanel.GetComponent<RectTransform>().SetAsLastSibling();                        //以当前位置和大小初始化
             PanelManager.Instance.productPanel.GetComponent<RectTransform>().offsetMax = Vector3.zero;
             PanelManager.Instance.productPanel.GetComponent<RectTransform>().offsetMin = Vector3.zero;
-            ProductPanelData.Instance.SomeValueChange(true, bleTmp, true, brand, true, function, true, search, false, string.Empty);
+            ProductPanelData.Instance.SomeValueChange(true, module, true, brand, true, function, true, search, false, string.Empty);
         }
 
     }
@@ -1425,10 +1423,10 @@ public class ProductsController : MonoBehaviour
         {
             panal_ProductIntroduce.transform.GetChild(1).GetChild(3).Find("Panel").gameObject.SetActive(true);
             relatedGoods = RecommendOnButtonClick();
-            IntroduceScroll goodses = panal_ProductIntroduce.GetComponentInChildren<IntroduceScroll>();
-            goodses.followtrans = relatedGoods.transform;
-            relatedGoods.scrollUp.onClick.AddListener(goodses.PlayAnim1); //绑定rg的方法
-            goodses.enabled = true;
+            IntroduceScroll introduceScroll = panal_ProductIntroduce.GetComponentInChildren<IntroduceScroll>();
+            introduceScroll.followtrans = relatedGoods.transform;
+            relatedGoods.scrollUp.onClick.AddListener(introduceScroll.PlayAnim1); //绑定rg的方法
+            introduceScroll.enabled = true;
         }
         else
         {
@@ -1560,7 +1558,7 @@ public class ProductsController : MonoBehaviour
     private int chooseCount;
     private int chooseLenth;
     private Vector3 downPosition;
-    private Vector3 oop;
+    private Vector3 lastInRangePosition;
     private Vector3 old_Position;
     private Quaternion old_Rotatin;
     private Vector3 v = new Vector3(1f, 0f, -2f);
