@@ -41,7 +41,7 @@ public class AdjustScreen : MonoBehaviour
         {
             case 0:
                 {
-                    CC(width, height);
+                    FitViewport(width, height);
                     background.transform.localEulerAngles = new Vector3(0, 0, 0);
                     background.transform.localScale = Vector3.one;
                     _2dSize = (int)(width * 1f / height * 100);
@@ -51,7 +51,7 @@ public class AdjustScreen : MonoBehaviour
                 {
                     // At 90 and 270 degrees, width and height are swapped and the image is scaled
                     // to match, so the turned photo keeps its shape.
-                    CC(height, width);
+                    FitViewport(height, width);
                     background.transform.localEulerAngles = new Vector3(0, 0, 270);
                     background.transform.localScale = new Vector3(width * 1f / (height * 1f), height * 1f / (width * 1f), 1);
                     _2dSize = (int)(height * 1f / width * 100);
@@ -60,7 +60,7 @@ public class AdjustScreen : MonoBehaviour
                 }
             case 180:
                 {
-                    CC(width, height);
+                    FitViewport(width, height);
                     background.transform.localEulerAngles = new Vector3(0, 0, 180);
                     background.transform.localScale = Vector3.one;
                     _2dSize = (int)(width * 1f / height * 100);
@@ -68,7 +68,7 @@ public class AdjustScreen : MonoBehaviour
                 }
             case 270:
                 {
-                    CC(height, width);
+                    FitViewport(height, width);
                     background.transform.localEulerAngles = new Vector3(0, 0, 90);
                     background.transform.localScale = new Vector3(width * 1f / (height * 1f), height * 1f / (width * 1f), 1);
                     _2dSize = (int)(height * 1f / width * 100);
@@ -110,7 +110,7 @@ public class AdjustScreen : MonoBehaviour
     /// Fits the camera viewport to the photo's aspect ratio within a 5% margin. Example: a 4:3
     /// photo on a 16:9 screen gives a width of 0.9 * 1.333 / 1.778 = 0.675, centred at x = 0.1625.
     /// </summary>
-    public void CC(int width, int height)
+    public void FitViewport(int width, int height)
     {
         float videoproportion = width * 1.0f / height;
 
