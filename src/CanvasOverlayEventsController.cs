@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 
 public partial class CanvasOverlayEventsController : MonoBehaviour
 {
-    private Vector3 _rect1, _rect2, _rect3, _rect4, _rect5, _rect6;
+    private Vector3 stepFirstReturnPosition, stepFirstNextPosition, stepOneReturnPosition, stepOneNextPosition, scaleToolReturnPosition, scaleToolNextPosition;
     // 导航部分
     [SerializeField]
     public Button
@@ -47,14 +47,14 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
     {
         // These are the buttons' local positions before any layout runs, kept so RecoverPosition
         // can put them back; InitTheButtonsPosition moves the parent containers, not these values.
-        _rect1 = stepFirst_Return.transform.localPosition;
-        _rect2 = stepFirst_Next.transform.localPosition;
+        stepFirstReturnPosition = stepFirst_Return.transform.localPosition;
+        stepFirstNextPosition = stepFirst_Next.transform.localPosition;
 
-        _rect3 = stepOneButton_Return.transform.localPosition;
-        _rect4 = stepOneButton_Next.transform.localPosition;
+        stepOneReturnPosition = stepOneButton_Return.transform.localPosition;
+        stepOneNextPosition = stepOneButton_Next.transform.localPosition;
 
-        _rect5 = SetScaleToolButton_Return.transform.localPosition;
-        _rect6 = SetScaleToolButton_Next.transform.localPosition;
+        scaleToolReturnPosition = SetScaleToolButton_Return.transform.localPosition;
+        scaleToolNextPosition = SetScaleToolButton_Next.transform.localPosition;
 
 
         InitTheButtonsPosition();
@@ -391,14 +391,14 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
 
     void RecoverPosition()
     {
-        stepFirst_Return.transform.localPosition = _rect1;
-        stepFirst_Next.transform.localPosition = _rect2;
+        stepFirst_Return.transform.localPosition = stepFirstReturnPosition;
+        stepFirst_Next.transform.localPosition = stepFirstNextPosition;
 
-        stepOneButton_Return.transform.localPosition = _rect3;
-        stepOneButton_Next.transform.localPosition = _rect4;
+        stepOneButton_Return.transform.localPosition = stepOneReturnPosition;
+        stepOneButton_Next.transform.localPosition = stepOneNextPosition;
 
-        SetScaleToolButton_Return.transform.localPosition = _rect5;
-        SetScaleToolButton_Next.transform.localPosition = _rect6;
+        SetScaleToolButton_Return.transform.localPosition = scaleToolReturnPosition;
+        SetScaleToolButton_Next.transform.localPosition = scaleToolNextPosition;
     }
     void InitTheButtonsPosition()
     {
