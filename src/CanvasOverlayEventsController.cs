@@ -29,7 +29,7 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
     public ScrollViewRuler scrollViewRuler;
     public RectTransform arrow;
     public float Offset_Height_Rular;
-    private MeshController t;
+    private MeshController meshController;
     private bool isSetRular;
     private int showValue_height, showValue_width;
     private int setRular_Type = 1;
@@ -40,7 +40,7 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
     {
         // The instance is cached once here, so Start and every handler below read the same
         // MeshController; Start still subscribes through MeshController.Instance directly.
-        t = MeshController.Instance;
+        meshController = MeshController.Instance;
     }
     // Start is called before the first frame update
     void Start()
@@ -162,11 +162,11 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
         {
             // The arrow runs between the two transformed box corners, so the ruler shows along the
             // edge being measured.
-            ResizeArrow(arrow, t.g1.transform.TransformPoint(t.vv3), t.g1.transform.TransformPoint(t.vv2));
+            ResizeArrow(arrow, meshController.g1.transform.TransformPoint(meshController.vv3), meshController.g1.transform.TransformPoint(meshController.vv2));
         }
         else
         {
-            ResizeArrow(arrow, t.g1.transform.TransformPoint(t.v3), t.g1.transform.TransformPoint(t.v2));
+            ResizeArrow(arrow, meshController.g1.transform.TransformPoint(meshController.v3), meshController.g1.transform.TransformPoint(meshController.v2));
         }
 
         setRular_Type = 2;
@@ -188,11 +188,11 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
 
         if (defaultSide)
         {
-            ResizeArrow(arrow, t.g1.transform.TransformPoint(t.v3), t.g1.transform.TransformPoint(t.vv3));
+            ResizeArrow(arrow, meshController.g1.transform.TransformPoint(meshController.v3), meshController.g1.transform.TransformPoint(meshController.vv3));
         }
         else
         {
-            ResizeArrow(arrow, t.g1.transform.TransformPoint(t.v2), t.g1.transform.TransformPoint(t.vv2));
+            ResizeArrow(arrow, meshController.g1.transform.TransformPoint(meshController.v2), meshController.g1.transform.TransformPoint(meshController.vv2));
         }
 
         setRular_Type = 1;
@@ -207,15 +207,15 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
     {
         // v2/vv2 and v3/vv3 are the corner pairs that the height buttons use as the two vertical
         // edges.
-        var a = t.v2;
-        var b = t.vv2;
-        var c = t.v3;
-        var d = t.vv3;
+        var a = meshController.v2;
+        var b = meshController.vv2;
+        var c = meshController.v3;
+        var d = meshController.vv3;
 
-        var A = t.g1.transform.TransformPoint(a);
-        var B = t.g1.transform.TransformPoint(b);
-        var C = t.g1.transform.TransformPoint(c);
-        var D = t.g1.transform.TransformPoint(d);
+        var A = meshController.g1.transform.TransformPoint(a);
+        var B = meshController.g1.transform.TransformPoint(b);
+        var C = meshController.g1.transform.TransformPoint(c);
+        var D = meshController.g1.transform.TransformPoint(d);
         //高度坐标
         var r = (A + B) / 2;
         var l = (C + D) / 2;
@@ -233,7 +233,7 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
             case 1:
                 // scale is box units per metre, so high * 100 / scale is centimetres, e.g. high
                 // 1.25 with scale 0.5 gives 250 cm.
-                showValue_height = Mathf.RoundToInt(t.high * 100 / SceneDataController.Instance.scale);
+                showValue_height = Mathf.RoundToInt(meshController.high * 100 / SceneDataController.Instance.scale);
 
                 height_Right.GetComponentInChildren<Text>().text = string.Concat(showValue_height.ToString(), "cm");
                 height_Left.GetComponentInChildren<Text>().text = string.Concat(showValue_height.ToString(), "cm");
@@ -245,7 +245,7 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
                 width_Up.GetComponentInChildren<Text>().text = string.Concat(showValue_width.ToString(), "cm");
                 break;
             case 3:
-                showValue_height = Mathf.RoundToInt(t.high * 100 / SceneDataController.Instance.scale);
+                showValue_height = Mathf.RoundToInt(meshController.high * 100 / SceneDataController.Instance.scale);
                 height_Right.GetComponentInChildren<Text>().text = string.Concat(showValue_height.ToString(), "cm");
                 height_Left.GetComponentInChildren<Text>().text = string.Concat(showValue_height.ToString(), "cm");
                 showValue_width = Mathf.RoundToInt(Vector3.Distance(A, C) * 100 / SceneDataController.Instance.scale);
@@ -258,11 +258,11 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
     //设置比例工具的返回
     private void StepOneReturn()
     {
-        t.g1.GetComponent<BoxLineRenderer>().ChangeLineColor(t.settingcolor);
-        t.g2.GetComponent<BoxLineRenderer>().ChangeLineColor(t.settingcolor);
-        t.g3.GetComponent<BoxLineRenderer>().ChangeLineColor(t.settingcolor);
-        t.g4.GetComponent<BoxLineRenderer>().ChangeLineColor(t.settingcolor);
-        t.g5.GetComponent<BoxLineRenderer>().ChangeLineColor(t.settingcolor);
+        meshController.g1.GetComponent<BoxLineRenderer>().ChangeLineColor(meshController.settingcolor);
+        meshController.g2.GetComponent<BoxLineRenderer>().ChangeLineColor(meshController.settingcolor);
+        meshController.g3.GetComponent<BoxLineRenderer>().ChangeLineColor(meshController.settingcolor);
+        meshController.g4.GetComponent<BoxLineRenderer>().ChangeLineColor(meshController.settingcolor);
+        meshController.g5.GetComponent<BoxLineRenderer>().ChangeLineColor(meshController.settingcolor);
 
         foreach (Transform child in panal_Controller.transform)
         {
@@ -355,11 +355,11 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
     //设置比例工具的下一步
     private void StepFirstNext()
     {
-        t.g1.GetComponent<BoxLineRenderer>().ChangeLineColor(t.normlecolor);
-        t.g2.GetComponent<BoxLineRenderer>().ChangeLineColor(t.normlecolor);
-        t.g3.GetComponent<BoxLineRenderer>().ChangeLineColor(t.normlecolor);
-        t.g4.GetComponent<BoxLineRenderer>().ChangeLineColor(t.normlecolor);
-        t.g5.GetComponent<BoxLineRenderer>().ChangeLineColor(t.normlecolor);
+        meshController.g1.GetComponent<BoxLineRenderer>().ChangeLineColor(meshController.normlecolor);
+        meshController.g2.GetComponent<BoxLineRenderer>().ChangeLineColor(meshController.normlecolor);
+        meshController.g3.GetComponent<BoxLineRenderer>().ChangeLineColor(meshController.normlecolor);
+        meshController.g4.GetComponent<BoxLineRenderer>().ChangeLineColor(meshController.normlecolor);
+        meshController.g5.GetComponent<BoxLineRenderer>().ChangeLineColor(meshController.normlecolor);
         // The upload runs only on the first Next. The rotate buttons are hidden so the uploaded
         // rotation stays the one that is used.
         if (isfirst)
@@ -466,7 +466,7 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
     private void SetScaleToolReturn()
     {
 
-        t.b = true;
+        meshController.b = true;
         panal_Controller.SetActive(true);
         panal_SetScaleTool.SetActive(false);
         panal_StepOne.SetActive(true);
@@ -476,7 +476,7 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
     private void SetScaleToolNextStep()
     {
         isSetRular = true;
-        t.b = true;
+        meshController.b = true;
         panal_Controller.SetActive(true);
         panal_SetScaleTool.SetActive(false);
         panal_StepOne.SetActive(true);
@@ -487,13 +487,13 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
         {
             // After this, high / scale equals the entered height, so the labels show exactly what
             // the user entered.
-            SceneDataController.Instance.scale = t.high / WantedValue;
+            SceneDataController.Instance.scale = meshController.high / WantedValue;
         }
         else if (setRular_Type == 2)
         {
             // Here the width uses the local v2 to v3 distance, while the labels use the
             // transformed corners.
-            SceneDataController.Instance.scale = Vector3.Distance(t.v2, t.v3) / WantedValue;
+            SceneDataController.Instance.scale = Vector3.Distance(meshController.v2, meshController.v3) / WantedValue;
         }
         HeightOrWidthHasChanged(3);
     }
@@ -531,13 +531,13 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
             rotation = Camera.main.transform.rotation,
         };
 
-        tmpscene.high = t.high;
+        tmpscene.high = meshController.high;
         // Clearing first keeps only the four current corners, in the order v1 to v4.
         tmpscene.pointers.Clear();
-        tmpscene.pointers.Add(t.g1.transform.TransformPoint(t.v1));
-        tmpscene.pointers.Add(t.g1.transform.TransformPoint(t.v2));
-        tmpscene.pointers.Add(t.g1.transform.TransformPoint(t.v3));
-        tmpscene.pointers.Add(t.g1.transform.TransformPoint(t.v4));
+        tmpscene.pointers.Add(meshController.g1.transform.TransformPoint(meshController.v1));
+        tmpscene.pointers.Add(meshController.g1.transform.TransformPoint(meshController.v2));
+        tmpscene.pointers.Add(meshController.g1.transform.TransformPoint(meshController.v3));
+        tmpscene.pointers.Add(meshController.g1.transform.TransformPoint(meshController.v4));
 
         float width = SceneDataController.Instance.background.rect.width;
         float height = SceneDataController.Instance.background.rect.height;
