@@ -408,7 +408,7 @@ public partial class CanvasOverlayEventsController : MonoBehaviour
         RectTransform parent3 = SetScaleToolButton_Return.transform.parent.GetComponent<RectTransform>();
         // An odd number of quarter turns (90 or 270, and -90 or -270 with the sign the C# remainder
         // keeps) lays the photo on its side.
-        if ((int)DataManager.Instance.rotate_Image / 90 % 2 != 0)
+        if (DataManager.Instance.rotate_Image / 90 % 2 != 0)
         {
             // 是横的
             width = 280;
