@@ -7,9 +7,9 @@ public partial class StepTwoEventsController : MonoBehaviour
     public Button button_Over;
     public RectTransform arrow;
     /// <summary>
-    /// t is never assigned here.
+    /// meshController is never assigned here.
     /// </summary>
-    MeshController t;
+    MeshController meshController;
 
     // Use this for initialization
     void Start()
