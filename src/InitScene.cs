@@ -285,14 +285,14 @@ public class InitScene : MonoBehaviour {
         // When the photo is at least as wide as the screen relative to its height, the render is
         // 2048 wide and its height follows the photo ratio, e.g. a 2:1 photo on a 16:9 screen
         // gives 2048 x 1024 and screen_Change_height = 1.777/2 ≈ 0.89.
-        float float_1 = (float)s.texture.width / s.texture.height;
-        float float_2 = (float)Screen.width / Screen.height;
+        float photoAspect = (float)s.texture.width / s.texture.height;
+        float screenAspect = (float)Screen.width / Screen.height;
         RectTransform parent = rawImage.rectTransform.parent as RectTransform;
-        if (float_1 >= float_2)
+        if (photoAspect >= screenAspect)
         {
             SceneDataController.Instance.screen_Change_width = 1;
-            SceneDataController.Instance.screen_Change_height = float_2 / float_1;
-            renderTexture = new RenderTexture(2048, ((int)(2048f / float_1)), 16, RenderTextureFormat.ARGB32);
+            SceneDataController.Instance.screen_Change_height = screenAspect / photoAspect;
+            renderTexture = new RenderTexture(2048, ((int)(2048f / photoAspect)), 16, RenderTextureFormat.ARGB32);
 
             parent.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 2048);
             parent.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, renderTexture.height);
@@ -312,11 +312,11 @@ public class InitScene : MonoBehaviour {
         // For a photo narrower than the screen, the width shrinks by the ratio of the two aspects
         // and the height is 2048 over the screen aspect, e.g. a 4:3 photo on a 16:9 screen gives
         // about 1536 x 1152.
-        if (float_1 < float_2)
+        if (photoAspect < screenAspect)
         {
-            SceneDataController.Instance.screen_Change_width = float_1 / float_2;
+            SceneDataController.Instance.screen_Change_width = photoAspect / screenAspect;
             SceneDataController.Instance.screen_Change_height = 1;
-            renderTexture = new RenderTexture(((int)(2048f * float_1 / float_2)), ((int)(2048f / float_2)), 24, RenderTextureFormat.ARGB32);
+            renderTexture = new RenderTexture(((int)(2048f * photoAspect / screenAspect)), ((int)(2048f / screenAspect)), 24, RenderTextureFormat.ARGB32);
 
             parent.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, renderTexture.width);
             parent.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, renderTexture.height);
