@@ -428,56 +428,56 @@ public class InitScene : MonoBehaviour {
     {
 
         GameObject wangge = new GameObject("wangge");
-        var vv3 = pointers.ToArray();
+        var corners = pointers.ToArray();
         var down = new GameObject("Down");
         var down_ = new GameObject("_Down");
         down_.transform.SetParent(wangge.transform);
 
         #region 墙底地板赋材质部分
-        CreatMeshNew(down_, vv3);//地板
-        CreatMesh(down, vv3);//地面碰撞
+        CreatMeshNew(down_, corners);//地板
+        CreatMesh(down, corners);//地面碰撞
         #endregion
 
         down.layer = LayerMask.NameToLayer("Floor");//地板放入到Floor图层
-        for (int i = 0; i < vv3.Length; i++)
+        for (int i = 0; i < corners.Length; i++)
         {
-            var furnitureLevel = new GameObject(i.ToString());
-            var furnitureLevel_ = new GameObject("_" + i.ToString());
+            var wall = new GameObject(i.ToString());
+            var wall_ = new GameObject("_" + i.ToString());
 
-            furnitureLevel.layer = LayerMask.NameToLayer("Wall");
-            int j = (i + 1) % vv3.Length;
+            wall.layer = LayerMask.NameToLayer("Wall");
+            int j = (i + 1) % corners.Length;
             #region 墙底地板赋材质部分
-            CreatMeshNew(furnitureLevel_, new Vector3[]{vv3[j],vv3[i],
-           new Vector3(vv3[i].x,vv3[i].y+high,vv3[i].z),
-                new Vector3(vv3[j].x,vv3[j].y+high,vv3[j].z)});
+            CreatMeshNew(wall_, new Vector3[]{corners[j],corners[i],
+           new Vector3(corners[i].x,corners[i].y+high,corners[i].z),
+                new Vector3(corners[j].x,corners[j].y+high,corners[j].z)});
             #endregion
-            furnitureLevel_.transform.SetParent(wangge.transform);
+            wall_.transform.SetParent(wangge.transform);
 
 
             #region 墙底地板赋材质部分
-            CreatMesh(furnitureLevel, new Vector3[]{vv3[j],vv3[i],
-           new Vector3(vv3[i].x,vv3[i].y+high,vv3[i].z),
-                new Vector3(vv3[j].x,vv3[j].y+high,vv3[j].z)});
+            CreatMesh(wall, new Vector3[]{corners[j],corners[i],
+           new Vector3(corners[i].x,corners[i].y+high,corners[i].z),
+                new Vector3(corners[j].x,corners[j].y+high,corners[j].z)});
             #endregion
 
         }
 
         //法线翻转坐标生成天花板
-        var vv31 = new Vector3[vv3.Length];
-        for (int i = 0; i < vv3.Length; i++)
+        var ceilingCorners = new Vector3[corners.Length];
+        for (int i = 0; i < corners.Length; i++)
         {
-            vv3[i] += new Vector3(0, high, 0);
-            vv31[vv3.Length - 1 - i] = vv3[i];
+            corners[i] += new Vector3(0, high, 0);
+            ceilingCorners[corners.Length - 1 - i] = corners[i];
         }
 
         var up = new GameObject("Up");
         var up_ = new GameObject("_Up");
 
         #region 墙底地板赋材质部分
-        CreatMeshNew(up_, vv31);//顶板
+        CreatMeshNew(up_, ceilingCorners);//顶板
         up_.transform.SetParent(wangge.transform);
 
-        CreatMesh(up, vv31);
+        CreatMesh(up, ceilingCorners);
         #endregion
 
         up.layer = LayerMask.NameToLayer("Ceiling");
