@@ -197,25 +197,25 @@ public class InitScene : MonoBehaviour {
         next_background = null;
         last_background = null;
         string path = DataManager.Instance.backgroundPath;
-        StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(path, 2048, (s) =>
+        StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(path, 2048, (sprite) =>
         {
             if (path != DataManager.Instance.backgroundPath) return;
-            SceneDataController.Instance.background = s;
+            SceneDataController.Instance.background = sprite;
             if (DataManager.Instance.camera_Count > 1)
             {
-                StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(DataManager.Instance.GetTheLastbackgroundPath(), 2048, (ss) =>
+                StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(DataManager.Instance.GetTheLastbackgroundPath(), 2048, (lastSprite) =>
                 {
                     if (path != DataManager.Instance.backgroundPath) return;
-                    StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(DataManager.Instance.GetTheNextbackgroundPath(), 2048, (sss) =>
+                    StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(DataManager.Instance.GetTheNextbackgroundPath(), 2048, (nextSprite) =>
                     {
                         if (path != DataManager.Instance.backgroundPath) return;
-                        next_background = sss;
+                        next_background = nextSprite;
                     }));
-                    last_background = ss;
+                    last_background = lastSprite;
                 }));
             }
 
-            image.sprite = s;
+            image.sprite = sprite;
         }));
     }
     void ConfigCamera()//第一次设置的值，直接赋值
