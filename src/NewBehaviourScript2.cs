@@ -66,19 +66,19 @@ public class NewBehaviourScript2 : MonoBehaviour
 
         m_gameObject.AddComponent<MeshCollider>();
         m_gameObject.AddComponent<MeshFilter>();
-        int[] pNormals;
-        List<int> newNormals = new List<int>();
+        int[] newTriangles;
+        List<int> triList = new List<int>();
         for (int i = 0; i < newVertices.Length - 2; i++)
         {
-            newNormals.Add(0);
-            newNormals.Add(i + 2);
-            newNormals.Add(i + 1);
+            triList.Add(0);
+            triList.Add(i + 2);
+            triList.Add(i + 1);
         }
-        pNormals = newNormals.ToArray();
+        newTriangles = triList.ToArray();
         Mesh mesh = new Mesh();
         m_gameObject.GetComponent<MeshFilter>().mesh = mesh;
         mesh.vertices = newVertices;
-        mesh.triangles = pNormals;
+        mesh.triangles = newTriangles;
         m_gameObject.GetComponent<MeshCollider>().sharedMesh = mesh;
         Material material = Resources.Load<Material>("Materials/FX_Matte Shadow");
         MeshRenderer meshRenderer = m_gameObject.AddComponent<MeshRenderer>();
