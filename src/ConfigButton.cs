@@ -35,18 +35,18 @@ public class ConfigButton : MonoBehaviour {
     //加载图片
     private void ButtonClick(bool b) {
         if (b) {
-            string path2 = DataManager.Instance.ChangeBackgroundPath(house_option, index,true);
+            string path = DataManager.Instance.ChangeBackgroundPath(house_option, index,true);
             transform.GetChild(1).GetComponent<Text>().color = new Color(0.12f, 0.5f, 255f);
 
-            path2 = DataManager.Instance.GetTheHttp(path2, new Vector2(Screen.width, Screen.height));
+            path = DataManager.Instance.GetTheHttp(path, new Vector2(Screen.width, Screen.height));
             // On a cache hit, the sprite is applied at once with no loading indicator.
-            if (SceneDataController.Instance.dic_Background.ContainsKey(path2)) {
-                S = SceneDataController.Instance.dic_Background[path2];
+            if (SceneDataController.Instance.dic_Background.ContainsKey(path)) {
+                S = SceneDataController.Instance.dic_Background[path];
                 return;
             }
 
             littleWindowsController.GetComponent<LittleWindowsController>().LoadingShow(true, 0);
-            StartCoroutine(LoadTexture(path2));
+            StartCoroutine(LoadTexture(path));
         } else {
             transform.GetChild(1).GetComponent<Text>().color = new Color(0.4f, 0.4f, 0.4f);
         }
@@ -58,9 +58,9 @@ public class ConfigButton : MonoBehaviour {
     /// view, so the background stays and the next click loads again; a URL that finished loading
     /// twice is cached once.
     /// </summary>
-    IEnumerator LoadTexture(string path2) {
-        Debug.Log(path2);
-        WWW www = new WWW(path2);
+    IEnumerator LoadTexture(string path) {
+        Debug.Log(path);
+        WWW www = new WWW(path);
         while (!www.isDone) {
             yield return null;
         }
@@ -71,7 +71,7 @@ public class ConfigButton : MonoBehaviour {
             yield break;
         }
         S = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
-        SceneDataController.Instance.dic_Background[path2] = S;
+        SceneDataController.Instance.dic_Background[path] = S;
         www.Dispose();
 
     }
