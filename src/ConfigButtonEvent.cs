@@ -29,7 +29,7 @@ public class ConfigButtonEvent : MonoBehaviour
     public Image background;
 
     public Image warningImage;    //修改提示文字
-    IEnumerator IEnum1;
+    IEnumerator warningRoutine;
 
     bool firstTime_ShowWall = true;    //初始化墙列表时候为全局，用来控制只执行一次的方法
     bool firstTime_ShowFloor = true;
@@ -44,7 +44,7 @@ public class ConfigButtonEvent : MonoBehaviour
         button_Return.onClick.AddListener(Return);
         // Keeps a coroutine instance so a later change can stop the running notice before starting
         // a fresh one.
-        IEnum1 = Show(warningImage);
+        warningRoutine = Show(warningImage);
     }
 
     void Return()
@@ -187,14 +187,14 @@ public class ConfigButtonEvent : MonoBehaviour
         panal_LittleWindows.GetComponent<LittleWindowsController>().LoadingShow(false, 0);    //修改信息
         // The old coroutine must stop before the new one starts, or two fades would fight over the
         // same colours.
-        StopCoroutine(IEnum1);
-        IEnum1 = Show(warningImage);
+        StopCoroutine(warningRoutine);
+        warningRoutine = Show(warningImage);
         ChangeWarning();
         warningImage.transform.GetChild(0).GetComponent<Text>().text = DataManager.Instance.getLanguageValue("changeto") + "  " + s;
     }
     public void ChangeWarning()
     {//开始提示
-        StartCoroutine(IEnum1);
+        StartCoroutine(warningRoutine);
     }
 
     //修改提示
