@@ -144,7 +144,7 @@ public class ConfigButtonEvent : MonoBehaviour
         if (firstTime)         //墙列表显示
         {
             var list = DataManager.Instance.LoadSign(house_option);
-            int t = 1;
+            int number = 1;
             foreach (var item in list)
             {
                 // The list container sits three levels under the panel's first child, and the same
@@ -160,7 +160,7 @@ public class ConfigButtonEvent : MonoBehaviour
 
                 // The label becomes the panel title plus a running number starting at 1, e.g.
                 // title "Wall" gives "Wall1", "Wall2", and the same string is stored as IDname.
-                cb.IDname = cb.transform.GetChild(1).GetComponent<Text>().text = panal.transform.GetChild(1).GetChild(0).GetComponent<Text>().text + t++;
+                cb.IDname = cb.transform.GetChild(1).GetComponent<Text>().text = panal.transform.GetChild(1).GetChild(0).GetComponent<Text>().text + number++;
                 cb.action += ConfigButton_action;
 
                 cb.GetComponentInChildren<Toggle>(true).group = panal.transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<ToggleGroup>();
