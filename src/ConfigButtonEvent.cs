@@ -181,16 +181,16 @@ public class ConfigButtonEvent : MonoBehaviour
     /// Called by an option button with the chosen sprite and its name; updates the background and
     /// restarts the notice from transparent.
     /// </summary>
-    private void ConfigButton_action(Sprite obj, string s)
+    private void ConfigButton_action(Sprite sprite, string optionName)
     {//修改按钮触发提示
-        background.sprite = obj;                 //加载图片
+        background.sprite = sprite;              //加载图片
         panal_LittleWindows.GetComponent<LittleWindowsController>().LoadingShow(false, 0);    //修改信息
         // The old coroutine must stop before the new one starts, or two fades would fight over the
         // same colours.
         StopCoroutine(warningRoutine);
         warningRoutine = Show(warningImage);
         ChangeWarning();
-        warningImage.transform.GetChild(0).GetComponent<Text>().text = DataManager.Instance.getLanguageValue("changeto") + "  " + s;
+        warningImage.transform.GetChild(0).GetComponent<Text>().text = DataManager.Instance.getLanguageValue("changeto") + "  " + optionName;
     }
     public void ChangeWarning()
     {//开始提示
