@@ -15,7 +15,7 @@ public class MCamera : MonoBehaviour
 
         // The active render texture is kept so it can be restored after the capture; otherwise the
         // captured frame stays visible after the screenshot.
-        RenderTexture tex2 = RenderTexture.active;  //把RT先保存下来，不然详情页截图卡顿后还可看见截取的图片
+        RenderTexture lastActive = RenderTexture.active;  //把RT先保存下来，不然详情页截图卡顿后还可看见截取的图片
 
         RenderTexture rt = new RenderTexture(Screen.width, Screen.height, 16);   //获取RenderTexture贴图
 
@@ -52,7 +52,7 @@ public class MCamera : MonoBehaviour
         System.IO.File.WriteAllBytes(picpath, png.EncodeToJPG());  //写入JPG图片文件
         // The saved render texture is restored and the camera target cleared so the camera draws
         // to the screen again; the capture's render texture is then released.
-        RenderTexture.active = tex2;  //重新设置RT，恢复截屏前的画面
+        RenderTexture.active = lastActive;  //重新设置RT，恢复截屏前的画面
         Camera.main.targetTexture = null;
         Destroy(rt);
         Bridging.CallIosMethod("SavePhoto", picpath);
@@ -73,7 +73,7 @@ public class MCamera : MonoBehaviour
         // at least one, or the index throws.
         OnlayBackground.AddCommandBuffer(UnityEngine.Rendering.CameraEvent.AfterDepthTexture, GetComponent<Camera>().GetCommandBuffers(UnityEngine.Rendering.CameraEvent.AfterDepthTexture)[0]);
 
-        RenderTexture tex2 = RenderTexture.active;  //把RT先保存下来，不然详情页截图卡顿后还可看见截取的图片
+        RenderTexture lastActive = RenderTexture.active;  //把RT先保存下来，不然详情页截图卡顿后还可看见截取的图片
 
         RenderTexture rt = new RenderTexture(Screen.width, Screen.height, 16);   //获取RenderTexture贴图
 
@@ -91,7 +91,7 @@ public class MCamera : MonoBehaviour
         // The background camera and the active render texture are set back, and the capture's
         // render texture released.
         OnlayBackground.targetTexture = null;
-        RenderTexture.active = tex2;
+        RenderTexture.active = lastActive;
         Destroy(rt);
         OnlayBackground.gameObject.SetActive(false);
         Debug.Log(OnlayBackground);
