@@ -83,7 +83,7 @@ public class MeshController : MonoBehaviour
     [Tooltip("盒子层")]
     public LayerMask layer;
 
-    private GameObject ggg;
+    private GameObject touchedFace;
     public Action<int> Changed_HeightOrWidthight;
 
     public bool b = true;
@@ -382,31 +382,31 @@ public class MeshController : MonoBehaviour
 
                                 controller.panal_StepOne.SetActive(false);
                             }
-                            ggg = hit.transform.gameObject;
+                            touchedFace = hit.transform.gameObject;
                             // Faces are identified by name, so g1..g5 need distinct names.
-                            if (ggg.name == g1.name)
+                            if (touchedFace.name == g1.name)
                             {
                                 wallSpace = WallSpace.Down;
                                 // Slot 1 is the highlight material, so every face renderer needs
                                 // at least two materials.
                                 g1.GetComponent<MeshRenderer>().materials[1].color = new Color(0.6f, 1.00f, 1.00f, 0.3f);
                             }
-                            else if (ggg.name == g2.name)
+                            else if (touchedFace.name == g2.name)
                             {
                                 wallSpace = WallSpace.Right;
                                 g2.GetComponent<MeshRenderer>().materials[1].color = new Color(0.6f, 1.00f, 1.00f, 0.3f);
                             }
-                            else if (ggg.name == g3.name)
+                            else if (touchedFace.name == g3.name)
                             {
                                 wallSpace = WallSpace.Forword;
                                 g3.GetComponent<MeshRenderer>().materials[1].color = new Color(0.6f, 1.00f, 1.00f, 0.3f);
                             }
-                            else if (ggg.name == g4.name)
+                            else if (touchedFace.name == g4.name)
                             {
                                 wallSpace = WallSpace.Left;
                                 g4.GetComponent<MeshRenderer>().materials[1].color = new Color(0.6f, 1.00f, 1.00f, 0.3f);
                             }
-                            else if (ggg.name == g5.name)
+                            else if (touchedFace.name == g5.name)
                             {
                                 wallSpace = WallSpace.Up;
                                 g5.GetComponent<MeshRenderer>().materials[1].color = new Color(0.6f, 1.00f, 1.00f, 0.3f);
