@@ -485,17 +485,17 @@ public class MeshController : MonoBehaviour
     }
 
     //计算钝角，若有向量移出边界，则r
-    bool CalculateObtuseAngle(Vector3 _v2, Vector3 _v3)
+    bool CalculateObtuseAngle(Vector3 edgeStart, Vector3 edgeEnd)
     {
-        Vector3 f1 = _v2 - _v3;
-        Vector3 f2 = Camera.main.transform.position - _v3;
+        Vector3 endToStart = edgeStart - edgeEnd;
+        Vector3 endToCamera = Camera.main.transform.position - edgeEnd;
 
-        Vector3 f3 = _v3 - _v2;
-        Vector3 f4 = Camera.main.transform.position - _v2;
+        Vector3 startToEnd = edgeEnd - edgeStart;
+        Vector3 startToCamera = Camera.main.transform.position - edgeStart;
 
-        // A negative dot means the camera projects past _v3 (or past _v2) along the edge, so it
+        // A negative dot means the camera projects past edgeEnd (or past edgeStart) along the edge, so it
         // falls outside the box's extent on that axis.
-        if (Vector3.Dot(f1, f2) < 0 || Vector3.Dot(f3, f4) < 0)
+        if (Vector3.Dot(endToStart, endToCamera) < 0 || Vector3.Dot(startToEnd, startToCamera) < 0)
         {
             return true;
         }
