@@ -328,14 +328,13 @@ public class MeshController : MonoBehaviour
         m_gameObject.GetComponent<MeshCollider>().sharedMesh = mesh;
     }
 
-    public Vector3 LocalPostionToWorldPosition(Transform trans, Vector3 v1)
+    public Vector3 LocalPostionToWorldPosition(Transform trans, Vector3 localPosition)
     {
         Matrix4x4 matrix = new Matrix4x4();
         matrix.SetTRS(trans.position, trans.rotation, trans.localScale);
-        Vector4 v4 = new Vector4(v1.x, v1.y, v1.z, 1);
-        Vector4 realWorldPosition = matrix * v4;
-        Vector3 realvec3 = new Vector3(realWorldPosition.x, realWorldPosition.y, realWorldPosition.z);
-        return realvec3;
+        Vector4 point = new Vector4(localPosition.x, localPosition.y, localPosition.z, 1);
+        Vector4 realWorldPosition = matrix * point;
+        return new Vector3(realWorldPosition.x, realWorldPosition.y, realWorldPosition.z);
     }
 
     void LateUpdate()
