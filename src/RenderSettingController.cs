@@ -38,16 +38,16 @@ public class RenderSettingController : MonoBehaviour
 
         // A value not found in its list selects the first toggle. Toggle i stands for entry i, so
         // each list must match its toggle array in order and length.
-        int _index = 0;
-        int b = 0;
+        int floorIndex = 0;
+        int lightIndex = 0;
         if (floorTexture.Contains(toggleone_value))
         {
-            _index = floorTexture.IndexOf(toggleone_value);
+            floorIndex = floorTexture.IndexOf(toggleone_value);
         }
 
         if (light_direction.Contains(toggletwo_value))
         {
-            b = light_direction.IndexOf(toggletwo_value);
+            lightIndex = light_direction.IndexOf(toggletwo_value);
         }
 
         // The listener is added before the value is set, so the label shows the start value. The
@@ -58,8 +58,8 @@ public class RenderSettingController : MonoBehaviour
         // by ten.
         slider_brightness.value = slider_value * 10;
 
-        toggles[_index].isOn = true;
-        toggles2[b].isOn = true;
+        toggles[floorIndex].isOn = true;
+        toggles2[lightIndex].isOn = true;
 
         _onSliderValueChange = onSliderValueChange;
         _onToggleoneValueChange = onToggleoneValueChange;
