@@ -24,9 +24,9 @@ public partial class ClickToCancel : MonoBehaviour {
 
     // Use this for initialization
     void Start() {
-        MenuButtonsController m = UIRoot.Instance.GetComponentInChildren<MenuButtonsController>();
-        if (m) {
-            panal_menu = m.gameObject;
+        MenuButtonsController menuButtons = UIRoot.Instance.GetComponentInChildren<MenuButtonsController>();
+        if (menuButtons) {
+            panal_menu = menuButtons.gameObject;
         }
         if (showbuttons) {
             showbuttons.onClick.AddListener(HandlerButtons);
@@ -67,9 +67,9 @@ public partial class ClickToCancel : MonoBehaviour {
                 // that restore tr or clear it again. A tap without a selection toggles the menu.
                 if (ProductsController.Instance.CurrentProduct) {
                     // 修改小窗口取消物体UI效果
-                    CancelSelectBehaviour c= new CancelSelectBehaviour();
+                    CancelSelectBehaviour cancelSelect= new CancelSelectBehaviour();
                     var tr = ProductsController.Instance.CurrentProduct;
-                    c.Init(tr, (Transform obj) => { ProductsController.Instance.CurrentProduct = obj; }, (Transform obj) => { ProductsController.Instance.CurrentProduct = null; });
+                    cancelSelect.Init(tr, (Transform obj) => { ProductsController.Instance.CurrentProduct = obj; }, (Transform obj) => { ProductsController.Instance.CurrentProduct = null; });
                     ProductsController.Instance.CurrentProduct = null;
                 } else {
                     HandlerButtons();
