@@ -233,8 +233,8 @@ public partial class WeldadexAR : MonoBehaviour
             {
                 this.AddProductTipShow();
                 // The event payload must be a bool or the cast throws.
-                bool i = (bool)obj;
-                PanelARButton.gameObject.SetActive(i);
+                bool show = (bool)obj;
+                PanelARButton.gameObject.SetActive(show);
             });
         }
 
@@ -250,9 +250,9 @@ public partial class WeldadexAR : MonoBehaviour
         }
         // The pool gets a clone, so later edits to CurrentProductItemData leave placed items
         // unchanged.
-        var d = CurrentProductItemData.Clone();
-        Transform cube = ModelPool.Instance.CreateBlueBox(d);
-        ModelPool.Instance.AddDaata(d);
+        var placedData = CurrentProductItemData.Clone();
+        Transform cube = ModelPool.Instance.CreateBlueBox(placedData);
+        ModelPool.Instance.AddDaata(placedData);
         CreateNewProductBehaviour createNewProductBehaviour = new CreateNewProductBehaviour();
         //联动删除和恢复操作
         createNewProductBehaviour.Init(cube, (obj) =>
