@@ -219,11 +219,11 @@ public class ARButtonPanel : MonoBehaviour
         DataManager.Instance.NEWsupload_upload(testAr.TackPictureBytes, (Hashtable obj) =>
         {
             string _photoid = obj["filename"].ToString();
-            DataManager.Instance.Bcamerasettingmax_addUserPhoto(_photoid, (Hashtable data1) =>
+            DataManager.Instance.Bcamerasettingmax_addUserPhoto(_photoid, (Hashtable photoData) =>
             {
-                DataManager.Instance.return_photodata = data1;
+                DataManager.Instance.return_photodata = photoData;
 
-                DataManager.Instance.addUserPhoto(obj2 =>
+                DataManager.Instance.addUserPhoto(userPhoto =>
                 {
                     if (DataManager.Instance.OnDesignSave != null)
                     {
@@ -231,7 +231,7 @@ public class ARButtonPanel : MonoBehaviour
                     }
                     // The design record created in Button_Save_Back links to the camera setting
                     // through this id.
-                    SceneDataController.Instance._id = ((Hashtable)obj2)["$id"].ToString();
+                    SceneDataController.Instance._id = ((Hashtable)userPhoto)["$id"].ToString();
 
                     Debug.Log("-------------------------addUserPhoto Return -----------------------" + SceneDataController.Instance._id);
                     DataManager.Instance.slide_page_id = string.Empty;
