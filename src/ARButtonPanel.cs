@@ -157,8 +157,7 @@ public class ARButtonPanel : MonoBehaviour
     {
         Matrix4x4 m = Camera.main.projectionMatrix;
         float fy = m[1, 1];
-        float fovy = 2 * Mathf.Atan(1 / fy) * 180 / Mathf.PI;
-        return fovy;
+        return 2 * Mathf.Atan(1 / fy) * 180 / Mathf.PI;
     }
 
     void On_Replace()
