@@ -157,8 +157,7 @@ public class ARButtonPanel : MonoBehaviour
     {
         Matrix4x4 m = Camera.main.projectionMatrix;
         float fy = m[1, 1];
-        float fovy = 2 * Mathf.Atan(1 / fy) * 180 / Mathf.PI;
-        return fovy;
+        return 2 * Mathf.Atan(1 / fy) * 180 / Mathf.PI;
     }
 
     void On_Replace()
@@ -219,11 +218,11 @@ public class ARButtonPanel : MonoBehaviour
         DataManager.Instance.NEWsupload_upload(testAr.TackPictureBytes, (Hashtable obj) =>
         {
             string _photoid = obj["filename"].ToString();
-            DataManager.Instance.Bcamerasettingmax_addUserPhoto(_photoid, (Hashtable data1) =>
+            DataManager.Instance.Bcamerasettingmax_addUserPhoto(_photoid, (Hashtable photoData) =>
             {
-                DataManager.Instance.return_photodata = data1;
+                DataManager.Instance.return_photodata = photoData;
 
-                DataManager.Instance.addUserPhoto(obj2 =>
+                DataManager.Instance.addUserPhoto(userPhoto =>
                 {
                     if (DataManager.Instance.OnDesignSave != null)
                     {
@@ -231,7 +230,7 @@ public class ARButtonPanel : MonoBehaviour
                     }
                     // The design record created in Button_Save_Back links to the camera setting
                     // through this id.
-                    SceneDataController.Instance._id = ((Hashtable)obj2)["$id"].ToString();
+                    SceneDataController.Instance._id = ((Hashtable)userPhoto)["$id"].ToString();
 
                     Debug.Log("-------------------------addUserPhoto Return -----------------------" + SceneDataController.Instance._id);
                     DataManager.Instance.slide_page_id = string.Empty;

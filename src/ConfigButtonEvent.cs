@@ -29,7 +29,7 @@ public class ConfigButtonEvent : MonoBehaviour
     public Image background;
 
     public Image warningImage;    //修改提示文字
-    IEnumerator IEnum1;
+    IEnumerator warningRoutine;
 
     bool firstTime_ShowWall = true;    //初始化墙列表时候为全局，用来控制只执行一次的方法
     bool firstTime_ShowFloor = true;
@@ -44,7 +44,7 @@ public class ConfigButtonEvent : MonoBehaviour
         button_Return.onClick.AddListener(Return);
         // Keeps a coroutine instance so a later change can stop the running notice before starting
         // a fresh one.
-        IEnum1 = Show(warningImage);
+        warningRoutine = Show(warningImage);
     }
 
     void Return()
@@ -144,7 +144,7 @@ public class ConfigButtonEvent : MonoBehaviour
         if (firstTime)         //墙列表显示
         {
             var list = DataManager.Instance.LoadSign(house_option);
-            int t = 1;
+            int number = 1;
             foreach (var item in list)
             {
                 // The list container sits three levels under the panel's first child, and the same
@@ -160,7 +160,7 @@ public class ConfigButtonEvent : MonoBehaviour
 
                 // The label becomes the panel title plus a running number starting at 1, e.g.
                 // title "Wall" gives "Wall1", "Wall2", and the same string is stored as IDname.
-                cb.IDname = cb.transform.GetChild(1).GetComponent<Text>().text = panal.transform.GetChild(1).GetChild(0).GetComponent<Text>().text + t++;
+                cb.IDname = cb.transform.GetChild(1).GetComponent<Text>().text = panal.transform.GetChild(1).GetChild(0).GetComponent<Text>().text + number++;
                 cb.action += ConfigButton_action;
 
                 cb.GetComponentInChildren<Toggle>(true).group = panal.transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<ToggleGroup>();
@@ -181,20 +181,20 @@ public class ConfigButtonEvent : MonoBehaviour
     /// Called by an option button with the chosen sprite and its name; updates the background and
     /// restarts the notice from transparent.
     /// </summary>
-    private void ConfigButton_action(Sprite obj, string s)
+    private void ConfigButton_action(Sprite sprite, string optionName)
     {//修改按钮触发提示
-        background.sprite = obj;                 //加载图片
+        background.sprite = sprite;              //加载图片
         panal_LittleWindows.GetComponent<LittleWindowsController>().LoadingShow(false, 0);    //修改信息
         // The old coroutine must stop before the new one starts, or two fades would fight over the
         // same colours.
-        StopCoroutine(IEnum1);
-        IEnum1 = Show(warningImage);
+        StopCoroutine(warningRoutine);
+        warningRoutine = Show(warningImage);
         ChangeWarning();
-        warningImage.transform.GetChild(0).GetComponent<Text>().text = DataManager.Instance.getLanguageValue("changeto") + "  " + s;
+        warningImage.transform.GetChild(0).GetComponent<Text>().text = DataManager.Instance.getLanguageValue("changeto") + "  " + optionName;
     }
     public void ChangeWarning()
     {//开始提示
-        StartCoroutine(IEnum1);
+        StartCoroutine(warningRoutine);
     }
 
     //修改提示

@@ -197,25 +197,25 @@ public class InitScene : MonoBehaviour {
         next_background = null;
         last_background = null;
         string path = DataManager.Instance.backgroundPath;
-        StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(path, 2048, (s) =>
+        StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(path, 2048, (sprite) =>
         {
             if (path != DataManager.Instance.backgroundPath) return;
-            SceneDataController.Instance.background = s;
+            SceneDataController.Instance.background = sprite;
             if (DataManager.Instance.camera_Count > 1)
             {
-                StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(DataManager.Instance.GetTheLastbackgroundPath(), 2048, (ss) =>
+                StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(DataManager.Instance.GetTheLastbackgroundPath(), 2048, (lastSprite) =>
                 {
                     if (path != DataManager.Instance.backgroundPath) return;
-                    StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(DataManager.Instance.GetTheNextbackgroundPath(), 2048, (sss) =>
+                    StartCoroutine(DataManager.Instance.LoadTextureWithPathAndSize(DataManager.Instance.GetTheNextbackgroundPath(), 2048, (nextSprite) =>
                     {
                         if (path != DataManager.Instance.backgroundPath) return;
-                        next_background = sss;
+                        next_background = nextSprite;
                     }));
-                    last_background = ss;
+                    last_background = lastSprite;
                 }));
             }
 
-            image.sprite = s;
+            image.sprite = sprite;
         }));
     }
     void ConfigCamera()//第一次设置的值，直接赋值
@@ -285,14 +285,14 @@ public class InitScene : MonoBehaviour {
         // When the photo is at least as wide as the screen relative to its height, the render is
         // 2048 wide and its height follows the photo ratio, e.g. a 2:1 photo on a 16:9 screen
         // gives 2048 x 1024 and screen_Change_height = 1.777/2 ≈ 0.89.
-        float float_1 = (float)s.texture.width / s.texture.height;
-        float float_2 = (float)Screen.width / Screen.height;
+        float photoAspect = (float)s.texture.width / s.texture.height;
+        float screenAspect = (float)Screen.width / Screen.height;
         RectTransform parent = rawImage.rectTransform.parent as RectTransform;
-        if (float_1 >= float_2)
+        if (photoAspect >= screenAspect)
         {
             SceneDataController.Instance.screen_Change_width = 1;
-            SceneDataController.Instance.screen_Change_height = float_2 / float_1;
-            renderTexture = new RenderTexture(2048, ((int)(2048f / float_1)), 16, RenderTextureFormat.ARGB32);
+            SceneDataController.Instance.screen_Change_height = screenAspect / photoAspect;
+            renderTexture = new RenderTexture(2048, ((int)(2048f / photoAspect)), 16, RenderTextureFormat.ARGB32);
 
             parent.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 2048);
             parent.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, renderTexture.height);
@@ -312,11 +312,11 @@ public class InitScene : MonoBehaviour {
         // For a photo narrower than the screen, the width shrinks by the ratio of the two aspects
         // and the height is 2048 over the screen aspect, e.g. a 4:3 photo on a 16:9 screen gives
         // about 1536 x 1152.
-        if (float_1 < float_2)
+        if (photoAspect < screenAspect)
         {
-            SceneDataController.Instance.screen_Change_width = float_1 / float_2;
+            SceneDataController.Instance.screen_Change_width = photoAspect / screenAspect;
             SceneDataController.Instance.screen_Change_height = 1;
-            renderTexture = new RenderTexture(((int)(2048f * float_1 / float_2)), ((int)(2048f / float_2)), 24, RenderTextureFormat.ARGB32);
+            renderTexture = new RenderTexture(((int)(2048f * photoAspect / screenAspect)), ((int)(2048f / screenAspect)), 24, RenderTextureFormat.ARGB32);
 
             parent.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, renderTexture.width);
             parent.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, renderTexture.height);
@@ -428,56 +428,56 @@ public class InitScene : MonoBehaviour {
     {
 
         GameObject wangge = new GameObject("wangge");
-        var vv3 = pointers.ToArray();
+        var corners = pointers.ToArray();
         var down = new GameObject("Down");
         var down_ = new GameObject("_Down");
         down_.transform.SetParent(wangge.transform);
 
         #region 墙底地板赋材质部分
-        CreatMeshNew(down_, vv3);//地板
-        CreatMesh(down, vv3);//地面碰撞
+        CreatMeshNew(down_, corners);//地板
+        CreatMesh(down, corners);//地面碰撞
         #endregion
 
         down.layer = LayerMask.NameToLayer("Floor");//地板放入到Floor图层
-        for (int i = 0; i < vv3.Length; i++)
+        for (int i = 0; i < corners.Length; i++)
         {
-            var furnitureLevel = new GameObject(i.ToString());
-            var furnitureLevel_ = new GameObject("_" + i.ToString());
+            var wall = new GameObject(i.ToString());
+            var wall_ = new GameObject("_" + i.ToString());
 
-            furnitureLevel.layer = LayerMask.NameToLayer("Wall");
-            int j = (i + 1) % vv3.Length;
+            wall.layer = LayerMask.NameToLayer("Wall");
+            int j = (i + 1) % corners.Length;
             #region 墙底地板赋材质部分
-            CreatMeshNew(furnitureLevel_, new Vector3[]{vv3[j],vv3[i],
-           new Vector3(vv3[i].x,vv3[i].y+high,vv3[i].z),
-                new Vector3(vv3[j].x,vv3[j].y+high,vv3[j].z)});
+            CreatMeshNew(wall_, new Vector3[]{corners[j],corners[i],
+           new Vector3(corners[i].x,corners[i].y+high,corners[i].z),
+                new Vector3(corners[j].x,corners[j].y+high,corners[j].z)});
             #endregion
-            furnitureLevel_.transform.SetParent(wangge.transform);
+            wall_.transform.SetParent(wangge.transform);
 
 
             #region 墙底地板赋材质部分
-            CreatMesh(furnitureLevel, new Vector3[]{vv3[j],vv3[i],
-           new Vector3(vv3[i].x,vv3[i].y+high,vv3[i].z),
-                new Vector3(vv3[j].x,vv3[j].y+high,vv3[j].z)});
+            CreatMesh(wall, new Vector3[]{corners[j],corners[i],
+           new Vector3(corners[i].x,corners[i].y+high,corners[i].z),
+                new Vector3(corners[j].x,corners[j].y+high,corners[j].z)});
             #endregion
 
         }
 
         //法线翻转坐标生成天花板
-        var vv31 = new Vector3[vv3.Length];
-        for (int i = 0; i < vv3.Length; i++)
+        var ceilingCorners = new Vector3[corners.Length];
+        for (int i = 0; i < corners.Length; i++)
         {
-            vv3[i] += new Vector3(0, high, 0);
-            vv31[vv3.Length - 1 - i] = vv3[i];
+            corners[i] += new Vector3(0, high, 0);
+            ceilingCorners[corners.Length - 1 - i] = corners[i];
         }
 
         var up = new GameObject("Up");
         var up_ = new GameObject("_Up");
 
         #region 墙底地板赋材质部分
-        CreatMeshNew(up_, vv31);//顶板
+        CreatMeshNew(up_, ceilingCorners);//顶板
         up_.transform.SetParent(wangge.transform);
 
-        CreatMesh(up, vv31);
+        CreatMesh(up, ceilingCorners);
         #endregion
 
         up.layer = LayerMask.NameToLayer("Ceiling");

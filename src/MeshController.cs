@@ -83,7 +83,7 @@ public class MeshController : MonoBehaviour
     [Tooltip("盒子层")]
     public LayerMask layer;
 
-    private GameObject ggg;
+    private GameObject touchedFace;
     public Action<int> Changed_HeightOrWidthight;
 
     public bool b = true;
@@ -328,14 +328,13 @@ public class MeshController : MonoBehaviour
         m_gameObject.GetComponent<MeshCollider>().sharedMesh = mesh;
     }
 
-    public Vector3 LocalPostionToWorldPosition(Transform trans, Vector3 v1)
+    public Vector3 LocalPostionToWorldPosition(Transform trans, Vector3 localPosition)
     {
         Matrix4x4 matrix = new Matrix4x4();
         matrix.SetTRS(trans.position, trans.rotation, trans.localScale);
-        Vector4 v4 = new Vector4(v1.x, v1.y, v1.z, 1);
-        Vector4 realWorldPosition = matrix * v4;
-        Vector3 realvec3 = new Vector3(realWorldPosition.x, realWorldPosition.y, realWorldPosition.z);
-        return realvec3;
+        Vector4 point = new Vector4(localPosition.x, localPosition.y, localPosition.z, 1);
+        Vector4 realWorldPosition = matrix * point;
+        return new Vector3(realWorldPosition.x, realWorldPosition.y, realWorldPosition.z);
     }
 
     void LateUpdate()
@@ -382,31 +381,31 @@ public class MeshController : MonoBehaviour
 
                                 controller.panal_StepOne.SetActive(false);
                             }
-                            ggg = hit.transform.gameObject;
+                            touchedFace = hit.transform.gameObject;
                             // Faces are identified by name, so g1..g5 need distinct names.
-                            if (ggg.name == g1.name)
+                            if (touchedFace.name == g1.name)
                             {
                                 wallSpace = WallSpace.Down;
                                 // Slot 1 is the highlight material, so every face renderer needs
                                 // at least two materials.
                                 g1.GetComponent<MeshRenderer>().materials[1].color = new Color(0.6f, 1.00f, 1.00f, 0.3f);
                             }
-                            else if (ggg.name == g2.name)
+                            else if (touchedFace.name == g2.name)
                             {
                                 wallSpace = WallSpace.Right;
                                 g2.GetComponent<MeshRenderer>().materials[1].color = new Color(0.6f, 1.00f, 1.00f, 0.3f);
                             }
-                            else if (ggg.name == g3.name)
+                            else if (touchedFace.name == g3.name)
                             {
                                 wallSpace = WallSpace.Forword;
                                 g3.GetComponent<MeshRenderer>().materials[1].color = new Color(0.6f, 1.00f, 1.00f, 0.3f);
                             }
-                            else if (ggg.name == g4.name)
+                            else if (touchedFace.name == g4.name)
                             {
                                 wallSpace = WallSpace.Left;
                                 g4.GetComponent<MeshRenderer>().materials[1].color = new Color(0.6f, 1.00f, 1.00f, 0.3f);
                             }
-                            else if (ggg.name == g5.name)
+                            else if (touchedFace.name == g5.name)
                             {
                                 wallSpace = WallSpace.Up;
                                 g5.GetComponent<MeshRenderer>().materials[1].color = new Color(0.6f, 1.00f, 1.00f, 0.3f);
@@ -485,17 +484,17 @@ public class MeshController : MonoBehaviour
     }
 
     //计算钝角，若有向量移出边界，则r
-    bool CalculateObtuseAngle(Vector3 _v2, Vector3 _v3)
+    bool CalculateObtuseAngle(Vector3 edgeStart, Vector3 edgeEnd)
     {
-        Vector3 f1 = _v2 - _v3;
-        Vector3 f2 = Camera.main.transform.position - _v3;
+        Vector3 endToStart = edgeStart - edgeEnd;
+        Vector3 endToCamera = Camera.main.transform.position - edgeEnd;
 
-        Vector3 f3 = _v3 - _v2;
-        Vector3 f4 = Camera.main.transform.position - _v2;
+        Vector3 startToEnd = edgeEnd - edgeStart;
+        Vector3 startToCamera = Camera.main.transform.position - edgeStart;
 
-        // A negative dot means the camera projects past _v3 (or past _v2) along the edge, so it
+        // A negative dot means the camera projects past edgeEnd (or past edgeStart) along the edge, so it
         // falls outside the box's extent on that axis.
-        if (Vector3.Dot(f1, f2) < 0 || Vector3.Dot(f3, f4) < 0)
+        if (Vector3.Dot(endToStart, endToCamera) < 0 || Vector3.Dot(startToEnd, startToCamera) < 0)
         {
             return true;
         }
