@@ -19,8 +19,7 @@ public class ResourceTool : MonoBehaviour
     {
         GameObject go = new GameObject();
         go.name = "ResourceTool_" + identify;
-        ResourceTool resourcetool = go.AddComponent<ResourceTool>();
-        return resourcetool;
+        return go.AddComponent<ResourceTool>();
     }
     void Start()
     {
@@ -193,7 +192,7 @@ public class ResourceTool : MonoBehaviour
                 {
                     StartCoroutine(IDownResource(URI, filename, filename, ResourceType.OBJ, (string fname, string kyefilename, object obj) =>
                     {
-                        action((string)fname);
+                        action(fname);
                         Destroy(gameObject);
                     }));
                 }
@@ -240,7 +239,6 @@ public class ResourceTool : MonoBehaviour
                     // finished first.
                     if (!ResourceManager.Instance.MTextures.ContainsKey(keyfilename))
                     {
-                        var tt = (Texture2D)obj;
                         ResourceManager.Instance.MTextures.Add(keyfilename, (Texture2D)obj);  //保存压缩图片
                     }
                     action(keyfilename);
