@@ -142,8 +142,7 @@ public class ResourceManager : MonoBehaviour
         }
         else if (CheckFile(filename))
         {
-            string ret = LZString.DecompressFromBase64(File.ReadAllText(localPath + filename));
-            return ret;
+            return LZString.DecompressFromBase64(File.ReadAllText(localPath + filename));
         }
         else
         {
@@ -250,7 +249,6 @@ public class ResourceManager : MonoBehaviour
 
     public string ReadFile(string filename)
     {
-        string ret = File.ReadAllText(localPath + filename);
-        return ret;
+        return File.ReadAllText(localPath + filename);
     }
 }
