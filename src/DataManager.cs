@@ -578,8 +578,7 @@ public class DataManager : MonoBehaviour
         int rest = index % camera_Count;
         rest = rest + 1;
 
-        string ret = ChangeBackgroundPath("camera", rest+"", false);
-        return ret;
+        return ChangeBackgroundPath("camera", rest+"", false);
     }
 
     public string GetTheLastbackgroundPath()
@@ -594,8 +593,7 @@ public class DataManager : MonoBehaviour
         {
             last += camera_Count;
         }
-        string ret = ChangeBackgroundPath("camera", last + "", false);
-        return ret;
+        return ChangeBackgroundPath("camera", last + "", false);
     }
 
 
@@ -1423,8 +1421,7 @@ public class DataManager : MonoBehaviour
         // division).
         size = size * Screen.width / 2048;
         size = size > 2000 ? 2000 : size;
-        string http = tempHttp + path + "/size/" + size;
-        return http;
+        return tempHttp + path + "/size/" + size;
     }
     /// <summary>
     /// 按两个维度来
@@ -1441,8 +1438,7 @@ public class DataManager : MonoBehaviour
             requestT = path.Split('_')[1];
         }
         string tempHttp = loadingHttp.Replace("***", requestT);
-        string http = tempHttp + path + "/height/" + width_height.y + "/width/" + width_height.x;
-        return http;
+        return tempHttp + path + "/height/" + width_height.y + "/width/" + width_height.x;
     }
     /// <summary>
     /// 不加大小
@@ -1459,8 +1455,7 @@ public class DataManager : MonoBehaviour
             requestT = path.Split('_')[1];
         }
         string tempHttp = loadingHttp.Replace("***", requestT);
-        string http = tempHttp + path;
-        return http;
+        return tempHttp + path;
     }
 
     /// <summary>
