@@ -126,15 +126,15 @@ public class DBFileManager
     public void CreateTsetTable()
     {
         db = InitDBAccess();
-        int m = 0;
+        int tableCount = 0;
         // The reader is expected to return a count in column "c"; 0 means there is no TSet table.
         SqliteDataReader reader = db.TabbleIsExist("TSet");
         while (reader.Read())
         {
-            m = reader.GetInt32(reader.GetOrdinal("c"));
+            tableCount = reader.GetInt32(reader.GetOrdinal("c"));
         }
 
-        if (m == 0)
+        if (tableCount == 0)
         {
             db.CreateTable("TSet",
                 new string[] {"Key", "Value"},
