@@ -73,8 +73,7 @@ public class DBFileManager
 
     public bool CheckFileDBExist()
     {
-        bool dbExist = File.Exists(appDBPath);
-        return dbExist;
+        return File.Exists(appDBPath);
     }
     public void InitMemoryFile()
     {
