@@ -171,28 +171,28 @@ public class CameraSettingData
         string x = value["x"].ToString();
         string y = value["y"].ToString();
         string z = value["z"].ToString();
-        float x2 = 0;
-        float y2 = 0;
-        float z2 = 0;
-        float.TryParse(x, out x2);
-        float.TryParse(y, out y2);
-        float.TryParse(z, out z2);
-        if (float.IsNaN(x2))
+        float f_x = 0;
+        float f_y = 0;
+        float f_z = 0;
+        float.TryParse(x, out f_x);
+        float.TryParse(y, out f_y);
+        float.TryParse(z, out f_z);
+        if (float.IsNaN(f_x))
         {
-            x2 = 0;
+            f_x = 0;
         }
 
-        if (float.IsNaN(y2))
+        if (float.IsNaN(f_y))
         {
-            y2 = 0;
+            f_y = 0;
         }
 
-        if (float.IsNaN(z2))
+        if (float.IsNaN(f_z))
         {
-            z2 = 0;
+            f_z = 0;
         }
 
-        return new Vector3(x2, y2, z2);
+        return new Vector3(f_x, f_y, f_z);
     }
 
     /// <summary>
