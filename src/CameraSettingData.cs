@@ -56,37 +56,37 @@ public class CameraSettingData
             }
             foreach (var item in DataManager.Instance.localedata.products)
             {
-                ProductItemData ea = new ProductItemData();
-                ea.sourceIndex = 2; //3D
+                ProductItemData productData = new ProductItemData();
+                productData.sourceIndex = 2; //3D
                 // Local saves hold every field as a string. A malformed value makes long.Parse or
                 // float.Parse throw and stops the load partway.
-                ea.uid = long.Parse(item.uid);
-                ea.model_Position.x = float.Parse(item.model_Position_x);
-                ea.model_Position.y = float.Parse(item.model_Position_y);
-                ea.model_Position.z = float.Parse(item.model_Position_z);
-                ea.model_angle.x = float.Parse(item.model_angle_x);
-                ea.model_angle.y = float.Parse(item.model_angle_y);
-                ea.model_angle.z = float.Parse(item.model_angle_z);
-                ea.model_scale.x = float.Parse(item.model_scale_x);
-                ea.model_scale.y = float.Parse(item.model_scale_y);
-                ea.model_scale.z = float.Parse(item.model_scale_z);
-                ea.type = item.type;
-                ea.name = item.name;
-                ea.id = item.id;
-                ea.brand_id = item.brand_id;
-                ea.order = item.order;
-                ea.imageSrc = item.imageSrc;
-                ea.productsType = item.productsType;
-                ea.third_classify = item.third_classify;
-                ea.classify = item.classify;
-                ea.Category = item.Category;
-                ea.Scale = item.Scale;
-                ea.Length = item.Length;
-                ea.Width = item.Width;
-                ea.Heigth = item.Heigth;
-                ea.Brightness = item.Brightness;
-                ea.High = item.High;
-                LoginProductData.Add(ea);
+                productData.uid = long.Parse(item.uid);
+                productData.model_Position.x = float.Parse(item.model_Position_x);
+                productData.model_Position.y = float.Parse(item.model_Position_y);
+                productData.model_Position.z = float.Parse(item.model_Position_z);
+                productData.model_angle.x = float.Parse(item.model_angle_x);
+                productData.model_angle.y = float.Parse(item.model_angle_y);
+                productData.model_angle.z = float.Parse(item.model_angle_z);
+                productData.model_scale.x = float.Parse(item.model_scale_x);
+                productData.model_scale.y = float.Parse(item.model_scale_y);
+                productData.model_scale.z = float.Parse(item.model_scale_z);
+                productData.type = item.type;
+                productData.name = item.name;
+                productData.id = item.id;
+                productData.brand_id = item.brand_id;
+                productData.order = item.order;
+                productData.imageSrc = item.imageSrc;
+                productData.productsType = item.productsType;
+                productData.third_classify = item.third_classify;
+                productData.classify = item.classify;
+                productData.Category = item.Category;
+                productData.Scale = item.Scale;
+                productData.Length = item.Length;
+                productData.Width = item.Width;
+                productData.Heigth = item.Heigth;
+                productData.Brightness = item.Brightness;
+                productData.High = item.High;
+                LoginProductData.Add(productData);
             }
         }else{
             // Server items have no uid of their own. Each one gets the current time, plus 1 for
@@ -111,49 +111,49 @@ public class CameraSettingData
                 {
                     foreach (var pValue in pList.GetHashtable(pItem).Keys)
                     {
-                        ProductItemData ea = new ProductItemData();
-                        ea.sourceIndex = 2; //3D
-                        ea.uid = currentTime;
-                        ea.model_Position = CreateVector3(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("position"));
-                        ea.model_angle = CreateVector3(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("rotation"));
-                        ea.model_scale = CreateVector3(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("zoom"));
-                        ea.type = pList.GetHashtable(pItem).GetHashtable(pValue)["type"] as string;
-                        ea.name = pList.GetHashtable(pItem).GetHashtable(pValue)["name"] as string;
-                        ea.id = pList.GetHashtable(pItem).GetHashtable(pValue)["id"] as string;
-                        ea.brand_id = pList.GetHashtable(pItem).GetHashtable(pValue)["brand_id"] as string;
-                        ea.order = pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("bomorder");
+                        ProductItemData productData = new ProductItemData();
+                        productData.sourceIndex = 2; //3D
+                        productData.uid = currentTime;
+                        productData.model_Position = CreateVector3(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("position"));
+                        productData.model_angle = CreateVector3(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("rotation"));
+                        productData.model_scale = CreateVector3(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("zoom"));
+                        productData.type = pList.GetHashtable(pItem).GetHashtable(pValue)["type"] as string;
+                        productData.name = pList.GetHashtable(pItem).GetHashtable(pValue)["name"] as string;
+                        productData.id = pList.GetHashtable(pItem).GetHashtable(pValue)["id"] as string;
+                        productData.brand_id = pList.GetHashtable(pItem).GetHashtable(pValue)["brand_id"] as string;
+                        productData.order = pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("bomorder");
                         // dInfo is keyed by the list entry's "id" as it is stored there. An item
                         // whose id has no entry in "list" makes this lookup null and the cast
                         // throws.
-                        ea.imageSrc = (dInfo[ea.id] as Hashtable)["pic"] as string;
+                        productData.imageSrc = (dInfo[productData.id] as Hashtable)["pic"] as string;
                         // An empty "anchor" string counts as type 0. A null or non-numeric value
                         // still makes int.Parse throw.
-                        ea.productsType = int.Parse((dInfo[ea.id] as Hashtable)["anchor"] as string == string.Empty ? "0" : (dInfo[ea.id] as Hashtable)["anchor"] as string);
+                        productData.productsType = int.Parse((dInfo[productData.id] as Hashtable)["anchor"] as string == string.Empty ? "0" : (dInfo[productData.id] as Hashtable)["anchor"] as string);
 
-                        ea.third_classify = (dInfo[ea.id] as Hashtable)["product"] as string;
-                        ea.classify = (dInfo[ea.id] as Hashtable)["classify"] as string;
-                        ea.Category = (dInfo[ea.id] as Hashtable)["category"] as string;
+                        productData.third_classify = (dInfo[productData.id] as Hashtable)["product"] as string;
+                        productData.classify = (dInfo[productData.id] as Hashtable)["classify"] as string;
+                        productData.Category = (dInfo[productData.id] as Hashtable)["category"] as string;
                         // Scale, Length, Width and Heigth are only set when "scale_value" is
                         // present; otherwise they keep their defaults.
                         if( pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("scale_value") != null){
-                            ea.Scale = int.Parse(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("scale_value")["scale"].ToString());
-                            ea.Length = int.Parse(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("scale_value")["long"].ToString());
-                            ea.Width = int.Parse(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("scale_value")["width"].ToString());
-                            ea.Heigth = int.Parse(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("scale_value")["height"].ToString());
+                            productData.Scale = int.Parse(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("scale_value")["scale"].ToString());
+                            productData.Length = int.Parse(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("scale_value")["long"].ToString());
+                            productData.Width = int.Parse(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("scale_value")["width"].ToString());
+                            productData.Heigth = int.Parse(pList.GetHashtable(pItem).GetHashtable(pValue).GetHashtable("scale_value")["height"].ToString());
                         }
                         if(pList.GetHashtable(pItem).GetHashtable(pValue)["brightness_n"] != null){
-                            ea.Brightness = int.Parse(pList.GetHashtable(pItem).GetHashtable(pValue)["brightness_n"].ToString());
+                            productData.Brightness = int.Parse(pList.GetHashtable(pItem).GetHashtable(pValue)["brightness_n"].ToString());
                         }
                         // Height above the floor in scene units: the server z is divided by 10,
                         // the first floor pointer's y (scaled by 100) is subtracted, and the
                         // result is divided by the scene scale. For example, z = 1500, pointer y =
                         // 0.5 and scale = 1 gives 150 - 50 = 100.
-                        var hie = Mathf.RoundToInt((ea.model_Position.z/10f - SceneDataController.Instance.pointers[0].y*100)/SceneDataController.Instance.scale);
+                        var hie = Mathf.RoundToInt((productData.model_Position.z/10f - SceneDataController.Instance.pointers[0].y*100)/SceneDataController.Instance.scale);
                         // For productsType 2, DataManager.IEperfectCameraSettingData subtracts the
                         // product's Size.z/10 once the size is known, so High is measured from its lower edge.
-                        ea.High = hie;
+                        productData.High = hie;
                         currentTime = currentTime + 1;
-                        LoginProductData.Add(ea);
+                        LoginProductData.Add(productData);
                     }
                 }
             }
