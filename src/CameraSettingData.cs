@@ -148,10 +148,9 @@ public class CameraSettingData
                         // the first floor pointer's y (scaled by 100) is subtracted, and the
                         // result is divided by the scene scale. For example, z = 1500, pointer y =
                         // 0.5 and scale = 1 gives 150 - 50 = 100.
-                        var hie = Mathf.RoundToInt((productData.model_Position.z/10f - SceneDataController.Instance.pointers[0].y*100)/SceneDataController.Instance.scale);
                         // For productsType 2, DataManager.IEperfectCameraSettingData subtracts the
                         // product's Size.z/10 once the size is known, so High is measured from its lower edge.
-                        productData.High = hie;
+                        productData.High = Mathf.RoundToInt((productData.model_Position.z/10f - SceneDataController.Instance.pointers[0].y*100)/SceneDataController.Instance.scale);
                         currentTime = currentTime + 1;
                         LoginProductData.Add(productData);
                     }
