@@ -100,7 +100,7 @@ public class ModelPool : MonoBehaviour
     }
     IEnumerator CheckTask()
     {
-        long l1 = PacaUtils.ConvertDateTimeInt(DateTime.Now);
+        long startTime = PacaUtils.ConvertDateTimeInt(DateTime.Now);
         // At most ProductsLimit products load together, each with up to Limit files, so with the
         // defaults up to 5 × 10 = 50 loads run at once.
         while (ProductItemDatas.Count > 0 && activeIndex < ProductItemDatas.Count)
