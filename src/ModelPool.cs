@@ -202,14 +202,14 @@ public class ModelPool : MonoBehaviour
             }
 
             // Every type except 0 casts no shadows.
-            bool isTexture = productItemData.productsType == 0 ? false : true;
+            bool noShadow = productItemData.productsType == 0 ? false : true;
             // Child 0 is the placeholder. Each later child is a loaded file, with its renderer two
             // levels down.
             for (int i = 1; i < cube.transform.childCount; i++)
             {
                 MeshRenderer meshRenderer = cube.transform.GetChild(i).GetChild(0).GetChild(0).GetComponent<MeshRenderer>();
                 meshRenderer.enabled = true;
-                if (isTexture)
+                if (noShadow)
                 {
                     meshRenderer.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
                 }
