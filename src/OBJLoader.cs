@@ -28,17 +28,17 @@ public class OBJLoader : MonoBehaviour
                 for (int i = 1; i < p.Length; i++)
                 {
                     string[] s = p[i].Split('/');
-                    int a = Idx(s[0], v.Count), b = s.Length > 1 && s[1] != "" ? Idx(s[1], vt.Count) : -1, c = s.Length > 2 && s[2] != "" ? Idx(s[2], vn.Count) : -1, k;
-                    string key = a + "/" + b + "/" + c;
-                    if (!index.TryGetValue(key, out k))
+                    int pos = Idx(s[0], v.Count), uv = s.Length > 1 && s[1] != "" ? Idx(s[1], vt.Count) : -1, normal = s.Length > 2 && s[2] != "" ? Idx(s[2], vn.Count) : -1, vertex;
+                    string key = pos + "/" + uv + "/" + normal;
+                    if (!index.TryGetValue(key, out vertex))
                     {
-                        k = verts.Count;
-                        index[key] = k;
-                        verts.Add(v[a]);
-                        uvs.Add(b < 0 ? Vector2.zero : vt[b]);
-                        norms.Add(c < 0 ? Vector3.zero : vn[c]);
+                        vertex = verts.Count;
+                        index[key] = vertex;
+                        verts.Add(v[pos]);
+                        uvs.Add(uv < 0 ? Vector2.zero : vt[uv]);
+                        norms.Add(normal < 0 ? Vector3.zero : vn[normal]);
                     }
-                    face.Add(k);
+                    face.Add(vertex);
                 }
                 for (int i = 2; i < face.Count; i++)
                 {
