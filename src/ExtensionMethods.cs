@@ -144,18 +144,18 @@ public static class ExtensionMethods
                 {
                     // A null or empty field counts as 0; non-numeric text makes int.Parse throw.
                     string str = GetHashtable(hashtable, Fkey)[key] == null || GetHashtable(hashtable, Fkey)[key].ToString() == string.Empty ? "0" : GetHashtable(hashtable, Fkey)[key].ToString();
-                    int key2 = int.Parse(str);
-                    string key3 = key2.ToString().PadLeft(8, '0');
+                    int sortValue = int.Parse(str);
+                    string sortKey = sortValue.ToString().PadLeft(8, '0');
                     int i = 1;
-                    if (newHashtable.ContainsKey(key3))
+                    if (newHashtable.ContainsKey(sortKey))
                     {
-                        while (newHashtable.ContainsKey(key3 + i))
+                        while (newHashtable.ContainsKey(sortKey + i))
                         {
                             i++;
                         }
-                        key3 += i;
+                        sortKey += i;
                     }
-                    newHashtable[key3] = GetHashtable(hashtable, Fkey);
+                    newHashtable[sortKey] = GetHashtable(hashtable, Fkey);
                 }
             }            
          }
