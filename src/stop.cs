@@ -30,7 +30,7 @@ public class stop : MonoBehaviour
     {
 
     }
-    private IEnumerator vv()
+    private IEnumerator HideAfterCountdown()
     {
         Debug.Log("enter");
         while (_int > 0)
