@@ -15,7 +15,7 @@ public class CreateModel : MonoBehaviour
         string picfile = oBJFILE.ValidData.picfile;
         float x = oBJFILE.ValidData.tiling.x;
         float y = oBJFILE.ValidData.tiling.y;
-        Color @color = oBJFILE.ValidData.color;
+        Color color = oBJFILE.ValidData.color;
         Vector3 position = oBJFILE.ValidData.position;
         Vector3 rotation = oBJFILE.ValidData.rotation;
         
@@ -33,7 +33,7 @@ public class CreateModel : MonoBehaviour
             mat = Resources.Load<Material>("Models/default");
         }
 
-        IELoadMesh(objfile, material, picfile,x,y,position,rotation, @color, oBJFILE.ValidData.hglossval, oBJFILE.ValidData.rglossval);
+        IELoadMesh(objfile, material, picfile,x,y,position,rotation, color, oBJFILE.ValidData.hglossval, oBJFILE.ValidData.rglossval);
 
     }
 
