@@ -137,15 +137,15 @@ public class ResourceTool : MonoBehaviour
                 {
                     if (platforms[o].GetType() == typeof(Hashtable))
                     {
-                        Hashtable type = (Hashtable)platforms[o];
+                        Hashtable platform = (Hashtable)platforms[o];
 
-                        if (type.ContainsKey("units"))
+                        if (platform.ContainsKey("units"))
                         {
-                            Hashtable OBJ_FILES = type.GetHashtable("units");
+                            Hashtable OBJ_FILES = platform.GetHashtable("units");
 
-                            foreach (object o1 in OBJ_FILES.Keys)
+                            foreach (object unitKey in OBJ_FILES.Keys)
                             {
-                                OBJFILE objfile_data = new OBJFILE(OBJ_FILES.GetHashtable(o1));
+                                OBJFILE objfile_data = new OBJFILE(OBJ_FILES.GetHashtable(unitKey));
                                 productItemData.OBJFILES.Add(objfile_data);
                             }
 
