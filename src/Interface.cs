@@ -177,17 +177,17 @@ public class Interface:HttpInterface {
         // throws. Products sharing a uid overwrite each other here.
         foreach (Transform objTform in ProductsController.Instance.products)
         {
-            ProductItemData data1 = objTform.GetComponent<ProductsInfo>().productItemData;
+            ProductItemData productItemData = objTform.GetComponent<ProductsInfo>().productItemData;
             Hashtable itemType = new Hashtable();
-            itemType[data1.type] = data1.id;
-            itemType["brand_id"] = data1.brand_id;
+            itemType[productItemData.type] = productItemData.id;
+            itemType["brand_id"] = productItemData.brand_id;
             // Only spu items carry a bomorder; a missing order is sent as an empty string rather
             // than left out.
-            if (data1.type == "spu")
+            if (productItemData.type == "spu")
             {
-                if(data1.order != null)
+                if(productItemData.order != null)
                 {
-                    itemType["bomorder"] = data1.order;
+                    itemType["bomorder"] = productItemData.order;
                 }
                 else
                 {
@@ -196,7 +196,7 @@ public class Interface:HttpInterface {
                 
             }                
             //uid
-            selectA[data1.uid] = itemType;    
+            selectA[productItemData.uid] = itemType;    
         }
         dataA["select"] = selectA;
         item["data"] = dataA;        
@@ -216,27 +216,27 @@ public class Interface:HttpInterface {
         Hashtable options3 = new Hashtable();
         foreach (Transform objTform in ProductsController.Instance.products)
         {            
-            ProductItemData data1 = objTform.GetComponent<ProductsInfo>().productItemData;
+            ProductItemData productItemData = objTform.GetComponent<ProductsInfo>().productItemData;
             Hashtable itemType = new Hashtable();
             itemType["position"] = CameraSettingData.Instace.ConvertPositionL2R(objTform.position);
             itemType["rotation"] = CameraSettingData.Instace.ConvertRotaionL2R(objTform.rotation.eulerAngles);
             itemType["zoom"] = CameraSettingData.Instace.ConvertVector3THashtableZ(objTform.localScale);
-            itemType["id"] = data1.id;
-            itemType["name"] = data1.name;
-            itemType["type"] = data1.type;
-            itemType["brand_id"] = data1.brand_id;
-            if (data1.type== "spu")
+            itemType["id"] = productItemData.id;
+            itemType["name"] = productItemData.name;
+            itemType["type"] = productItemData.type;
+            itemType["brand_id"] = productItemData.brand_id;
+            if (productItemData.type== "spu")
             {
-                if (data1.order != null)
+                if (productItemData.order != null)
                 {
-                    itemType["bomorder"] = data1.order;
+                    itemType["bomorder"] = productItemData.order;
                 }
                 else
                 {
                     itemType["bomorder"] = string.Empty;
                 }
             }
-            options3[data1.uid] = itemType;  
+            options3[productItemData.uid] = itemType;  
         }
         // options2 is never filled, so key "0" is only written if that changes; key "1" holds the
         // placed products' transforms.
