@@ -290,12 +290,12 @@ public class ARButtonPanel : MonoBehaviour
             productHash["brand_id"] = productData.brand_id;
             productHash["brightness"] = 0.41f;
             productHash["brightness_n"] = productData.Brightness;
-            Hashtable sceneHash = new Hashtable();
-            sceneHash["long"] = productData.Length;
-            sceneHash["width"] = productData.Width;
-            sceneHash["height"] = productData.Heigth;
-            sceneHash["scale"] = productData.Scale;
-            productHash["scale_value"] = sceneHash;
+            Hashtable scaleValue = new Hashtable();
+            scaleValue["long"] = productData.Length;
+            scaleValue["width"] = productData.Width;
+            scaleValue["height"] = productData.Heigth;
+            scaleValue["scale"] = productData.Scale;
+            productHash["scale_value"] = scaleValue;
             // Only "spu" products carry a bomorder; a null order is sent as an empty string.
             if (productData.type == "spu")
             {
