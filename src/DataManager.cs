@@ -829,8 +829,8 @@ public class DataManager : MonoBehaviour
     private IEnumerator LoadLocalTexture(string path)
     {
         UnityEngine.Debug.Log("-----LoadLocalTexture begin----" + path);
-        string path01 = "file://" + path;
-        WWW localwww = new WWW(path01);
+        string url = "file://" + path;
+        WWW localwww = new WWW(url);
         while (!localwww.isDone)
             yield return null;
         if (localwww.error != null)
@@ -858,17 +858,17 @@ public class DataManager : MonoBehaviour
 
     public IEnumerator LoadTextureWithPathAndSize(string path, int size, System.Action<Sprite> Loaded)
     {
-        string path01 = this.GetTheHttp(path, new Vector2(Screen.width, Screen.height));
+        string url = this.GetTheHttp(path, new Vector2(Screen.width, Screen.height));
 
         // The cache key is the full URL, which includes the screen size, so the same image at
         // another size is fetched again; the size argument is not used.
-        if (SceneDataController.Instance.dic_Background.ContainsKey(path01))
+        if (SceneDataController.Instance.dic_Background.ContainsKey(url))
         {
-            Loaded?.Invoke(SceneDataController.Instance.dic_Background[path01]);
+            Loaded?.Invoke(SceneDataController.Instance.dic_Background[url]);
         }
         else
         {
-            UnityWebRequest texturewww = UnityWebRequestTexture.GetTexture(path01);
+            UnityWebRequest texturewww = UnityWebRequestTexture.GetTexture(url);
             texturewww.timeout = 60;
             yield return texturewww.SendWebRequest();
             if (texturewww.error != null)
@@ -881,9 +881,9 @@ public class DataManager : MonoBehaviour
                 int twidth = texture.width;
                 int thight = texture.height;
                 Sprite sprite = Sprite.Create(texture, new Rect(0, 0, twidth, thight), new Vector2(0.5f, 0.5f));
-                if (!SceneDataController.Instance.dic_Background.ContainsKey(path01))
+                if (!SceneDataController.Instance.dic_Background.ContainsKey(url))
                 {
-                    SceneDataController.Instance.dic_Background.Add(path01, sprite);
+                    SceneDataController.Instance.dic_Background.Add(url, sprite);
                 }
                 Loaded?.Invoke(sprite);
             }
@@ -899,8 +899,8 @@ public class DataManager : MonoBehaviour
         UnityEngine.Debug.Log("----Load Background Texture------" + path);
         // The background URL asks for size 200 scaled by screen width, which gives about 105 on a
         // 1080-wide screen.
-        string path01 = this.GetTheHttp(path, 200);
-        UnityWebRequest texturewww = UnityWebRequestTexture.GetTexture(path01);
+        string url = this.GetTheHttp(path, 200);
+        UnityWebRequest texturewww = UnityWebRequestTexture.GetTexture(url);
         texturewww.timeout = 60;
         yield return texturewww.SendWebRequest();
         // The back button is enabled again whether the load succeeds or fails.
